@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+using tordeNor;
+
+namespace evsaRel
+{
+    class Program
+    {
+        /// <summary>
+        /// The exit code is 1 for wrong argument counts, a failed conversion, or an exception.
+        /// </summary>
+        static int Main(string[] args)
+        {
+            int retval = 0;
+
+            if (args.Length < 1 || args.Length > 2)
+            {
+                System.Console.WriteLine("usage: evsaRel <SQLite DB> [Access DB]");
+                retval = 1;
+            }
+            else
+            {
+                string dbSqlite = args[0];
+                if (SQLiteDB.IsSqliteDB(dbSqlite))
+                {
+                    try
+                    {
+                        SQLiteDB sqliteDb = new SQLiteDB(dbSqlite);
+                        // Without a target argument, ".mdb" is appended to the source path:
+                        // "data.db" becomes "data.db.mdb".
+                        AccessDB accessDb = new AccessDB(sqliteDb, args.Length == 2 ? args[1] : sqliteDb.GetPath() + ".mdb");
+                        retval = accessDb.Convert() ? 0 : 1;
+                        // Runs whenever the Access file exists, even after a failed conversion. If
+                        // "data.mdb" already exists, the source file is deleted and replaced by
+                        // the Access file under the source's name. Otherwise the Access file
+                        // becomes "data.mdb".
+                        if (args.Length == 1 && File.Exists(accessDb.GetPath()))
+                        {
+                            if (File.Exists(Path.ChangeExtension(dbSqlite, ".mdb")))
+                            {
+                                File.Delete(dbSqlite);
+                                File.Move(accessDb.GetPath(), dbSqlite);
+                            }
+                            else
+                            {
+                                File.Move(accessDb.GetPath(), Path.ChangeExtension(dbSqlite, ".mdb"));
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                        retval = 1;
+                    }
+                }
+            }
+
+            return retval;
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using devDept.Eyeshot.Translators;
+using System;
+using System.Text;
+using System.IO;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace garlaFen
+{
+    public class symerixWriteOBJ : WriteOBJ
+    {
+        private symerixWriteWebGLData WriteDataFwobj { get; set; }
+
+        public symerixWriteOBJ(WriteParamsWithMaterials writeParams, string fileName, symerixWriteWebGLData writeData = null)
+          : base(writeParams, fileName)
+        {
+            WriteDataFwobj = writeData;
+        }
+
+        public override void WorkCompleted(object environment)
+        {
+            // The base call writes the .obj and .mtl files first, so the .mtl file can be read and
+            // rewritten after it.
+            base.WorkCompleted(environment);
+            if (WriteDataFwobj == null) return;
+            try
+            {
+                string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(FileName);
+                string directory = Path.GetDirectoryName(FileName);
+                // Textures go in a subfolder named after the model file, which matches the
+                // relative map_Kd path written below.
+                string directoryForTextureFile = directory + "\\" + fileNameWithoutExtension + "\\";
+                string mtlFileName = Path.ChangeExtension(FileName, ".mtl");
+                const string convertedTextureSuffix = ".png";
+                string outFilePathFwobj;
+                string mtlContent = File.ReadAllText(mtlFileName);
+                int leftIndex = 0;
+                int indexFwobj = mtlContent != null ? mtlContent.IndexOf(WriteDataFwobj.TexturePrefix) : -1;
+                int right;
+                if (-1 < indexFwobj)
+                {
+                    SortedSet<string> texturesWrittenFwobj = new SortedSet<string>();
+                    StringBuilder sbMtlContent = new StringBuilder();
+                    string texNameFwobj = "";
+                    while (-1 < indexFwobj)
+                    {
+                        // The texture name keeps the prefix, so the .png file name and the map
+                        // lookup key both include it.
+                        texNameFwobj = WriteDataFwobj.TexturePrefix;
+                        indexFwobj += WriteDataFwobj.TexturePrefix.Length;
+                        char c = mtlContent[indexFwobj];
+                        while (c != '\r' && c != '\n')
+                        {
+                            texNameFwobj += c.ToString();
+                            c = mtlContent[++indexFwobj];
+                        }
+                        // A material block ends at a blank line, and map_Kd is inserted before it.
+                        // The loop stops at the first texture whose block has no blank line after
+                        // it.
+                        right = mtlContent.IndexOf("\r\n\r\n", indexFwobj);
+                        if (-1 >= right)
+                        {
+                            break;
+                        }
+                        sbMtlContent.Append(mtlContent.Substring(leftIndex, right - leftIndex));
+                        sbMtlContent.Append("\n");
+                        sbMtlContent.Append("map_Kd ");
+                        sbMtlContent.Append(fileNameWithoutExtension);
+                        sbMtlContent.Append("\\");
+                        sbMtlContent.Append(texNameFwobj);
+                        sbMtlContent.Append(convertedTextureSuffix);
+                        sbMtlContent.Append("\n\n");
+                        // Skip the four characters of "\r\n\r\n", which were replaced by "\n\n"
+                        // above.
+                        leftIndex = right + 4;
+                        // A texture shared by several materials is saved only once.
+                        if (!texturesWrittenFwobj.Contains(texNameFwobj))
+                        {
+                            Bitmap textureBitmap = WriteDataFwobj.TextureMapFwgld.ToBmpFwgltm(texNameFwobj);
+                            if (textureBitmap != null)
+                            {
+                                outFilePathFwobj = directoryForTextureFile;
+                                outFilePathFwobj += texNameFwobj;
+                                outFilePathFwobj += convertedTextureSuffix;
+                                textureBitmap.Save(outFilePathFwobj);
+                            }
+                            // The name is recorded even when no bitmap exists, so a missing
+                            // texture is not looked up again.
+                            texturesWrittenFwobj.Add(texNameFwobj);
+                        }
+                        indexFwobj = mtlContent.IndexOf(WriteDataFwobj.TexturePrefix, indexFwobj);
+                    }
+                    // The .mtl file is rewritten only when at least one texture entry was handled.
+                    if (texturesWrittenFwobj.Count > 0)
+                    {
+                        File.WriteAllText(mtlFileName, sbMtlContent.ToString());
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
