@@ -13,10 +13,10 @@ namespace evsaRel
     /// </summary>
     class AccessDB
     {
-        SQLiteDB sqliteDB;
+        tordeNor.SQLiteDB sqliteDB;
         string strDbPath;
 
-        public AccessDB(SQLiteDB sqliteDB, string strDbPath)
+        public AccessDB(tordeNor.SQLiteDB sqliteDB, string strDbPath)
         {
             this.sqliteDB = sqliteDB;
             this.strDbPath = strDbPath;

@@ -23,11 +23,11 @@ namespace evsaRel
             else
             {
                 string dbSqlite = args[0];
-                if (SQLiteDB.IsSqliteDB(dbSqlite))
+                if (tordeNor.SQLiteDB.IsSqliteDB(dbSqlite))
                 {
                     try
                     {
-                        SQLiteDB sqliteDb = new SQLiteDB(dbSqlite);
+                        tordeNor.SQLiteDB sqliteDb = new tordeNor.SQLiteDB(dbSqlite);
                         // Without a target argument, ".mdb" is appended to the source path:
                         // "data.db" becomes "data.db.mdb".
                         AccessDB accessDb = new AccessDB(sqliteDb, args.Length == 2 ? args[1] : sqliteDb.GetPath() + ".mdb");
