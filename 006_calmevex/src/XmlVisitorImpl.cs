@@ -62,7 +62,7 @@ namespace calmevex {
             }
         }
         
-        public sealed override void Dispose() {
+        public void Dispose() {
             this.Dispose(true);
             // This comes after Dispose(true), so finalization is suppressed only once cleanup has
             // run.

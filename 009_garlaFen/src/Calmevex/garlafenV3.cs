@@ -149,6 +149,9 @@ namespace Calmevex
 	
 		public override void Accept(IVisitor visitor) {
 			visitor.Visit(this.obj);
+
+			foreach(OpeningType opening in this.obj.Opening)
+				new VisitableOpening(opening).Accept(visitor);
 				
 			foreach(Object3DType obj3D in this.obj.Object3D)
 				new VisitableObject3D(obj3D).Accept(visitor);
