@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -31,7 +30,7 @@ namespace Xbim.Ifc
         public ExpressMetaData Metadata { get; }
         public IEntityCollection Instances { get; }
 
-        public IfcStore(XbimSchemaVersion schemaVersion)
+        private IfcStore(XbimSchemaVersion schemaVersion)
         {
             SchemaVersion = schemaVersion;
             Metadata = new ExpressMetaData(schemaVersion);
