@@ -51,7 +51,8 @@ namespace garlaFen
                     else
                         box.Text = str;
 
-                    box.SelectAll();
+                    // Select(0, TextLength) is SelectAll; Mono's SelectAll selects nothing once Rtf is set.
+                    box.Select(0, box.TextLength);
                     if (m_Font != null)
                         box.SelectionFont = m_Font;
 

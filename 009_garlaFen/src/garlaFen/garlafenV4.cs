@@ -232,7 +232,7 @@ namespace garlaFen
 	/// SQLite database (KG table).
 	///
 	/// Loaded on first use through GetSingleton (and again as long as no root
-	/// was found), it reads every KG row, links children to their parents, and exposes:
+	/// was found or another database is asked for), it reads every KG row, links children to their parents, and exposes:
 	///   - the root node (the entry whose idParent is negative)
 	///   - a lookup by KGNr via a recursive tree walk.
 	/// </summary>
@@ -240,9 +240,8 @@ namespace garlaFen
   {
   	  public static CostGroupsTree GetSingleton(String dbPath)
   	  {
-  	    // The tree reloads only while no root exists. After a root is found, later calls return it
-  	    // even if they pass a different dbPath.
-  	    if(null == _singleton.GetRoot())
+  	    // The tree reloads while no root exists or when another dbPath is asked for.
+  	    if(null == _singleton.GetRoot() || dbPath != _singleton.dbPath)
   	      _singleton.Init(dbPath);
   	  	return _singleton;
   	  }
@@ -250,6 +249,7 @@ namespace garlaFen
   	  private void Init(String dbPath)
   	  {
 		  Dictionary<long, CostGroup> dict = new Dictionary<long, CostGroup>();
+		  this.dbPath = dbPath;
           
           try
           {
@@ -326,5 +326,6 @@ namespace garlaFen
 		private CostGroupsTree(){}
 		private static readonly CostGroupsTree _singleton = new CostGroupsTree();
 		private CostGroup root = null;
+		private String dbPath = null;
   }
 }

@@ -81,8 +81,10 @@ namespace garlaFen.SymerixDevExpress
                                     // created by a CREATE TABLE statement.
                                     if (!string.Equals(tableName, "sqlite_sequence", StringComparison.OrdinalIgnoreCase))
                                     {
-                                        // Fügt den Datenbank Index dem Tabellenname hinzu
-                                        string tableDef = reader.GetString(1).Replace(tableName, string.Format(tableName + "_{0}", i));
+                                        // Fügt den Datenbank Index dem Tabellenname hinzu (nur dem Namen hinter "CREATE TABLE ")
+                                        string tableDef = reader.GetString(1);
+                                        int namePos = tableDef.IndexOf(tableName, "CREATE TABLE ".Length);
+                                        tableDef = tableDef.Substring(0, namePos) + string.Format(tableName + "_{0}", i) + tableDef.Substring(namePos + tableName.Length);
 
                                         // Tabelle erstellen
                                         dstCommands.Add(tableDef + ";");
