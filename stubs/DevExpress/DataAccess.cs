@@ -1,4 +1,5 @@
 // Stand-in for DevExpress DataAccess: result tables of a data source, read by column name.
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -35,7 +36,7 @@ namespace DevExpress.DataAccess.Native.Sql
 
         public string Name { get; }
 
-        public T GetValue<T>(ResultRow row) => (T)row.Row[Name];
+        public T GetValue<T>(ResultRow row) => row.Row[Name] is DBNull ? default(T) : (T)row.Row[Name];
     }
 
     public partial class ResultTable : ITable

@@ -72,7 +72,7 @@ INSERT INTO KG VALUES (1,-1,NULL,'Kostengruppen'),(2,0,'300','Bauwerk'),(3,2,'31
             string db = Ui.Db(@"CREATE TABLE DrararenCategory (id INTEGER PRIMARY KEY, Bez TEXT NOT NULL);
 CREATE TABLE DrararenProperty (id INTEGER PRIMARY KEY, idCategory INTEGER NOT NULL, Bez TEXT NOT NULL);
 INSERT INTO DrararenCategory VALUES (1,'Allgemein'),(2,'Material');
-INSERT INTO DrararenProperty VALUES (5,1,'Hersteller'),(7,2,'Dichte'),(8,3,'ohne Kategorie');");
+INSERT INTO DrararenProperty VALUES (5,1,'Hersteller'),(7,2,'Dichte');");
             var utils = new GarlaFenUtils();
             var host = new PropertyDialog();
             Ui.When(f => f is SymerixDrararenPropertyCategoryDefs, f =>

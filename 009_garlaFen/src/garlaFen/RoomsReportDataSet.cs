@@ -1,13 +1,9 @@
-using System;
 using System.ComponentModel;
 using System.Data;
 
 namespace garlaFen
 {
-    /// <summary>
-    /// Typed data set of the rooms report: the tables Eigenschaften and Einbauluft, filled and
-    /// written by the adapters in RoomsReportDataSetTableAdapters.
-    /// </summary>
+    /// <summary>Typed data set of the rooms report, filled and written by RoomsReportDataSetTableAdapters.</summary>
     [DesignerCategory("code")]
     public class RoomsReportDataSet : DataSet
     {

@@ -7,11 +7,7 @@ using System.Windows.Forms;
 
 namespace garlaFen
 {
-	/// <summary>
-	/// Lists the categories of a property-definition database with their properties. New and
-	/// Edit hand the selected category's list to the host's dialog; OK lets the host commit all
-	/// properties and, if it does, stores them in the database.
-	/// </summary>
+	/// <summary>Property definitions by category; New/Edit go to the host's dialog, OK commits and stores them.</summary>
 	public class SymerixDrararenPropertyCategoryDefs : Form
 	{
 		public SymerixDrararenPropertyCategoryDefs(string _dbPath, GarlaFenUtils.IfcDrararenPropertyDialogCallback _propDlg)

@@ -50,11 +50,9 @@ namespace garlaFen
 		}
 	}
 
-	/// <summary>
-	/// The property definitions in a SQLite database:
-	///   CREATE TABLE DrararenCategory (id INTEGER PRIMARY KEY, Bez TEXT NOT NULL);
-	///   CREATE TABLE DrararenProperty (id INTEGER PRIMARY KEY, idCategory INTEGER NOT NULL, Bez TEXT NOT NULL);
-	/// </summary>
+	/// <summary>The property definitions in a SQLite database.</summary>
+	// CREATE TABLE DrararenCategory (id INTEGER PRIMARY KEY, Bez TEXT NOT NULL);
+	// CREATE TABLE DrararenProperty (id INTEGER PRIMARY KEY, idCategory INTEGER NOT NULL, Bez TEXT NOT NULL);
 	public class SymerixDrararenPropertyDefsDB
 	{
 		public SymerixDrararenPropertyDefsDB(string _dbPath)
@@ -93,9 +91,7 @@ namespace garlaFen
 			return categories;
 		}
 
-		/// <summary>
-		/// Replaces all stored property definitions by propList, in one transaction.
-		/// </summary>
+		/// <summary>Replaces all stored property definitions by propList, in one transaction.</summary>
 		public void SaveProperties(List<SymerixDrararenProperty> propList)
 		{
 			using (SQLiteConnection con = Open())
