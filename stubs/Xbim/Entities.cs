@@ -162,3 +162,13 @@ namespace Xbim.Ifc2x3
         public string Name { get; set; }
     }
 }
+
+namespace Xbim.Ifc4.GeometricModelResource
+{
+    internal static class NamespacePlaceholder_GeometricModelResource { }
+}
+
+namespace Xbim.Ifc4.GeometryResource
+{
+    internal static class NamespacePlaceholder_GeometryResource { }
+}
