@@ -253,7 +253,8 @@ namespace garlaFen
 
         public void PickUnitScale()
         {
-            IsPickingUnitScale = true;
+            if (!IsPickingUnitScale)
+                IsPickingUnitScale = true;
             Cursor = System.Windows.Forms.Cursors.Cross;
         }
 
@@ -300,8 +301,12 @@ namespace garlaFen
 
         public void CancelScalePicking()
         {
+            if (!IsPickingUnitScale)
+                return;
+            pickingNumericBox.Visible = false;
             IsPickingUnitScale = false;
             pickFirstPoint = null;
+            pickSecondPoint = null;
             Invalidate();
         }
 
