@@ -12,15 +12,20 @@ namespace garlaFen
             Maximum = decimal.MaxValue;
         }
 
-        public string Suffix { get; set; } = "";
+        private string suffix = "";
+        public string Suffix
+        {
+            get => suffix;
+            set { suffix = value; UpdateEditText(); }
+        }
 
-        private string Number => (Text.EndsWith(Suffix) ? Text.Substring(0, Text.Length - Suffix.Length) : Text).Trim();
+        private string Number => (Text.EndsWith(suffix) ? Text.Substring(0, Text.Length - suffix.Length) : Text).Trim();
 
         /// <summary>True when the text is a number in range; a typed number is then taken as the value.</summary>
         public bool ValidInput()
         {
             bool valid = decimal.TryParse(Number, out decimal value) && value >= Minimum && value <= Maximum;
-            if (valid && UserEdit)
+            if (valid)
                 ValidateEditText();
             return valid;
         }
