@@ -1,0 +1,2 @@
+// Forms share one message loop and Application.OpenForms: the tests run one after another.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
