@@ -29,7 +29,7 @@ namespace garlaFen
                 string directory = Path.GetDirectoryName(FileName);
                 // Textures go in a subfolder named after the model file, which matches the
                 // relative map_Kd path written below.
-                string directoryForTextureFile = directory + "\\" + fileNameWithoutExtension + "\\";
+                string directoryForTextureFile = Path.Combine(directory, fileNameWithoutExtension);
                 string mtlFileName = Path.ChangeExtension(FileName, ".mtl");
                 const string convertedTextureSuffix = ".png";
                 string outFilePathFwobj;
@@ -66,7 +66,7 @@ namespace garlaFen
                         sbMtlContent.Append("\n");
                         sbMtlContent.Append("map_Kd ");
                         sbMtlContent.Append(fileNameWithoutExtension);
-                        sbMtlContent.Append("\\");
+                        sbMtlContent.Append("/");
                         sbMtlContent.Append(texNameFwobj);
                         sbMtlContent.Append(convertedTextureSuffix);
                         sbMtlContent.Append("\n\n");
@@ -79,7 +79,7 @@ namespace garlaFen
                             Bitmap textureBitmap = WriteDataFwobj.TextureMapFwgld.ToBmpFwgltm(texNameFwobj);
                             if (textureBitmap != null)
                             {
-                                outFilePathFwobj = directoryForTextureFile;
+                                outFilePathFwobj = Directory.CreateDirectory(directoryForTextureFile).FullName + Path.DirectorySeparatorChar;
                                 outFilePathFwobj += texNameFwobj;
                                 outFilePathFwobj += convertedTextureSuffix;
                                 textureBitmap.Save(outFilePathFwobj);
@@ -93,6 +93,7 @@ namespace garlaFen
                     // The .mtl file is rewritten only when at least one texture entry was handled.
                     if (texturesWrittenFwobj.Count > 0)
                     {
+                        sbMtlContent.Append(mtlContent.Substring(leftIndex));
                         File.WriteAllText(mtlFileName, sbMtlContent.ToString());
                     }
                 }
