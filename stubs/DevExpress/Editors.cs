@@ -6,11 +6,23 @@ namespace DevExpress.XtraRichEdit
 {
     public partial class RichEditControl : RichTextBox
     {
-        /// <summary>The document as RTF.</summary>
+        private string rtfText;
+
+        /// <summary>The document as RTF: as it was set, until the text is edited.</summary>
         public string RtfText
         {
-            get { return Rtf; }
-            set { Rtf = value; }
+            get { return rtfText ?? Rtf; }
+            set
+            {
+                Rtf = value;
+                rtfText = value;
+            }
+        }
+
+        protected override void OnTextChanged(System.EventArgs e)
+        {
+            rtfText = null;
+            base.OnTextChanged(e);
         }
     }
 }
