@@ -348,8 +348,8 @@ namespace DevExpress.XtraReports.UserDesigner
             ActiveDesignPanel = new XRDesignPanel { Dock = DockStyle.Fill };
             Controls.Add(ActiveDesignPanel);
             DesignMdiController = new XRDesignMdiController(this);
-            // The panel takes posted work (BeginInvoke) even before the form is shown.
-            ActiveDesignPanel.CreateControl();
+            // Reading Handle creates it, so the panel takes posted work (BeginInvoke) before the form is shown.
+            ActiveDesignPanel.Handle.ToInt64();
         }
 
         public XRDesignMdiController DesignMdiController { get; }

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Xunit;
 
 namespace Tests.reports
@@ -10,23 +12,50 @@ namespace Tests.reports
     /// <summary>Drives modal dialogs from a timer: each step runs on the ticks until it returns true.</summary>
     static class Ui
     {
+        static Exception error;
+
         public static void Drive(Action action, params Func<bool>[] steps)
         {
             int next = 0;
+            error = null;
             Stopwatch watch = Stopwatch.StartNew();
             using (Timer timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    if (next < steps.Length && steps[next]())
-                        next++;
-                    else if (watch.Elapsed > TimeSpan.FromSeconds(20))
+                    if (error != null || watch.Elapsed > TimeSpan.FromSeconds(20))
                         Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Close());
+                    else if (next < steps.Length)
+                        Run(() => next += steps[next]() ? 1 : 0);
                 };
                 timer.Start();
                 action();
             }
+            if (error != null)
+                throw new Exception("step failed", error);
             Assert.Equal(steps.Length, next);
+        }
+
+        static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                error = ex;
+            }
+        }
+
+        /// <summary>A step whose action opens a modal dialog: it runs from the message loop, so the timer goes on ticking.</summary>
+        public static Func<bool> Later(Action action)
+        {
+            return () =>
+            {
+                SynchronizationContext.Current.Post(_ => Run(action), null);
+                return true;
+            };
         }
 
         public static T Open<T>() where T : Form
