@@ -152,7 +152,7 @@ INSERT INTO ThermalBridges VALUES (1,0.5,2.0), (2,0.25,4.0);", conn).ExecuteNonQ
         }
 
         [Fact]
-        public void DesignerOpensTheTemplateWithParametersAndQueries()
+        public void DesignersOpenTheTemplateWithParametersAndQueries()
         {
             Ui.Drive(() => SymerixReportDesignTool.ShowDialog(new SymerixReportDocument(ReportMode.Preview), Path.Combine(dir, "Liste"), db, columns),
                 () => Ui.Open<SymerixReportDesignForm>() != null,
@@ -169,6 +169,12 @@ INSERT INTO ThermalBridges VALUES (1,0.5,2.0), (2,0.25,4.0);", conn).ExecuteNonQ
             var query = ((SqlDataSource)saved.DataSource).Queries.Single();
             Assert.Equal(new[] { "ThermalBridges", "SELECT ThermalBridges.* FROM ThermalBridges;" }, new[] { query.Name, query.Sql });
             Assert.Equal("ThermalBridges", saved.DataMember);
+
+            XtraReport simple = null;
+            Ui.Drive(() => SymerixReportDesignTool.ShowDialogSimple(null, Repx("Brief"), db, columns),
+                () => (simple = Ui.Open<XRDesignForm>()?.ActiveDesignPanel.Report) != null, Step(() => Ui.Open<XRDesignForm>().Close()));
+            Assert.Equal("Autotexte_Gruss", simple.Parameters.Single().Name);
+            Assert.Equal("ThermalBridges", ((SqlDataSource)simple.DataSource).Queries.Single().Name);
 
             string caption = null;
             Ui.Drive(() => SymerixReportDesignTool.ShowDialog(null, Path.Combine(dir, "Fehlt"), db, columns),
