@@ -71,7 +71,8 @@ INSERT INTO Autotexte VALUES ('Gruss','Hallo',1),(NULL,'ohne',2),('Ort','Bonn',N
             var result = new DataTable();
             result.Columns.Add("ID", typeof(long));
             result.Rows.Add(2L);
-            Assert.True(table.Update("Psi", "0.75", new ResultTable(result), new ResultRow(result.Rows[0])));
+            var resultTable = new ResultTable(result);
+            Assert.True(table.Update("Psi", "0.75", resultTable, resultTable.Rows[0]));
             Assert.Equal(new object[] { 1L, 0.1, 2.5, 2L, 0.75, 3.0 }, table.Read().GetRows().SelectMany(r => new[] { r.GetValue(0), r.GetValue(1), r.GetValue(2) }));
         }
 
