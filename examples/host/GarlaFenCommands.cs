@@ -22,39 +22,8 @@ namespace host
             return 0;
         }
 
-        /// <summary>The native single-property dialog's part, on the console.</summary>
-        class ConsolePropertyDialog : GarlaFenUtils.IfcDrararenPropertyDialogCallback
-        {
-            public bool ShowDialog(IntPtr parentHwnd, int gpdID, List<SymerixDrararenProperty> propList, out bool bDeleted)
-            {
-                SymerixDrararenProperty prop = propList.First(p => p.Id == gpdID);
-                Console.Write("Property " + gpdID + " '" + prop.Bez + "', new name (empty deletes): ");
-                string name = Console.ReadLine();
-                bDeleted = string.IsNullOrEmpty(name);
-                if (!bDeleted)
-                    prop.Bez = name;
-                return true;
-            }
-
-            public bool ShowDialog(IntPtr parentHwnd, List<SymerixDrararenProperty> propList)
-            {
-                Console.Write("New property name (empty cancels): ");
-                string name = Console.ReadLine();
-                if (string.IsNullOrEmpty(name))
-                    return false;
-                propList.Add(new SymerixDrararenProperty(0, 0, name));
-                return true;
-            }
-
-            public bool CommitChanges(List<SymerixDrararenProperty> propList)
-            {
-                Console.WriteLine("Commit: " + string.Join(", ", propList.Select(p => p.Id + " " + p.Bez)));
-                return true;
-            }
-        }
-
         /// <summary>drararenDefs &lt;db&gt;: lists the property categories, shows the definitions dialog, lists them again.</summary>
-        public static int drararenDefs(string[] args)
+        public static unsafe int drararenDefs(string[] args)
         {
             var utils = new GarlaFenUtils();
             Action print = () =>
@@ -63,7 +32,9 @@ namespace host
                     Console.WriteLine(c.Id + " " + c.Bez + ": " + string.Join(", ", c.Properties.Select(p => p.Id + " " + p.Bez)));
             };
             print();
-            Console.WriteLine(utils.ShowDrararenPropertyDefsDialog(args[0], IntPtr.Zero, new ConsolePropertyDialog()));
+            // The native program's single-property dialog, handed in through the dlg glue.
+            IfcGenericPropertyDefsDlg propDlg = new IfcGenericPropertyDefsDlg();
+            Console.WriteLine(utils.ShowDrararenPropertyDefsDialog(args[0], IntPtr.Zero, new dlg.DrararenPropertyDialogCallback(&propDlg)));
             print();
             return 0;
         }
