@@ -115,6 +115,8 @@ INSERT INTO ThermalBridges VALUES (1,0.5,2.0), (2,0.25,4.0);", conn).ExecuteNonQ
                     ((CheckedListBox)Find<CheckedListBox>()).SetItemChecked(0, false);
                     withoutHeader = Printed;
                     Ui.All(dialog).OfType<Button>().First(b => b.Text == "Sichtbarkeit speichern").PerformClick();
+                    Viewer.Zoom = 2;
+                    dialog.Size = new Size(600, 450);
                 }),
                 Ui.Click<SymerixDlgReport>("OK"));
 
@@ -122,8 +124,8 @@ INSERT INTO ThermalBridges VALUES (1,0.5,2.0), (2,0.25,4.0);", conn).ExecuteNonQ
             Assert.Equal(new[] { "Mit freundlichen Gruessen", "Brief", "1", "0.5", "2", "2", "0.25", "4" }, printed);
             Assert.Equal(new[] { "1", "0.5", "2", "2", "0.25", "4" }, withoutHeader);
             Assert.False(XtraReport.FromFile(Repx("Brief"), true).Bands[0].Visible);
-            Assert.Equal(new Rectangle(50, 60, 500, 400), winPos);
-            Assert.Equal(new object[] { 1.5f, 2, 3 }, new object[] { zoom, col, row });
+            Assert.Equal(new Rectangle(50, 60, 600, 450), winPos);
+            Assert.Equal(new object[] { 2f, 2, 3 }, new object[] { zoom, col, row });
         }
 
         [Fact]
@@ -133,22 +135,28 @@ INSERT INTO ThermalBridges VALUES (1,0.5,2.0), (2,0.25,4.0);", conn).ExecuteNonQ
                 Step(() => Menu(dialog, "toolStripMenuItem2")),
                 Step(() =>
                 {
-                    Reports.SelectedIndex = 2;
-                    Menu(dialog, "toolStripMenuItem3");
-                    TextBox edit = Ui.All(Reports).OfType<TextBox>().First();
-                    edit.Text = "Kopie";
-                    dialog.GetType().GetMethod("EditDone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { edit, new KeyPressEventArgs('\r') });
-                    Reports.SelectedIndex = 1;
+                    Rename(1, "Sub_Liste");
+                    Rename(1, "Kopie");
+                    Reports.SelectedIndex = 0;
                 }),
                 Ui.Later(() => Menu(dialog, "toolStripMenuItem1")),
                 Ui.Click<Form>("Yes"),
                 Step(() => dialog.GetType().GetMethod("NewReport_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, EventArgs.Empty })),
                 () => File.Exists(Repx("Neuer Report")),
-                Step(() => Assert.Equal(new[] { "Brief", "Kopie", "Neuer Report" }, Reports.Items.Cast<object>().Select(i => i.ToString()))));
+                Step(() => Assert.Equal(new[] { "Kopie", "Neuer Report" }, Reports.Items.Cast<object>().Select(i => i.ToString()))));
 
-            Assert.Equal(new[] { "Brief", "Kopie", "Neuer Report", "Sub_Teil" }, Directory.GetFiles(dir, "*.repx").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n));
+            Assert.Equal(new[] { "Kopie", "Neuer Report", "Sub_Liste", "Sub_Teil" }, Directory.GetFiles(dir, "*.repx").Select(Path.GetFileNameWithoutExtension).OrderBy(n => n));
             Assert.Equal("Brief", XtraReport.FromFile(Repx("Kopie"), true).Name);
             Assert.Equal(new[] { "ReportHeader", "Detail", "ReportFooter" }, XtraReport.FromFile(Repx("Neuer Report"), true).Bands.Select(b => b.Name));
+        }
+
+        void Rename(int index, string name)
+        {
+            Reports.SelectedIndex = index;
+            Menu(dialog, "toolStripMenuItem3");
+            TextBox edit = Ui.All(Reports).OfType<TextBox>().First();
+            edit.Text = name;
+            dialog.GetType().GetMethod("EditDone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { edit, new KeyPressEventArgs('\r') });
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace Tests.reports
         public static void Drive(Action action, params Func<bool>[] steps)
         {
             int next = 0;
+            bool busy = false;
             error = null;
             Stopwatch watch = Stopwatch.StartNew();
             using (Timer timer = new Timer { Interval = 50 })
@@ -25,8 +26,12 @@ namespace Tests.reports
                 {
                     if (error != null || watch.Elapsed > TimeSpan.FromSeconds(20))
                         Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Close());
-                    else if (next < steps.Length)
-                        Run(() => next += steps[next]() ? 1 : 0);
+                    else if (next < steps.Length && !busy)
+                    {
+                        // Run from the message loop, not the tick: a message box the step opens leaves the timer ticking.
+                        busy = true;
+                        SynchronizationContext.Current.Post(_ => { Run(() => next += steps[next]() ? 1 : 0); busy = false; }, null);
+                    }
                 };
                 timer.Start();
                 action();

@@ -346,12 +346,12 @@ namespace garlaFen.SymerixDevExpress
 			if (e.Button == System.Windows.Forms.MouseButtons.Right)
 			{
 				// A click on an item shows the full menu; a click on empty space offers only a new
-				// report.
+				// report, with edit rights (the item menu is emptied without them).
 				if (listBox1.IndexFromPoint(e.Location) != -1)
 				{
 					this.contextMenuStrip1.Show(this.listBox1, e.Location);
 				}
-				else
+				else if (contextMenuStrip1.Items.Count > 0)
 				{
 					// context menu for empty list
 					MenuItem newReport = new MenuItem();
@@ -583,7 +583,11 @@ namespace garlaFen.SymerixDevExpress
 							// Replaced in place so positions in m_ReportPaths stay aligned with
 							// list box indices.
 							dlg.m_ReportPaths[dlg.m_ReportPaths.IndexOf(reportPath)] = newPath;
-							dlg.listBox1.Items[Index] = new ListBoxItem(newPath);
+							// A name made a sub report leaves the list, as in OnLoad.
+							if (dlg.IsSubReport(newPath))
+								dlg.listBox1.Items.RemoveAt(Index);
+							else
+								dlg.listBox1.Items[Index] = new ListBoxItem(newPath);
 						}
 					}
 					catch (Exception exc)
