@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Calmevex;
@@ -21,16 +20,10 @@ namespace Tests.calmevex
         [Fact]
         public void HostVisitsTheSampleMaterialsFirstThenObjectsBuildingsStoreysWallsRoofs()
         {
-            var start = new ProcessStartInfo("mono", "host.exe calmevex \"" + Sample + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Dir };
-            using (Process host = Process.Start(start))
-            {
-                string output = host.StandardOutput.ReadToEnd();
-                host.WaitForExit();
-                Assert.Equal(0, host.ExitCode);
-                Assert.Equal(new[] { "project", "material Brick", "material Roof tiles", "3-D object", "building", "storey Ground floor",
-                    "wall W1 (Front wall)", "opening", "wall W2 (Side wall)", "storey Attic", "wall W3 (Knee wall)", "roof", "3-D object",
-                    "material found: Brick", "material found: Roof tiles" }, output.TrimEnd().Replace("\r", "").Split('\n'));
-            }
+            string output = HostProcess.Run("calmevex \"" + Sample + "\"");
+            Assert.Equal(new[] { "project", "material Brick", "material Roof tiles", "3-D object", "building", "storey Ground floor",
+                "wall W1 (Front wall)", "opening", "wall W2 (Side wall)", "storey Attic", "wall W3 (Knee wall)", "roof", "3-D object",
+                "material found: Brick", "material found: Roof tiles" }, output.TrimEnd().Replace("\r", "").Split('\n'));
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -11,6 +10,7 @@ using devDept.Eyeshot.Translators;
 using devDept.Geometry;
 using devDept.Graphics;
 using garlaFen;
+using Tests;
 using Xunit;
 
 namespace tests.export
@@ -18,8 +18,6 @@ namespace tests.export
     [Collection("WinForms")]
     public class ExportTests
     {
-        static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
-
         /// <summary>Runs the host on a drawing of a line and two closed outlines (the textured material, listed first in the .mtl); returns the output folder.</summary>
         static string Host(string command, string outName)
         {
@@ -30,14 +28,7 @@ namespace tests.export
             string square = "0\nLWPOLYLINE\n70\n1\n10\n{0}\n20\n0\n10\n{1}\n20\n0\n10\n{1}\n20\n10\n10\n{0}\n20\n10\n";
             File.WriteAllText(Path.Combine(dir, "plan.dxf"), "0\nSECTION\n2\nENTITIES\n0\nLINE\n10\n0\n20\n-5\n11\n30\n21\n-5\n"
                 + string.Format(square, 0, 10) + string.Format(square, 20, 30) + "0\nENDSEC\n0\nEOF\n");
-            var start = new ProcessStartInfo("mono", $"host.exe {command} \"{Path.Combine(dir, "plan.dxf")}\" \"{Path.Combine(dir, outName)}\"")
-                { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Dir };
-            using (Process host = Process.Start(start))
-            {
-                host.StandardOutput.ReadToEnd();
-                host.WaitForExit();
-                Assert.Equal(0, host.ExitCode);
-            }
+            HostProcess.Run($"{command} \"{Path.Combine(dir, "plan.dxf")}\" \"{Path.Combine(dir, outName)}\"");
             return dir;
         }
 

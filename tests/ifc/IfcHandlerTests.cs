@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using garlaFen;
 using Xbim.Ifc;
@@ -28,16 +27,10 @@ namespace Tests.ifc
         {
             string file = Write("#1=IFCBUILDING('b',$,'House',$,$,$,$,$,.ELEMENT.,$,$,$);\n#2=IFCBUILDINGSTOREY('s',$,'Ground',$,$,$,$,$,.ELEMENT.,0.);\n"
                 + "#3=IFCWALL('w',$,'Wall',$,$,$,$,$);\n");
-            var start = new ProcessStartInfo("mono", "host.exe ifc \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
-            using (Process host = Process.Start(start))
-            {
-                string output = host.StandardOutput.ReadToEnd();
-                host.WaitForExit();
-                Assert.Equal(0, host.ExitCode);
-                Assert.Equal(new[] { "Site: Standard-Site", "Building: Standard-Gebäude", "Storey: Standard-Geschoss",
-                    "Aggregation: Standard-Site > House", "Aggregation: Standard-Site > Standard-Gebäude", "Aggregation: Standard-Gebäude > Ground",
-                    "Aggregation: Standard-Gebäude > Standard-Geschoss", "Containment: Standard-Geschoss > Wall" }, output.TrimEnd().Replace("\r", "").Split('\n'));
-            }
+            string output = HostProcess.Run("ifc \"" + file + "\"");
+            Assert.Equal(new[] { "Site: Standard-Site", "Building: Standard-Gebäude", "Storey: Standard-Geschoss",
+                "Aggregation: Standard-Site > House", "Aggregation: Standard-Site > Standard-Gebäude", "Aggregation: Standard-Gebäude > Ground",
+                "Aggregation: Standard-Gebäude > Standard-Geschoss", "Containment: Standard-Geschoss > Wall" }, output.TrimEnd().Replace("\r", "").Split('\n'));
         }
 
         [Fact]
