@@ -56,9 +56,9 @@ namespace tests.viewer
             SymerixModel model = LineModel();
             model.SymerixUnits = Units.Millimeters;
             model.Measure();
-            // 200 px show 400 mm = 0.4 m: the bar shows 1 m, 500 px long.
-            Assert.Equal("1Meter", Field(model, "scaleBarText"));
-            Assert.Equal(500, Field(model, "scaleBarLen"));
+            // 200 px show 400 mm = 0.4 m: the bar shows 40 cm, 200 px long.
+            Assert.Equal("40Zentimeter", Field(model, "scaleBarText"));
+            Assert.Equal(200, Field(model, "scaleBarLen"));
 
             model.SymerixUnits = Units.NotSupported;
             model.Measure();

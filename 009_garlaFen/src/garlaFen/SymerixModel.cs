@@ -533,7 +533,7 @@ namespace garlaFen
             double barMeters = desiredBarLenghtPx * WorldToMeter * UnitScaleFactor;
 
             // The decade picks the display unit. For 0.4 m, Log10 is about -0.4, which floors to
-            // -1, so the bar is shown in meters. Decades outside -6..5 are reported as not
+            // -1, so the bar is shown in centimeters. Decades outside -6..5 are reported as not
             // supported.
             double exp = Math.Floor(Math.Log10(barMeters));
 
@@ -543,19 +543,19 @@ namespace garlaFen
                 // with scaleBarSteps below happens in that unit.
                 case -6:
                 case -5:
+                case -4:
                     barMeters *= 1000000;
                     ScaleBarUnits = SymerixLinearUnitsType.Microns;
                     break;
-                case -4:
                 case -3:
                     barMeters *= 1000;
                     ScaleBarUnits = SymerixLinearUnitsType.Millimeters;
                     break;
                 case -2:
+                case -1:
                     barMeters *= 100;
                     ScaleBarUnits = SymerixLinearUnitsType.Centimeters;
                     break;
-                case -1:
                 case 0:
                 case 1:
                 case 2:
@@ -575,14 +575,14 @@ namespace garlaFen
             if (ScaleBarUnits != SymerixLinearUnitsType.NotSupported)
             {
                 // The nearest step wins. OrderBy is stable, so on a tie the smaller step listed
-                // first wins; for example 15 picks 10 over 20. For 0.4 m the nearest step is 1.
+                // first wins; for example 15 picks 10 over 20. For 0.4 m = 40 cm the nearest step is 40.
                 int optimum = scaleBarSteps.OrderBy(it => Math.Abs(it - barMeters)).First();
 
                 if (barMeters == 0)
                     barMeters = 1;
 
-                // The bar is stretched or shrunk so it shows exactly the chosen step. Example: 1 *
-                // 200 / 0.4 = 500 px labelled "1Meter". For 4 mm the step is 1 and the bar is 50
+                // The bar is stretched or shrunk so it shows exactly the chosen step. Example: 40 *
+                // 200 / 40 = 200 px labelled "40Zentimeter". For 4 mm the step is 1 and the bar is 50
                 // px.
                 scaleBarLen = (int)(((optimum * defaultScaleBarLen) / barMeters));
 
