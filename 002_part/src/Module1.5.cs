@@ -169,6 +169,7 @@ internal unsafe partial class Module1
             if (block == null)
             {
                 odior_fclose(reader);
+                return null;
             }
             *SlotShortField(reader, slot, SlotBytes) = 0;
             *SlotIntField(reader, slot, SlotLru) = -1;
@@ -296,6 +297,13 @@ internal unsafe partial class Module1
             // marks end-of-file below.
             if (bytesRead != -1)
             {
+                break;
+            }
+            if (retry)
+            {
+                // A second failure in a row ends the file here: no bytes, so end-of-file is set below.
+                bytesRead = 0;
+                *SlotShortField(f, chosen, SlotBytes) = 0;
                 break;
             }
             retry = true;

@@ -24,6 +24,7 @@ namespace Eyeshot
             if (disposing)
             {
                 ReleaseResources();
+                base.Dispose(true);
                 return;
             }
             base.Dispose(false);

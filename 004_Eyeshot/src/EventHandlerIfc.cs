@@ -42,6 +42,7 @@ namespace Eyeshot
             if (disposing)
             {
                 ReleaseResources();
+                base.Dispose(true);
                 return;
             }
             base.Dispose(false);

@@ -73,12 +73,12 @@ namespace seldaLio
             }
         }
 
-        static void Main(string[] args)
+        static int Main(string[] args)
         {
             if (args.Length != 2)
             {
                 Console.WriteLine("usage: seldaLio <path.rpt> --DataSet=<data set name>");
-                return;
+                return 1;
             }
 #if DEBUG
             Debug.Listeners.Add(new TextWriterTraceListener(@"seldaLio.log"));
@@ -122,8 +122,10 @@ namespace seldaLio
             }
             catch (Exception e)
             {
-                Debug.WriteLine(e);
+                Trace.WriteLine(e);
+                return 1;
             }
+            return 0;
         }
     }
 }

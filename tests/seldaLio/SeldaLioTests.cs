@@ -16,6 +16,8 @@ namespace Tests.seldaLio
             Directory.Delete(dir, true);
         }
 
+        int exitCode;
+
         // Runs Main in the temp folder, where the DEBUG build writes seldaLio.log.
         string Run(params string[] args)
         {
@@ -26,7 +28,7 @@ namespace Tests.seldaLio
             Console.SetOut(output);
             try
             {
-                Assembly.Load("seldaLio").EntryPoint.Invoke(null, new object[] { args });
+                exitCode = (int)Assembly.Load("seldaLio").EntryPoint.Invoke(null, new object[] { args });
             }
             finally
             {
@@ -45,6 +47,7 @@ namespace Tests.seldaLio
   <Section Name=""Details""><Subreport Name=""Lines""><Table Name=""Lines""/></Subreport></Section></Report>");
 
             Run(report, "--DataSet=Shop");
+            Assert.Equal(0, exitCode);
 
             var tables = XDocument.Load(report).Descendants("Table").ToList();
             Assert.Equal(new[] { "Orders", "Customers", "Lines" }, tables.Select(t => (string)t.Attribute("Name")));
@@ -63,6 +66,21 @@ namespace Tests.seldaLio
         public void WrongArgumentCountPrintsUsage()
         {
             Assert.Contains("usage: seldaLio <path.rpt> --DataSet=<data set name>", Run("orders.rpt"));
+            Assert.Equal(1, exitCode);
+        }
+
+        [Fact]
+        public void MalformedDataSetArgumentOrMissingReportFails()
+        {
+            string report = Path.Combine(dir, "orders.rpt");
+            File.WriteAllText(report, "<Report><Table Name=\"Orders\"/></Report>");
+
+            Run(report, "--DataSet");
+            Assert.Equal(1, exitCode);
+            Assert.Equal("<Report><Table Name=\"Orders\"/></Report>", File.ReadAllText(report));
+
+            Run(Path.Combine(dir, "missing.rpt"), "--DataSet=Shop");
+            Assert.Equal(1, exitCode);
         }
     }
 }
