@@ -198,12 +198,14 @@ namespace garlaFen
                     return false;
 
                 var mtp = planeNormals.ToArray();
-                // Only the first entry is checked against the other two. The second and third are
-                // never compared with each other.
+                // All three directions must be pairwise orthogonal for the hull to be a box.
                 if (!Vector3D.AreOrthogonal(mtp[0], mtp[1]))
                     return false;
 
                 if (!Vector3D.AreOrthogonal(mtp[0], mtp[2]))
+                    return false;
+
+                if (!Vector3D.AreOrthogonal(mtp[1], mtp[2]))
                     return false;
 
                 // The hull must have the same mesh nature as the source primitive before both are
@@ -260,18 +262,17 @@ namespace garlaFen
                         return false;
                     var path = sectionCurves[0] as LinearPath;
                     List<Point3D> hole = new List<Point3D>();
-                    hole.AddRange(path.Vertices);
-                    // Every section vertex is added twice: the raw path vertices first, then again
-                    // after duplicate removal, so a hole list holds both sets back to back.
+                    // The hole outline is the section's vertices after duplicate removal.
                     hole.AddRange(Utility.RemoveDuplicates(path.Vertices));
                     holes.Add(hole);
                 }
             }
             catch (Exception ex)
             {
-                // Exceptions are reported and swallowed. The result then depends only on how many
-                // holes were collected before the throw.
+                // Exceptions are reported and the method fails, even when earlier pieces already
+                // produced holes.
                 Assert(ex);
+                return false;
             }
             return holes.Count > 0;
         }

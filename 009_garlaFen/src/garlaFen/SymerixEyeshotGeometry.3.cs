@@ -499,7 +499,10 @@ namespace garlaFen
                     wallCenterP = Point3D.MidPoint(fillingLeftP, fillingRightP);
                 }
 
+                // Flattened to top view like the radius vectors, so the hole frame below stays
+                // upright when the arc center and the filling lie at different heights.
                 var wallCenterDir = new Vector3D(Wall_ArcCenterP, wallCenterP);
+                wallCenterDir.Z = 0;
                 wallCenterDir.Normalize();
                 // wallCenterPlane runs through the arc center and the middle of the opening, so a
                 // point's distance to it is its top-view offset across the opening.

@@ -747,12 +747,15 @@ namespace garlaFen
         }
 
         /// <summary>
-        /// Reverses brPath in place, so the caller's list is changed, then multiplies the full
-        /// transformations from outermost to innermost.
+        /// brPath starts with the reference the search began from (the outermost), followed by the
+        /// references GetTransformationPath found, innermost to outermost. Those are reversed in
+        /// place, so the caller's list is changed, then the full transformations are multiplied
+        /// from outermost to innermost.
         /// </summary>
         private static Transformation GetTransformationPathResult(EventHandlerIfc eventHandlerIfc, List<BlockReference> brPath)
         {
-            brPath.Reverse();
+            if (brPath.Count > 1)
+                brPath.Reverse(1, brPath.Count - 1);
 
             Transformation resultTransformation = new Identity();
             foreach (var br in brPath)

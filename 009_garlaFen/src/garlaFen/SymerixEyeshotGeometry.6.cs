@@ -242,6 +242,9 @@ namespace garlaFen
                 }
 
                 hasAxis = axisPoints.Count() == 2;
+                // Points of an unusable axis are dropped, so the fallback starts from an empty list.
+                if (!hasAxis)
+                    axisPoints.Clear();
 
                 var meshes = new List<devDept.Eyeshot.Entities.Mesh>();
                 List<devDept.Eyeshot.Entities.Mesh> meshesClosed = null;

@@ -350,9 +350,11 @@ namespace garlaFen
                 {
                     return ret;
                 }
-                // For an open path the last point is used as the previous point of the first, so
-                // the path is still treated as wrapping around.
-                _0 = removedIdenticalPts.Count - 1;
+                // For an open path a copy of the first point is appended, so the path is still
+                // treated as wrapping around: the last point is the previous point of the first,
+                // and the first is the next point of the last.
+                removedIdenticalPts.Add(removedIdenticalPts.First());
+                _0 = removedIdenticalPts.Count - 2;
                 _1 = 0;
                 _2 = 1;
             }
