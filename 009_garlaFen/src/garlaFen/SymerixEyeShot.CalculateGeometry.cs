@@ -630,12 +630,12 @@ namespace garlaFen
     /// <returns></returns>
     public static bool GetCoordinateSystem(Xbim.Common.Geometry.XbimMatrix3D m, out Point3D origin, out Vector3D xAxis, out Vector3D yAxis, out Vector3D zAxis)
     {
-      // The columns of the matrix are read as the axes and the fourth column as the translation;
+      // The rows of the matrix are read as the axes and the fourth row as the translation;
       // the method always returns true.
-      xAxis = new Vector3D(m.M11, m.M21, m.M31); // M11, M21, M31
-      yAxis = new Vector3D(m.M12, m.M22, m.M32); // M12, M22, M32
-      zAxis = new Vector3D(m.M13, m.M23, m.M33); // M13, M23, M33
-      origin = new Point3D(m.M14, m.M24, m.M34); // M14, M24, M34
+      xAxis = new Vector3D(m.M11, m.M12, m.M13); // M11, M12, M13
+      yAxis = new Vector3D(m.M21, m.M22, m.M23); // M21, M22, M23
+      zAxis = new Vector3D(m.M31, m.M32, m.M33); // M31, M32, M33
+      origin = new Point3D(m.M41, m.M42, m.M43); // M41, M42, M43
       return true;
     }
 

@@ -695,7 +695,7 @@ namespace garlaFen
             if (startAngle < endAngle) // here angles clockwise negative
                 angleLENGTH = endAngle - startAngle;
             else
-                angleLENGTH = planeAngleInDegree ? (360.0 - (startAngle - endAngle)) : (startAngle - endAngle);
+                angleLENGTH = planeAngleInDegree ? (360.0 - (startAngle - endAngle)) : (2.0 * Math.PI - (startAngle - endAngle));
 
             if (!planeAngleInDegree)
                 return radius * angleLENGTH;

@@ -104,7 +104,11 @@ namespace garlaFen
                     }
                 }
                 // This needs a second distinct vertex; if all vertices are equal within 0.0001,
-                // index 1 does not exist.
+                // the region is skipped like one with fewer than three corners.
+                if (outerContour.Count < 2)
+                {
+                    return null;
+                }
                 var v1 = (outerContour[1] - outerContour[0]).AsVector;
                 v1.Normalize();
 
@@ -127,6 +131,7 @@ namespace garlaFen
                         }
 
                         outerContour.Add(outerContourPts[ix]);
+                        v1 = v2;
                     }
                 }
 
@@ -150,13 +155,13 @@ namespace garlaFen
         }
 
         /// <summary>
-        /// Builds a frame whose X axis is dirInPlane, whose Y axis is their cross product and whose
-        /// Z axis is the plane normal; dirInPlane is assumed to be unit length and perpendicular to
-        /// planeNormal, since only the Y axis is normalized here.
+        /// Builds a frame whose X axis is dirInPlane, whose Y axis is the normal crossed with
+        /// dirInPlane and whose Z axis is the plane normal; dirInPlane is assumed to be unit length
+        /// and perpendicular to planeNormal, since only the Y axis is normalized here.
         /// </summary>
         private static Transformation GetPlaneToWorldTransf(Point3D planeOrig, Vector3D planeNormal, Vector3D dirInPlane)
         {
-            var planeCoordSys2 = Vector3D.Cross(dirInPlane, planeNormal);
+            var planeCoordSys2 = Vector3D.Cross(planeNormal, dirInPlane);
             planeCoordSys2.Normalize();
             return new Transformation(planeOrig, dirInPlane, planeCoordSys2, planeNormal);
         }
@@ -256,6 +261,16 @@ namespace garlaFen
                     SortedDictionary<Point3D, int> pointMap;
                     while (edges.TryGetValue(outerContourLong.Last(), out pointMap))
                     {
+                        if (0 == pointMap.Count())
+                        {
+                            if (!edges.Remove(outerContourLong.Last()))
+                            {
+                                noContours = true;
+                                break;
+                            }
+                            continue;
+                        }
+
                         var mapPair = pointMap.Last();
                         if (1 == pointMap.Count())
                         {
@@ -549,7 +564,7 @@ namespace garlaFen
                     SortedDictionary<Point3D, int> pointMap;
                     while (edges.TryGetValue(outerContourLong.Last(), out pointMap))
                     {
-                        // Unlike the outer contour walk, an empty successor map is removed here
+                        // As in the outer contour walk, an empty successor map is removed here
                         // and the walk continues from the same point, which then ends the walk
                         // because its key is gone.
                         if (0 == pointMap.Count())

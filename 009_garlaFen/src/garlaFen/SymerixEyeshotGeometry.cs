@@ -58,6 +58,7 @@ namespace garlaFen
 		public static bool GetWallSectionByUnion(List<Mesh> meshes, Plane plane, ref List<Point3D> points, double eps)
 		{
 			var regions = new List<Region>();
+			Mesh unionMesh = null;
 			int i = -1;
 			foreach (var mesh in meshes)
 			{
@@ -74,6 +75,10 @@ namespace garlaFen
 					continue;
 				var regs = UtilityEx.DetectRegionsFromContours(sections, eps).ToList();
 				regions.AddRange(regs);
+				if (unionMesh == null)
+					unionMesh = mesh.Clone() as Mesh;
+				else
+					unionMesh.MergeWith(mesh, false);
 			}
 			{
 				var outerContours = new List<ICurve>();
@@ -94,8 +99,9 @@ namespace garlaFen
 							tmp.Add(points[pt]);
 						points = tmp;
 					}
-					// Only the first mesh's bounding box is used to check the union outline.
-					var res1 = VerifySection2DBBox(meshes[0], new List<List<Point3D>> {points}, 0.001);
+					// The union outline is checked against the bounding box of all meshes cut by the
+					// plane.
+					var res1 = VerifySection2DBBox(unionMesh, new List<List<Point3D>> {points}, 0.001);
 					var res2 = res1 ? Utility.IsPolygonDegenerated(points) : false;
 					if (!res1 || res2)
 					{

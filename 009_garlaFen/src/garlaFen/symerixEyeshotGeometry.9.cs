@@ -314,10 +314,8 @@ namespace garlaFen
                         bool found = false;
                         for (int j = 0; j < groupedOverlappingFacesByPolygon.Count; ++j)
                         {
-                            // Face i is compared with kvp.Value[j], not with the first face of
-                            // group j. Since j counts groups, this pairs it with the face at that
-                            // same position in the normal group.
-                            if (PolygonOverlap(kvp.Value[i].wcsPolygon, kvp.Value[j].wcsPolygon))
+                            // Face i is compared with the first face of group j.
+                            if (PolygonOverlap(kvp.Value[i].wcsPolygon, groupedOverlappingFacesByPolygon[j][0].wcsPolygon))
                             {
                                 groupedOverlappingFacesByPolygon[j].Add(kvp.Value[i]);
                                 found = true;
@@ -368,7 +366,7 @@ namespace garlaFen
                         bool found = false;
                         for (int j = 0; j < groupedOverlappingFacesByPolygon.Count; ++j)
                         {
-                            if (PolygonOverlap(kvp.Value[i].wcsPolygon, kvp.Value[j].wcsPolygon))
+                            if (PolygonOverlap(kvp.Value[i].wcsPolygon, groupedOverlappingFacesByPolygon[j][0].wcsPolygon))
                             {
                                 groupedOverlappingFacesByPolygon[j].Add(kvp.Value[i]);
                                 found = true;
@@ -444,7 +442,7 @@ namespace garlaFen
                     List<double> distList = new List<double>();
                     List<int> closestDownIndexesList = new List<int>();
 
-                    double closestDist = 0;
+                    double closestDist = double.MinValue;
                     for (int k = 0; k < closestOuterFacingDownIndexesList.Count; ++k)
                     {
                         int idx = closestOuterFacingDownIndexesList[k];
@@ -456,10 +454,9 @@ namespace garlaFen
                             outerFacingDownFacesData[idx].CreateWcsPolygon2D();
 
                         // Several down faces qualify here, so only those whose XY footprint
-                        // overlaps this up face are kept. Among those, the one at the smallest
-                        // signed distance wins, and ties within 1E-4 are all kept. closestDist
-                        // starts at 0, so only distances below 0 can replace it: with distances
-                        // -0.3 and -0.1, -0.3 is kept.
+                        // overlaps this up face are kept. Among those, the one closest below the
+                        // up face, at the largest signed distance, wins, and ties within 1E-4 are
+                        // all kept: with distances -0.3 and -0.1, -0.1 is kept.
                         if (true == PolygonOverlap(outerFacingUpFacesData[i].wcsPolygon, outerFacingDownFacesData[idx].wcsPolygon))
                         {
                             var dist = plane.DistanceTo(outerFacingDownFacesData[idx].WcsOuterContour[0]);
@@ -470,7 +467,7 @@ namespace garlaFen
                                 closestDownIndexesList.Add(idx);
                                 continue;
                             }
-                            else if (1 == cmp)
+                            else if (-1 == cmp)
                             {
                                 closestDownIndexesList.Clear();
                                 closestDownIndexesList.Add(idx);
@@ -606,6 +603,7 @@ namespace garlaFen
                     //controllo se ogni punti esterno cade all'interno del contorno esterno
                     //e salvo un contatore e quando è uguale al totale, ho il risultato che mi serve
                     int count = 0;
+                    List<int> matched = new List<int>();
                     for (int i = 0; i < botOuterConters.Count; i += 2)
                     {
                         List<Point3D> pts = new List<Point3D>();
@@ -616,12 +614,12 @@ namespace garlaFen
                         {
                             for (int j = 0; j < checks.Count; j++)
                             {
-                                if (poly.IsPointInside(checks[j]))
+                                if (!matched.Contains(j) && poly.IsPointInside(checks[j]))
                                 {
+                                    matched.Add(j);
                                     ++count;
                                     // Success needs one matched check point per top pair. A check
-                                    // point that falls inside several hulls is counted more than
-                                    // once.
+                                    // point that falls inside several hulls is counted only once.
                                     if (count == topOuterConters.Count / 2)
                                     {
                                         //tutti i punti hanno combaciato
