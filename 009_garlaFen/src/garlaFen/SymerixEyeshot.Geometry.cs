@@ -191,16 +191,16 @@ namespace garlaFen
 					return result(true);
 				}
 
-				// Each sloped face needs another face lying in the same plane with the opposite
+				// Each sloped face needs a later face lying in the same plane with the opposite
 				// normal (components summing to near zero); the first face without such a partner
-				// makes the wall incompatible. A face never partners itself, as its normal doubles.
+				// makes the wall incompatible.
 				Plane plane = new Plane();
 				for (int ii=0; ii < facesHelper.Count(); ii++)
 				{
 					plane.Origin = facesHelper[ii].Item3;
 					plane.AxisZ = facesHelper[ii].Item2;
 					bool parallelFace = false;
-					for (int j=0; j < facesHelper.Count(); j++)
+					for (int j=ii+1; j < facesHelper.Count(); j++)
 					{
 						double d = plane.DistanceTo(facesHelper[j].Item3);
 						if (System.Math.Abs(d) > minWallLength) continue;
@@ -366,13 +366,14 @@ namespace garlaFen
 			}
 
 			/// <summary>
-			/// Snapping to a multiple of the precision would give values on either side of a
-			/// rounding midpoint different hashes while Equals reports them as equal, so every
-			/// value shares one bucket and Equals alone decides.
+			/// The hash snaps the value to a multiple of the precision so that near values can
+			/// share a bucket. Example with precision 0.01: 1.234 and 1.236 both become 1.23 and
+			/// 1.24. Values on either side of a rounding midpoint can still differ in hash while
+			/// Equals reports them as equal.
 			/// </summary>
 			public int GetHashCode(double obj)
 			{
-				return 0;
+				return (System.Math.Round(obj / _precision) * _precision).GetHashCode();
 			}
 		}
 
