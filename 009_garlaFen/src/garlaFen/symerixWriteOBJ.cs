@@ -83,6 +83,7 @@ namespace garlaFen
                                 outFilePathFwobj += texNameFwobj;
                                 outFilePathFwobj += convertedTextureSuffix;
                                 textureBitmap.Save(outFilePathFwobj);
+                                textureBitmap.Dispose();
                             }
                             // The name is recorded even when no bitmap exists, so a missing
                             // texture is not looked up again.
@@ -98,8 +99,9 @@ namespace garlaFen
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception eFwobj)
             {
+                System.Windows.Forms.MessageBox.Show(eFwobj.Message);
             }
         }
     }

@@ -47,17 +47,17 @@ namespace garlaFen
                 {
                     string htmlFwwgl = File.ReadAllText(FileName);
                     StringCollection mateNamesFwwgl = new StringCollection();
-                    SortedSet<string> badBlockNamesFwwgl = null;
+                    List<string> badBlockNamesFwwgl = null;
                     if (!string.IsNullOrEmpty(Log))
                     {
-                        badBlockNamesFwwgl = new SortedSet<string>();
+                        badBlockNamesFwwgl = new List<string>();
                         const string badBlockIntroductionFwwgl = "Errors writing the Block ";
                         int bbiiFwwgl = Log.IndexOf(badBlockIntroductionFwwgl);
                         while (-1 != bbiiFwwgl)
                         {
                             bbiiFwwgl += badBlockIntroductionFwwgl.Length;
                             string blockNameFwwgl = "";
-                            while (Log[bbiiFwwgl] != '\r' && Log[bbiiFwwgl] != '\n')
+                            while (bbiiFwwgl < Log.Length && Log[bbiiFwwgl] != '\r' && Log[bbiiFwwgl] != '\n')
                             {
                                 blockNameFwwgl += Log[bbiiFwwgl].ToString();
                                 bbiiFwwgl++;
@@ -184,6 +184,7 @@ namespace garlaFen
             {
                 errorMesCopyFwwgl += eFwwgl.ToString();
             }
+            if (errorMesCopyFwwgl.Length > 0) System.Windows.Forms.MessageBox.Show(errorMesCopyFwwgl);
             if (WriteDataFwwgl != null && WriteDataFwwgl.TextureMapFwgld != null) WriteDataFwwgl.TextureMapFwgld.ClearFwgltm();
         }
     }
