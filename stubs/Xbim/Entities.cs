@@ -30,6 +30,11 @@ namespace Xbim.Ifc4.Interfaces
     {
         IfcSlabTypeEnum? PredefinedType { get; }
     }
+
+    public partial interface IIfcRelContainedInSpatialStructure : IIfcRoot
+    {
+        IEnumerable<IIfcProduct> RelatedElements { get; }
+    }
 }
 
 namespace Xbim.Ifc4
@@ -79,10 +84,12 @@ namespace Xbim.Ifc4
         public List<IfcRoot> RelatedObjects { get; } = new List<IfcRoot>();
     }
 
-    public class IfcRelContainedInSpatialStructure : IfcRoot
+    public class IfcRelContainedInSpatialStructure : IfcRoot, IIfcRelContainedInSpatialStructure
     {
         public List<IfcProduct> RelatedElements { get; } = new List<IfcProduct>();
         public IfcSpatialStructureElement RelatingStructure { get; set; }
+
+        IEnumerable<IIfcProduct> IIfcRelContainedInSpatialStructure.RelatedElements => RelatedElements;
     }
 
     public class IfcOwnerHistory : PersistEntity
@@ -160,6 +167,32 @@ namespace Xbim.Ifc2x3
     {
         public string Id { get; set; }
         public string Name { get; set; }
+    }
+}
+
+namespace Xbim.Ifc4.UtilityResource
+{
+    public partial struct IfcGloballyUniqueId
+    {
+        private const string Digits = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz_$";
+
+        /// <summary>The compressed IFC form of a GUID: its 128 bits, in the order of its text form, as 22 base-64
+        /// digits, most significant first; the first digit holds only the top 2 bits.</summary>
+        public static string ConvertToBase64(System.Guid guid)
+        {
+            byte[] b = guid.ToByteArray();
+            byte[] bits = { b[3], b[2], b[1], b[0], b[5], b[4], b[7], b[6], b[8], b[9], b[10], b[11], b[12], b[13], b[14], b[15] };
+            var chars = new char[22];
+            // Digit i holds bits 6i-4 to 6i+1 of the 128, counted from the top; those before bit 0 are zero.
+            for (int i = 0; i < chars.Length; i++)
+            {
+                int value = 0;
+                for (int bit = i * 6 - 4; bit < i * 6 + 2; bit++)
+                    value = value << 1 | (bit >= 0 ? bits[bit >> 3] >> (7 - (bit & 7)) & 1 : 0);
+                chars[i] = Digits[value];
+            }
+            return new string(chars);
+        }
     }
 }
 

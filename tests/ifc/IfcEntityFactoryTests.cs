@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using garlaFen.SymerixEyeshot;
 using Xbim.Common;
 using Xbim.Ifc;
@@ -68,6 +69,39 @@ END-ISO-10303-21;
             Assert.Same(storey, contained.RelatingStructure);
             Assert.Same(ownerHistory, contained.OwnerHistory);
             Assert.Equal(new[] { "W", "R" }, contained.RelatedElements.Select(e => e.Name));
+        }
+
+        [Fact]
+        public void GivesTheNewEntitiesCompressedGlobalIds()
+        {
+            var store = Open("IFC4");
+            var factory = new IfcEntityFactory(store);
+            var ownerHistory = factory.CreateOwnerHistory();
+            factory.CreateDefaultStorey(ownerHistory, factory.CreateDefaultBuilding(ownerHistory, factory.CreateDefaultSite(ownerHistory)));
+
+            // The file's seven entities keep their ids; the site, building, storey and their five relationships get
+            // 22 base-64 digits, the first of them 0 to 3.
+            var ids = store.Instances.OfType<IfcRoot>().Select(e => e.GlobalId).ToList();
+            Assert.Equal(8, ids.Count(id => Regex.IsMatch(id, "^[0-3][0-9A-Za-z_$]{21}$")));
+            Assert.Equal(15, ids.Distinct().Count());
+        }
+
+        [Fact]
+        public void SecondStructureTakesNothingThatHasAParent()
+        {
+            var store = Open("IFC4");
+            var factory = new IfcEntityFactory(store);
+            var ownerHistory = factory.CreateOwnerHistory();
+            var storey = factory.CreateDefaultStorey(ownerHistory, factory.CreateDefaultBuilding(ownerHistory, factory.CreateDefaultSite(ownerHistory)));
+
+            var site = factory.CreateDefaultSite(ownerHistory);
+            var building = factory.CreateDefaultBuilding(ownerHistory, site);
+            factory.CreateDefaultStorey(ownerHistory, building);
+
+            // Buildings, storeys and products placed by the first run stay where they are.
+            Assert.Equal(new[] { "Standard-Gebäude" }, Parts(store, site));
+            Assert.Equal(new[] { "Standard-Geschoss" }, Parts(store, building));
+            Assert.Same(storey, store.Instances.OfType<IfcRelContainedInSpatialStructure>().Single().RelatingStructure);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xbim.Ifc;
 using Xbim.Ifc4.Interfaces;
+using Xbim.Ifc4.UtilityResource;
 using Xbim.Common;
 using Xbim.Common.Metadata;
 using Xbim.Common.Step21;
@@ -146,10 +147,10 @@ namespace garlaFen.SymerixEyeshot
                     // The change action value is an enum from the model's own schema assembly, so
                     // it is produced by GetVersionedType rather than written here directly.
                     ownerHistory.ChangeAction = GetVersionedType(IfcTypeEnum.ChangeAction);
-                    // Creation date is stored as whole seconds since 1970-01-01, counted from
-                    // local time rather than UTC; a moment ten seconds after that origin gives 10.
+                    // Creation date is stored as whole seconds since 1970-01-01 UTC; a moment ten
+                    // seconds after that origin gives 10.
                     // The int cast overflows for dates after early 2038.
-                    ownerHistory.CreationDate = (int)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds;
+                    ownerHistory.CreationDate = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
 
                     txn.Commit();
 
@@ -160,7 +161,7 @@ namespace garlaFen.SymerixEyeshot
                     // On any failure every entity made in this transaction is discarded and the
                     // caller gets null, so callers must check the result before passing it on.
                     txn.RollBack();
-                    Console.WriteLine($"Exception: {ex.Message}", true);
+                    Console.WriteLine($"Exception: {ex.Message}");
                     return null;
                 }
             }
@@ -193,7 +194,7 @@ namespace garlaFen.SymerixEyeshot
 
                     //Create and initialise the Site
                     dynamic ifcSite = _db.Instances.New(_siteType.Type);
-                    ifcSite.GlobalId = Guid.NewGuid().ToString("N");
+                    ifcSite.GlobalId = IfcGloballyUniqueId.ConvertToBase64(Guid.NewGuid());
                     ifcSite.OwnerHistory = GetVersionedType(IfcTypeEnum.OwnerHistory, ownerHistory);
                     ifcSite.Name = "Standard-Site";
                     ifcSite.Description = "Automatically created default site";
@@ -205,14 +206,14 @@ namespace garlaFen.SymerixEyeshot
                     // the model.
                     txn.Commit();
 
-                    // Aggregate existing buildings into the Site
-                    var buildings = _db.Instances.OfType<IIfcBuilding>().ToList();
+                    // Aggregate existing buildings into the Site, those not already part of an aggregation
+                    var buildings = _db.Instances.OfType<IIfcBuilding>().Where(b => !b.Decomposes.Any()).ToList();
                     if (buildings.Any())
                     {
                         // If the relationship fails, CreateRelationship rolls back only its own
                         // transaction and reports on the console; the site stays committed and is
                         // still returned.
-                        CreateRelationship(IfcRelationType.Aggregation, ifcSite, buildings);
+                        CreateRelationship(IfcRelationType.Aggregation, ifcSite, buildings, ownerHistory);
                     }
 
                     return ifcSite;
@@ -222,7 +223,7 @@ namespace garlaFen.SymerixEyeshot
                     // When the exception comes after the commit, the site is already stored, yet
                     // the method still returns null.
                     txn.RollBack();
-                    Console.WriteLine($"Exception: {ex.Message}", true);
+                    Console.WriteLine($"Exception: {ex.Message}");
                     return null;
                 }
             }
@@ -256,7 +257,7 @@ namespace garlaFen.SymerixEyeshot
 
                     // Create and initialise the Building
                     dynamic ifcBuilding = _db.Instances.New(_buildingType.Type);
-                    ifcBuilding.GlobalId = Guid.NewGuid().ToString("N");
+                    ifcBuilding.GlobalId = IfcGloballyUniqueId.ConvertToBase64(Guid.NewGuid());
                     ifcBuilding.OwnerHistory = GetVersionedType(IfcTypeEnum.OwnerHistory, ownerHistory);
                     ifcBuilding.Name = "Standard-Gebäude";
                     ifcBuilding.Description = "Automatisch erstelltes Standardgebäude";
@@ -265,7 +266,8 @@ namespace garlaFen.SymerixEyeshot
 
                     // Create a IfcRelAggregates and insert Building in Site
                     dynamic relAgg = _db.Instances.New(_relAggregatesType.Type);
-                    relAgg.GlobalId = Guid.NewGuid().ToString("N");
+                    relAgg.GlobalId = IfcGloballyUniqueId.ConvertToBase64(Guid.NewGuid());
+                    relAgg.OwnerHistory = GetVersionedType(IfcTypeEnum.OwnerHistory, ownerHistory);
                     // The site is passed as a bare IPersistEntity and is converted to the schema's
                     // entity type before assignment, because the dynamic setter needs the concrete
                     // type.
@@ -278,11 +280,11 @@ namespace garlaFen.SymerixEyeshot
                     // open its own transaction.
                     txn.Commit();
 
-                    // Aggregate existing storeys into the Building
-                    var storeys = _db.Instances.OfType<IIfcBuildingStorey>().ToList();
+                    // Aggregate existing storeys into the Building, those not already part of an aggregation
+                    var storeys = _db.Instances.OfType<IIfcBuildingStorey>().Where(s => !s.Decomposes.Any()).ToList();
                     if (storeys.Any())
                     {
-                        CreateRelationship(IfcRelationType.Aggregation, ifcBuilding, storeys);
+                        CreateRelationship(IfcRelationType.Aggregation, ifcBuilding, storeys, ownerHistory);
                     }
 
                     return ifcBuilding;
@@ -290,7 +292,7 @@ namespace garlaFen.SymerixEyeshot
                 catch (Exception ex)
                 {
                     txn.RollBack();
-                    Console.WriteLine($"Exception: {ex.Message}", true);
+                    Console.WriteLine($"Exception: {ex.Message}");
                     return null;
                 }
             }
@@ -324,7 +326,7 @@ namespace garlaFen.SymerixEyeshot
 
                     // Create and initialise the Storey
                     dynamic ifcStorey = _db.Instances.New(_storeyType.Type);
-                    ifcStorey.GlobalId = Guid.NewGuid().ToString("N");
+                    ifcStorey.GlobalId = IfcGloballyUniqueId.ConvertToBase64(Guid.NewGuid());
                     ifcStorey.OwnerHistory = GetVersionedType(IfcTypeEnum.OwnerHistory, ownerHistory);
                     ifcStorey.Name = "Standard-Geschoss";
                     ifcStorey.Description = "Automatisch erstelltes Standard-Geschoss";
@@ -335,7 +337,8 @@ namespace garlaFen.SymerixEyeshot
 
                     // Create a IfcRelAggregates and insert Storey in Building
                     dynamic relAgg = _db.Instances.New(_relAggregatesType.Type);
-                    relAgg.GlobalId = Guid.NewGuid().ToString("N");
+                    relAgg.GlobalId = IfcGloballyUniqueId.ConvertToBase64(Guid.NewGuid());
+                    relAgg.OwnerHistory = GetVersionedType(IfcTypeEnum.OwnerHistory, ownerHistory);
                     relAgg.RelatingObject = GetVersionedType(IfcTypeEnum.Entity, building);
                     // The storey is added to its building within this transaction;
                     // CreateDefaultBuilding adds the building without this conversion.
@@ -346,13 +349,13 @@ namespace garlaFen.SymerixEyeshot
                     // Contain other elements in the Storey
                     var products = _db.Instances.OfType<IIfcProduct>()
                         .Where(p => !(p is IIfcSite) && !(p is IIfcBuilding) && !(p is IIfcBuildingStorey)
-                        && !p.Decomposes.Any()); // Only elements not already part of an aggregation
+                        && !p.Decomposes.Any() // Only elements not already part of an aggregation
+                        && !_db.Instances.OfType<IIfcRelContainedInSpatialStructure>().Any(r => r.RelatedElements.Contains(p))); // nor already contained in a spatial structure
 
                     if (products.Any())
                     {
-                        // Only this containment relationship receives the owner history; the
-                        // aggregation calls in the site and building methods pass none, so their
-                        // relationships have no owner history.
+                        // The containment relationship receives the owner history, as the
+                        // aggregations in the site and building methods do.
                         CreateRelationship(IfcRelationType.Containment, ifcStorey, products, ownerHistory);
                     }
 
@@ -361,7 +364,7 @@ namespace garlaFen.SymerixEyeshot
                 catch (Exception ex)
                 {
                     txn.RollBack();
-                    Console.WriteLine($"Exception: {ex.Message}", true);
+                    Console.WriteLine($"Exception: {ex.Message}");
                     return null;
                 }
             }
@@ -391,7 +394,7 @@ namespace garlaFen.SymerixEyeshot
                     Type relType = relationTypeEnum == IfcRelationType.Aggregation ?
                                   _relAggregatesType.Type : _relContainedType.Type;
                     dynamic relationship = _db.Instances.New(relType);
-                    relationship.GlobalId = Guid.NewGuid().ToString("N");
+                    relationship.GlobalId = IfcGloballyUniqueId.ConvertToBase64(Guid.NewGuid());
 
                     // Owner history is optional here, so the relationship is created without one
                     // when none is given.
@@ -426,7 +429,7 @@ namespace garlaFen.SymerixEyeshot
                     // Failures are swallowed after rollback and the method returns normally, so
                     // callers cannot tell whether the relationship was created.
                     txn.RollBack();
-                    Console.WriteLine($"Exception: {ex.Message}", true);
+                    Console.WriteLine($"Exception: {ex.Message}");
                 }
             }
         }
