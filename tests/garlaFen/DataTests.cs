@@ -77,6 +77,26 @@ INSERT INTO Autotexte VALUES ('Gruss','Hallo',1),(NULL,'ohne',2),('Ort','Bonn',N
         }
 
         [Fact]
+        public void UpdateNeedsEveryKeyOfTheRow()
+        {
+            string db = Ui.Db("CREATE TABLE Walls (Nr INTEGER, Side INTEGER, U REAL, PRIMARY KEY (Nr, Side));INSERT INTO Walls VALUES (1,1,0.5),(1,2,0.5);");
+            var table = new TableDef(new TableReader(db), "Walls", new List<TableColumn> { new TableColumn("Nr", true), new TableColumn("Side", true), new TableColumn("U", false) });
+            var result = new DataTable();
+            result.Columns.Add("Nr", typeof(long));
+            result.Rows.Add(1L);
+            var resultTable = new ResultTable(result);
+            Assert.False(table.Update("U", "0.25", resultTable, resultTable.Rows[0]));
+            Assert.Equal(new[] { "1|1|0.5", "1|2|0.5" }, Rows(db, "SELECT * FROM Walls ORDER BY Side"));
+        }
+
+        [Fact]
+        public void ReadFailureReachesTheCaller()
+        {
+            string db = Ui.Db("CREATE TABLE KG (id INTEGER PRIMARY KEY);");
+            Assert.ThrowsAny<Exception>(() => new AutotexteTable(new TableReader(db)).Read());
+        }
+
+        [Fact]
         public void CopyTablesMergesSourcesAndCopyTableAddsOne()
         {
             string kg = Ui.Db("CREATE TABLE KG (id INTEGER PRIMARY KEY, KGNr TEXT);INSERT INTO KG VALUES (1,'300');");

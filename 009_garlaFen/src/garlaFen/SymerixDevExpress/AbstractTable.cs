@@ -86,8 +86,8 @@ namespace garlaFen.SymerixDevExpress
 
         public AbstractTable<R> Read(string connectionString)
         {
-            // Any failure while loading is swallowed, so the rows from the previous read stay and
-            // the caller cannot tell it failed.
+            // Any failure while loading goes on to the caller; the rows may then be stale or
+            // partly filled.
             try
             {
                 using (DbConnection conn = TableReader.NewConnection(connectionString))
@@ -105,7 +105,9 @@ namespace garlaFen.SymerixDevExpress
                 }
             }
             catch
-            { }
+            {
+                throw;
+            }
 
             return this;
         }

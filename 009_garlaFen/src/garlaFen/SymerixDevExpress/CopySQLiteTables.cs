@@ -55,9 +55,11 @@ namespace garlaFen.SymerixDevExpress
                     // Führe die Attach Database Befehle aus
                     for (int i = 0; i < commands.Count; i++)
                     {
-                        SQLiteCommand srcCmd = new SQLiteCommand(commands[i], dstConn);
-                        srcCmd.Parameters.AddWithValue("@path", srcDBs[i]);
-                        srcCmd.ExecuteNonQuery();
+                        using (SQLiteCommand srcCmd = new SQLiteCommand(commands[i], dstConn))
+                        {
+                            srcCmd.Parameters.AddWithValue("@path", srcDBs[i]);
+                            srcCmd.ExecuteNonQuery();
+                        }
                     }
 
                     for (int i = 0; i < srcDBs.Count; i++)
@@ -67,6 +69,7 @@ namespace garlaFen.SymerixDevExpress
 
                         List<string> dstCommands = new List<string>();
 
+                        using (reqTables)
                         using (SQLiteDataReader reader = reqTables.ExecuteReader())
                         {
                             if (reader.HasRows)
@@ -97,17 +100,20 @@ namespace garlaFen.SymerixDevExpress
                         }
 
                         // Erstelle Transaktion
-                        SQLiteTransaction transaction = dstConn.BeginTransaction();
-
-                        // Führe die Befehle in einer Transaktion aus
-                        foreach (string command in dstCommands)
+                        using (SQLiteTransaction transaction = dstConn.BeginTransaction())
                         {
-                            SQLiteCommand createCommand = new SQLiteCommand(command, dstConn);
-                            createCommand.Transaction = transaction;
-                            createCommand.ExecuteNonQuery();
-                        }
+                            // Führe die Befehle in einer Transaktion aus
+                            foreach (string command in dstCommands)
+                            {
+                                using (SQLiteCommand createCommand = new SQLiteCommand(command, dstConn))
+                                {
+                                    createCommand.Transaction = transaction;
+                                    createCommand.ExecuteNonQuery();
+                                }
+                            }
 
-                        transaction.Commit();
+                            transaction.Commit();
+                        }
                     }
                 }
             }

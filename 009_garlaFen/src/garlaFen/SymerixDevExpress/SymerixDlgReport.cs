@@ -118,6 +118,7 @@ namespace garlaFen.SymerixDevExpress
 			zoom = repDlg.m_DocViewer.GetDocumentViewer().Zoom;
 			col = repDlg.m_DocViewer.GetDocumentViewer().ViewColumns;
 			row = repDlg.m_DocViewer.GetDocumentViewer().ViewRows;
+			repDlg.Dispose();
 
 			return dlgRet;
 		}
@@ -311,8 +312,8 @@ namespace garlaFen.SymerixDevExpress
 			{
 				SaveFileDialog fileDlg = new SaveFileDialog();
 				string repName = Path.GetFileNameWithoutExtension(GetSelectedReportPath());
-				fileDlg.FileName = Environment.CurrentDirectory + "\\" + repName + ".doc";
-				fileDlg.Filter = "doc File|*.doc";
+				fileDlg.FileName = Environment.CurrentDirectory + "\\" + repName + ".docx";
+				fileDlg.Filter = "docx File|*.docx";
 
 				if (fileDlg.ShowDialog() == DialogResult.OK)
 				{
@@ -387,6 +388,7 @@ namespace garlaFen.SymerixDevExpress
 							(MethodInvoker)delegate ()
 							{
 								designerForm.ActiveDesignPanel.Report.SaveLayout(newReportPath);
+								designerForm.Dispose();
 							});
 
 						// Appended at the end of both lists, which keeps their order aligned.

@@ -44,8 +44,8 @@ namespace garlaFen.SymerixDevExpress
 
         public static void ShowDialog()
         {
-            SymerixReportDesignForm designer = new SymerixReportDesignForm(null, null, null);
-            designer.ShowDialog();
+            using (SymerixReportDesignForm designer = new SymerixReportDesignForm(null, null, null))
+                designer.ShowDialog();
         }
 
         public static void ShowDialog(SymerixCrystalReports.SymerixReportDocument reportDoc, string repName, string repDBName, List<string> editableColumns)
@@ -55,8 +55,8 @@ namespace garlaFen.SymerixDevExpress
             // Versuch, Datei von Proramdata zu öffnen
             if (File.Exists(repName))
             {
-                SymerixReportDesignForm designer = new SymerixReportDesignForm(repName, repDBName, editableColumns);
-                designer.ShowDialog();
+                using (SymerixReportDesignForm designer = new SymerixReportDesignForm(repName, repDBName, editableColumns))
+                    designer.ShowDialog();
             }
 
             else

@@ -97,9 +97,9 @@ namespace garlaFen.SymerixDevExpress
     {
       // DevEx-Workaround: sonst nicht gelistet, wenn pkey nicht eindeutig scheint.
       IColumn[] columns = table.Columns.Where(x => x.Name == columnName).ToArray();
-      // A name found zero times or more than once gives null, and Update then leaves that key out
-      // of the WHERE clause.
-      return (columns == null || columns.Length != 1) ? null : columns[0];
+      // A name found more than once gives its first column; a name not found gives null, and
+      // Update then changes nothing.
+      return (columns == null || columns.Length == 0) ? null : columns[0];
     }
 
 
@@ -120,8 +120,9 @@ namespace garlaFen.SymerixDevExpress
         if (col != null)
         {
           Object colVal = col.GetValue<Object>(row);
-          // Key columns whose value is null are skipped. The others are compared as quoted text,
-          // each in parentheses and joined by AND, e.g. ([Id] = '7') AND ([Nr] = '2').
+          // Each key column is compared as quoted text, in parentheses and joined by AND, e.g.
+          // ([Id] = '7') AND ([Nr] = '2'). A key that is null, or missing from the result, cannot
+          // pick the row, so nothing is updated.
           if (colVal != null)
           {
             where += (beginList) ? "([" : " AND ([";
@@ -131,7 +132,11 @@ namespace garlaFen.SymerixDevExpress
             where += "')";
             beginList = false;
           }
+          else
+            return false;
         }
+        else
+          return false;
       }
 
       // data must not be null. Its single quotes are doubled, and fieldName is only wrapped in
