@@ -17,6 +17,14 @@ namespace Tests.calmevex
             public override void Visit(ProjectType project) { Project = true; }
         }
 
+        class Counted : XmlVisitor
+        {
+            public int Buildings;
+            public MaterialType First;
+            public override void Visit(BuildingType building) { Buildings++; }
+            public override void Visit(MaterialType material) { First = First ?? material; base.Visit(material); }
+        }
+
         [Fact]
         public void HostVisitsTheSampleMaterialsFirstThenObjectsBuildingsStoreysWallsRoofs()
         {
@@ -35,6 +43,32 @@ namespace Tests.calmevex
             Assert.Equal("Brick", visitor.GetMaterial("Brick").Name);
             Assert.Null(visitor.GetMaterial("Glass"));
             Assert.Null(visitor.GetMaterial(null));
+        }
+
+        [Fact]
+        public void RepeatedMaterialNameAndASecondVisitKeepTheFirstMaterialAndVisitOn()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, "<Project><Material Name=\"Brick\" /><Material Name=\"Brick\" /><Building /></Project>");
+            var visitor = new Counted();
+            new XmlReader(path).Accept(visitor);
+            new XmlReader(path).Accept(visitor);
+            File.Delete(path);
+            Assert.Equal(2, visitor.Buildings);
+            Assert.Same(visitor.First, visitor.GetMaterial("Brick"));
+        }
+
+        [Fact]
+        public void FileOpenForReadingElsewhereIsRead()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => { foreach (Form form in Application.OpenForms) { form.Close(); break; } };
+            timer.Start();
+            ProjectType project;
+            using (new FileStream(Sample, FileMode.Open, FileAccess.Read, FileShare.Read))
+                project = new XmlReader(Sample).Read();
+            timer.Dispose();
+            Assert.NotNull(project);
         }
 
         [Fact]

@@ -117,6 +117,21 @@ namespace tests.viewer
         }
 
         [Fact]
+        public void CancelAfterTheSecondPointLetsANewPickStartClean()
+        {
+            SymerixModel model = LineModel();
+            model.PickUnitScale();
+            Click(model, 150, 300);
+            Click(model, 650, 300);
+            model.CancelScalePicking();
+            model.PickUnitScale();
+            Click(model, 150, 300);
+            var box = model.Controls.OfType<SuffixedNumericUpDown>().Single();
+            Assert.False(box.Visible);
+            Assert.Null(Field(model, "pickSecondPoint"));
+        }
+
+        [Fact]
         public void DxfOpensGreyInTopView()
         {
             string file = Path.Combine(Path.GetTempPath(), "viewer-test.dxf");

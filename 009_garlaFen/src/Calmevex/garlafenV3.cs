@@ -278,7 +278,9 @@ namespace Calmevex
 		private void PutMaterial(MaterialType mat) {
 			if(null == this.m_MaterialDict)
 				this.m_MaterialDict = new Dictionary<string, MaterialType>();
-			this.m_MaterialDict.Add(mat.Name, mat);
+			// The first material under a name is kept; a repeated name or a second visit adds nothing.
+			if(!this.m_MaterialDict.ContainsKey(mat.Name))
+				this.m_MaterialDict.Add(mat.Name, mat);
 		}
 		
 		public MaterialType GetMaterial(string name) {
@@ -304,7 +306,7 @@ namespace Calmevex
 		    ProjectType rResult = null;
 		    
 			try {
-				using ( FileStream fs = new FileStream(this.m_FileName, FileMode.Open) ) {
+				using ( FileStream fs = new FileStream(this.m_FileName, FileMode.Open, FileAccess.Read) ) {
 			    	rResult = ser.Deserialize(fs) as ProjectType;
 			    }
 			} catch ( Exception e ) {

@@ -31,8 +31,8 @@ namespace garlaFen
 			// None.
 			if(String.Compare(dlgName, "WindowList", true) == 0)
 			{
-				SymerixWindowList dlg = new SymerixWindowList();
-				rResult = dlg.ShowDialog(Control.FromHandle(parentHwnd));
+				using(SymerixWindowList dlg = new SymerixWindowList())
+					rResult = dlg.ShowDialog(Control.FromHandle(parentHwnd));
 			}
 
 			return rResult;
@@ -41,19 +41,21 @@ namespace garlaFen
 		public DialogResult ShowCostGroupsDialog(String dbPath, System.IntPtr parentHwnd, String selectKGNr,
 			out CostGroup selectedCostGroup)
 		{
-			SymerixCostGroupsDialog dlg = new SymerixCostGroupsDialog(dbPath);
-			if(null != selectKGNr && 0 < selectKGNr.Length)
-				dlg.SelectCostGroup(selectKGNr);
-			DialogResult rValue = dlg.ShowDialog(Control.FromHandle(parentHwnd));
-			// A cost group is handed out only on OK. Every other result yields null.
-			selectedCostGroup = (rValue == DialogResult.OK) ? dlg.GetSelectedCostGroup() : null;
-			return rValue;
+			using(SymerixCostGroupsDialog dlg = new SymerixCostGroupsDialog(dbPath))
+			{
+				if(null != selectKGNr && 0 < selectKGNr.Length)
+					dlg.SelectCostGroup(selectKGNr);
+				DialogResult rValue = dlg.ShowDialog(Control.FromHandle(parentHwnd));
+				// A cost group is handed out only on OK. Every other result yields null.
+				selectedCostGroup = (rValue == DialogResult.OK) ? dlg.GetSelectedCostGroup() : null;
+				return rValue;
+			}
 		}
 		
 		public DialogResult ShowDrararenPropertyDefsDialog(String dbPath, System.IntPtr parentHwnd, IfcDrararenPropertyDialogCallback propDlg)
 		{
-			SymerixDrararenPropertyCategoryDefs dlg = new SymerixDrararenPropertyCategoryDefs(dbPath, propDlg);
-			return dlg.ShowDialog(Control.FromHandle(parentHwnd));
+			using(SymerixDrararenPropertyCategoryDefs dlg = new SymerixDrararenPropertyCategoryDefs(dbPath, propDlg))
+				return dlg.ShowDialog(Control.FromHandle(parentHwnd));
 		}
 		
 		public List<SymerixDrararenCategory> GetDrararenCategories(String dbPath)

@@ -296,7 +296,8 @@ namespace garlaFen
         {
             RenderContext.SetColorWireframe(Color.Blue);
             RenderContext.DrawQuad(new RectangleF(new PointF(50F, 50F), new SizeF(scaleBarLen, 15)));
-            DrawText(50, 70, scaleBarText, new Font("Tahoma", 8.25F), Color.Blue, ContentAlignment.BottomLeft);
+            using (Font font = new Font("Tahoma", 8.25F))
+                DrawText(50, 70, scaleBarText, font, Color.Blue, ContentAlignment.BottomLeft);
         }
 
         public void CancelScalePicking()
