@@ -1,9 +1,11 @@
 using System;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Access.OleDb;
 using Xunit;
 
@@ -81,12 +83,12 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
             Assert.True(File.Exists(src));
             Assert.Equal(2, Read(Path.Combine(dir, "data.mdb"), "Item").Rows.Count);
 
-            // With data.mdb beside it, the source itself is replaced by the Access file.
+            // With data.mdb beside it, the source is kept, the result stays data.db.mdb and the run fails.
             Assert.Equal(0, Run(MakeSqlite("other.db")));
             File.Delete(Path.Combine(dir, "other.mdb"));
-            Assert.Equal(0, Run(Path.Combine(dir, "data.db")));
-            Assert.False(File.Exists(Path.Combine(dir, "data.db.mdb")));
-            Assert.Equal(3, Read(Path.Combine(dir, "data.db"), "Person").Rows.Count);
+            Assert.Equal(1, Run(Path.Combine(dir, "data.db")));
+            Assert.True(File.ReadAllBytes(src).Take(6).SequenceEqual(System.Text.Encoding.ASCII.GetBytes("SQLite")));
+            Assert.Equal(3, Read(Path.Combine(dir, "data.db.mdb"), "Person").Rows.Count);
         }
 
         [Fact]
@@ -112,8 +114,9 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
         {
             string notSqlite = Path.Combine(dir, "plain.db");
             File.WriteAllText(notSqlite, "not a database");
-            Assert.Equal(0, Run(notSqlite, Path.Combine(dir, "plain.mdb")));
+            Assert.Equal(1, Run(notSqlite, Path.Combine(dir, "plain.mdb")));
             Assert.False(File.Exists(Path.Combine(dir, "plain.mdb")));
+            Assert.Equal(1, Run(Path.Combine(dir, "missing.db")));
 
             string src = MakeSqlite("broken.db");
             using (var conn = new SQLiteConnection("Data Source=" + src))
@@ -121,7 +124,90 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
                 conn.Open();
                 new SQLiteCommand("DROP TABLE Item", conn).ExecuteNonQuery();
             }
+            // A failed conversion with one argument leaves its partial result unrenamed.
+            Assert.Equal(1, Run(src));
+            Assert.False(File.Exists(Path.Combine(dir, "broken.mdb")));
             Assert.Equal(1, Run(src, Path.Combine(dir, "broken.mdb")));
+        }
+
+        static DataSet ReadTable(string typeName, string path, string table)
+        {
+            object db = Activator.CreateInstance(Assembly.Load("evsaRel").GetType(typeName), path);
+            return (DataSet)db.GetType().GetMethod("ReadTable", new[] { typeof(string) }).Invoke(db, new object[] { table });
+        }
+
+        string MakeSqliteWithCommaPrice()
+        {
+            string src = MakeSqlite("comma.db");
+            using (var conn = new SQLiteConnection("Data Source=" + src))
+            {
+                conn.Open();
+                new SQLiteCommand("INSERT INTO Item VALUES ('C','1,5')", conn).ExecuteNonQuery();
+            }
+            return src;
+        }
+
+        [Fact]
+        public void CommaDecimalTextKeepsItsValueInAnyCulture()
+        {
+            string src = MakeSqliteWithCommaPrice();
+            CultureInfo previous = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                foreach (string culture in new[] { "en-US", "de-DE" })
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+                    string dst = Path.Combine(dir, culture + ".mdb");
+                    Assert.Equal(0, Run(src, dst));
+                    Assert.Equal(1.5, Read(dst, "Item").Rows[2]["Price"]);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
+        public void CommonReaderKeepsCommaDecimalTextInAnyCulture()
+        {
+            string src = MakeSqliteWithCommaPrice();
+            CultureInfo previous = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                foreach (string culture in new[] { "en-US", "de-DE" })
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+                    Assert.Equal(1.5, ReadTable("evsaRel.SQLiteDB", src, "Item").Tables[0].Rows[2]["Price"]);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
+        public void SourceOpenForReadingElsewhereIsConverted()
+        {
+            string src = MakeSqlite("open.db");
+            string dst = Path.Combine(dir, "open.mdb");
+            using (File.OpenRead(src))
+            {
+                Assert.Equal(0, Run(src, dst));
+            }
+            Assert.Equal(2, Read(dst, "Item").Rows.Count);
+        }
+
+        [Fact]
+        public void ReadTableOfAMissingTableThrows()
+        {
+            string src = MakeSqlite("missing.db");
+            foreach (string typeName in new[] { "tordeNor.SQLiteDB", "evsaRel.SQLiteDB" })
+            {
+                var ex = Assert.Throws<TargetInvocationException>(() => ReadTable(typeName, src, "Missing"));
+                Assert.IsType<DataException>(ex.InnerException);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 
 namespace evsaRel
 {
@@ -235,9 +236,11 @@ namespace evsaRel
 			using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString()))
 			{
 				DataSet dataSet = new DataSet();
-				// A failed query leaves the returned DataSet with no tables, because the bool
-				// result is discarded here.
-				ReadTable(dataSet, conn, GetSelectAllFrom(tableName), tableName);
+				// A failed query throws here instead of returning a DataSet with no tables.
+				if (!ReadTable(dataSet, conn, GetSelectAllFrom(tableName), tableName))
+				{
+					throw new DataException("Cannot read table " + tableName + ".");
+				}
 				return dataSet;
 			}
 		}
@@ -287,8 +290,8 @@ namespace evsaRel
 							object val = sqlite_read.GetValue(i);
 							string fieldName = sqlite_read.GetName(i);
 							// Double columns may hold text values that make GetDouble throw
-							// InvalidCastException. The fallback parses the text with the current
-							// culture and throws FormatException if it is not numeric.
+							// InvalidCastException. The fallback takes a comma or a dot as the decimal
+							// mark in any culture and throws FormatException if it is not numeric.
 							if (fieldType == typeof(double))
 							{
 								if( val != System.DBNull.Value )
@@ -300,7 +303,7 @@ namespace evsaRel
 									}
 									catch (System.InvalidCastException)
 									{
-										d = double.Parse( sqlite_read.GetString(i) );
+										d = double.Parse( sqlite_read.GetString(i).Replace(',', '.'), CultureInfo.InvariantCulture );
 									}
 									val = d;
 								}

@@ -9,7 +9,8 @@ namespace evsaRel
     class Program
     {
         /// <summary>
-        /// The exit code is 1 for wrong argument counts, a failed conversion, or an exception.
+        /// The exit code is 1 for wrong argument counts, a source that is not a SQLite file, a failed
+        /// conversion, a result name already taken, or an exception.
         /// </summary>
         static int Main(string[] args)
         {
@@ -32,16 +33,15 @@ namespace evsaRel
                         // "data.db" becomes "data.db.mdb".
                         AccessDB accessDb = new AccessDB(sqliteDb, args.Length == 2 ? args[1] : sqliteDb.GetPath() + ".mdb");
                         retval = accessDb.Convert() ? 0 : 1;
-                        // Runs whenever the Access file exists, even after a failed conversion. If
-                        // "data.mdb" already exists, the source file is deleted and replaced by
-                        // the Access file under the source's name. Otherwise the Access file
-                        // becomes "data.mdb".
-                        if (args.Length == 1 && File.Exists(accessDb.GetPath()))
+                        // Runs only after a successful conversion. If "data.mdb" already exists,
+                        // both files are kept, the Access file stays "data.db.mdb" and the exit
+                        // code is 1. Otherwise the Access file becomes "data.mdb".
+                        if (retval == 0 && args.Length == 1 && File.Exists(accessDb.GetPath()))
                         {
                             if (File.Exists(Path.ChangeExtension(dbSqlite, ".mdb")))
                             {
-                                File.Delete(dbSqlite);
-                                File.Move(accessDb.GetPath(), dbSqlite);
+                                System.Console.WriteLine(Path.ChangeExtension(dbSqlite, ".mdb") + " already exists, the result stays " + accessDb.GetPath());
+                                retval = 1;
                             }
                             else
                             {
@@ -54,6 +54,11 @@ namespace evsaRel
                         MessageBox.Show(ex.Message);
                         retval = 1;
                     }
+                }
+                else
+                {
+                    System.Console.WriteLine("not a SQLite database: " + dbSqlite);
+                    retval = 1;
                 }
             }
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -59,7 +60,10 @@ namespace tordeNor
             using (SQLiteConnection conn = new SQLiteConnection(GetConnectionString(), true))
             {
                 DataSet dataSet = new DataSet();
-                ReadTable(dataSet, conn, GetSelectAllFrom(tableName), tableName);
+                if (!ReadTable(dataSet, conn, GetSelectAllFrom(tableName), tableName))
+                {
+                    throw new DataException("Cannot read table " + tableName + ".");
+                }
                 return dataSet;
             }
         }
@@ -155,7 +159,7 @@ namespace tordeNor
                                 }
                                 catch (System.InvalidCastException)
                                 {
-                                    val = Double.Parse(reader.GetString(i));
+                                    val = Double.Parse(reader.GetString(i).Replace(',', '.'), CultureInfo.InvariantCulture);
                                 }
                                 value = val;
                             }
@@ -311,7 +315,7 @@ namespace tordeNor
                 byte[] sqliteSignature = new byte[] {
                     0x53, 0x51, 0x4C, 0x69, 0x74, 0x65, 0x20, 0x66, 0x6F, 0x72, 0x6D, 0x61, 0x74, 0x20, 0x33, 0x00 
                 };
-                using (FileStream fs = new FileStream(path, System.IO.FileMode.Open))
+                using (FileStream fs = new FileStream(path, System.IO.FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     if (fs.Length < sqliteSignature.Length)
                     {
