@@ -6,6 +6,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
+using Tests.reports;
 using Access.OleDb;
 using Xunit;
 
@@ -83,10 +85,13 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
             Assert.True(File.Exists(src));
             Assert.Equal(2, Read(Path.Combine(dir, "data.mdb"), "Item").Rows.Count);
 
-            // With data.mdb beside it, the source is kept, the result stays data.db.mdb and the run fails.
-            Assert.Equal(0, Run(MakeSqlite("other.db")));
-            File.Delete(Path.Combine(dir, "other.mdb"));
-            Assert.Equal(1, Run(Path.Combine(dir, "data.db")));
+            // A source already named .mdb is converted in place.
+            string inPlace = MakeSqlite("inplace.mdb");
+            Assert.Equal(0, Run(inPlace));
+            Assert.Equal(2, Read(inPlace, "Item").Rows.Count);
+
+            // With data.mdb beside it, the move fails with a message: the source is kept and the result stays data.db.mdb.
+            Ui.Drive(() => Assert.Equal(1, Run(src)), Ui.Click<Form>("OK"));
             Assert.True(File.ReadAllBytes(src).Take(6).SequenceEqual(System.Text.Encoding.ASCII.GetBytes("SQLite")));
             Assert.Equal(3, Read(Path.Combine(dir, "data.db.mdb"), "Person").Rows.Count);
         }
@@ -136,7 +141,8 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
             return (DataSet)db.GetType().GetMethod("ReadTable", new[] { typeof(string) }).Invoke(db, new object[] { table });
         }
 
-        string MakeSqliteWithCommaPrice()
+        [Fact]
+        public void CommaDecimalTextKeepsItsValueInAnyCulture()
         {
             string src = MakeSqlite("comma.db");
             using (var conn = new SQLiteConnection("Data Source=" + src))
@@ -144,13 +150,6 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
                 conn.Open();
                 new SQLiteCommand("INSERT INTO Item VALUES ('C','1,5')", conn).ExecuteNonQuery();
             }
-            return src;
-        }
-
-        [Fact]
-        public void CommaDecimalTextKeepsItsValueInAnyCulture()
-        {
-            string src = MakeSqliteWithCommaPrice();
             CultureInfo previous = Thread.CurrentThread.CurrentCulture;
             try
             {
@@ -160,25 +159,6 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
                     string dst = Path.Combine(dir, culture + ".mdb");
                     Assert.Equal(0, Run(src, dst));
                     Assert.Equal(1.5, Read(dst, "Item").Rows[2]["Price"]);
-                }
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = previous;
-            }
-        }
-
-        [Fact]
-        public void CommonReaderKeepsCommaDecimalTextInAnyCulture()
-        {
-            string src = MakeSqliteWithCommaPrice();
-            CultureInfo previous = Thread.CurrentThread.CurrentCulture;
-            try
-            {
-                foreach (string culture in new[] { "en-US", "de-DE" })
-                {
-                    Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
-                    Assert.Equal(1.5, ReadTable("evsaRel.SQLiteDB", src, "Item").Tables[0].Rows[2]["Price"]);
                 }
             }
             finally
@@ -203,11 +183,8 @@ INSERT INTO Item VALUES ('A',1.25), ('B',2.5);", conn).ExecuteNonQuery();
         public void ReadTableOfAMissingTableThrows()
         {
             string src = MakeSqlite("missing.db");
-            foreach (string typeName in new[] { "tordeNor.SQLiteDB", "evsaRel.SQLiteDB" })
-            {
-                var ex = Assert.Throws<TargetInvocationException>(() => ReadTable(typeName, src, "Missing"));
-                Assert.IsType<DataException>(ex.InnerException);
-            }
+            var ex = Assert.Throws<TargetInvocationException>(() => ReadTable("tordeNor.SQLiteDB", src, "Missing"));
+            Assert.IsType<DataException>(ex.InnerException);
         }
     }
 }

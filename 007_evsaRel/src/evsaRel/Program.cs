@@ -33,15 +33,16 @@ namespace evsaRel
                         // "data.db" becomes "data.db.mdb".
                         AccessDB accessDb = new AccessDB(sqliteDb, args.Length == 2 ? args[1] : sqliteDb.GetPath() + ".mdb");
                         retval = accessDb.Convert() ? 0 : 1;
-                        // Runs only after a successful conversion. If "data.mdb" already exists,
-                        // both files are kept, the Access file stays "data.db.mdb" and the exit
-                        // code is 1. Otherwise the Access file becomes "data.mdb".
+                        // Runs only after a successful conversion. A source that already has the
+                        // extension ".mdb" is deleted and replaced by the Access file under its
+                        // name. Otherwise the Access file becomes "data.mdb"; if an unrelated
+                        // "data.mdb" exists, the move fails, both files are kept and the exit code is 1.
                         if (retval == 0 && args.Length == 1 && File.Exists(accessDb.GetPath()))
                         {
-                            if (File.Exists(Path.ChangeExtension(dbSqlite, ".mdb")))
+                            if (string.Equals(Path.GetExtension(dbSqlite), ".mdb", StringComparison.OrdinalIgnoreCase))
                             {
-                                System.Console.WriteLine(Path.ChangeExtension(dbSqlite, ".mdb") + " already exists, the result stays " + accessDb.GetPath());
-                                retval = 1;
+                                File.Delete(dbSqlite);
+                                File.Move(accessDb.GetPath(), dbSqlite);
                             }
                             else
                             {
