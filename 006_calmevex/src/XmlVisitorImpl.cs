@@ -29,7 +29,7 @@ namespace calmevex {
         private unsafe std.x* m_MatDict;
         
         public unsafe XmlVisitorImpl(IfivProject* proj, string path) {
-            m_Project = ((IfivProject*)proj);
+            m_Project = proj;
             m_FloorStack = null;
             m_Unit = null;
             m_Path = path;
@@ -66,7 +66,7 @@ namespace calmevex {
             this.Dispose(true);
             // This comes after Dispose(true), so finalization is suppressed only once cleanup has
             // run.
-            GC.SuppressFinalize(((object)(this)));
+            GC.SuppressFinalize(this);
         }
     }
 }
