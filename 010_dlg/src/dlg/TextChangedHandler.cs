@@ -16,12 +16,12 @@ namespace dlg
 
         public unsafe void OnRtfTextChanged(EventArgs e)
         {
-            CfivDevExpressRtfControlElement* i = m_RtfControl;
+            CfivDevExpressRtfControlElement* rtfControl = m_RtfControl;
 
             // With no element pointer the change notice is silently dropped.
-            if (i != null)
+            if (rtfControl != null)
             {
-                Module1.afw(i);
+                Module1.afw(rtfControl);
             }
             // Keeps this handler reachable until the native call returns, so it cannot be
             // collected mid-notice.
