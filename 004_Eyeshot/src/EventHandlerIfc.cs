@@ -27,7 +27,7 @@ namespace Eyeshot
         {
             if(!EoF())
             {
-                Module1.bcw((NativeCharStream*)ifcStream, ch);
+                Module1.ReadStreamChar((NativeCharStream*)ifcStream, ch);
                 // Keeps this object alive until the native read returns, so finalization cannot
                 // run during the call.
                 GC.KeepAlive(this);

@@ -33,7 +33,7 @@ namespace std
 internal unsafe partial class Module1
 {
     // Without the native reader there is nothing to read; the character stays as it is.
-    internal static void bcw(NativeCharStream* stream, sbyte* ch)
+    internal static void ReadStreamChar(NativeCharStream* stream, sbyte* ch)
     {
     }
 }
