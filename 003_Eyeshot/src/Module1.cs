@@ -678,12 +678,12 @@ internal partial class Module1
 		return ModuleInitialized;
 	}
 
-	internal static void ResetIa()
+	internal static void ResetAppExitState()
 	{
 		AppExitState = 0;
 	}
 
-	internal static void ResetHy()
+	internal static void ResetExitCallbackState()
 	{
 		ExitCallbackState = 0;
 	}
@@ -885,10 +885,10 @@ internal partial class Module1
 
 	[DebuggerStepThrough]
 	[SecurityCritical]
-	internal unsafe static GcHandleSlot* SetGcHandleMessage(GcHandleSlot* slot, string t)
+	internal unsafe static GcHandleSlot* SetGcHandleMessage(GcHandleSlot* slot, string message)
 	{
 		GCHandle handle = (GCHandle)new IntPtr(*(long*)slot);
-		handle.Target = t;
+		handle.Target = message;
 		return slot;
 	}
 
