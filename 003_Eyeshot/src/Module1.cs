@@ -369,7 +369,7 @@ internal partial class Module1
 				do
 				{
 					devDept.Eyeshot.Entities.Entity current = enumerator.Current;
-					Type type = ((object)current).GetType();
+					Type type = current.GetType();
 					// The check uses type equality rather than "is", because Arc derives from
 					// Circle and EllipticalArc from Ellipse; an is-test would send them to the
 					// wrong loader.
@@ -1021,9 +1021,8 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_m()
 	{
-		bool value = true;
 		int result = 0;
-		if (Module1.BeginLockScope() == value)
+		if (Module1.BeginLockScope())
 		{
 			// 256 bytes give 32 slots of 8-byte function pointers, which is why the size is
 			// recorded as 32.
@@ -1043,8 +1042,7 @@ internal partial class Module1
 	[DebuggerStepThrough]
 	internal unsafe static int _initatexit_app_domain()
 	{
-		bool value = true;
-		if (Module1.BeginLockScope() == value)
+		if (Module1.BeginLockScope())
 		{
 			IntPtr intPtr = Marshal.AllocHGlobal(256);
 			Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1.EncodePointer(intPtr.ToPointer());
