@@ -654,8 +654,8 @@ internal partial class Module1
         // GCHandle.Alloc with the default type creates a normal (not pinned) handle: the object is
         // kept from collection but may still be moved, which is fine because only the handle value
         // is stored, never the object's address.
-        System.IntPtr value_ptr = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value));
-        *((long*)(handle)) = value_ptr.ToInt64();
+        System.IntPtr handleValue = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value));
+        *((long*)(handle)) = handleValue.ToInt64();
         return handle;
     }
 
@@ -671,11 +671,11 @@ internal partial class Module1
     {
         // The record's first eight bytes are read as the handle value; this layout must match what
         // AllocModelContainerHandle wrote.
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
         // After Free the handle value is invalid, so the slot is cleared below to keep a later Get
         // or Set from turning a stale value back into a GCHandle.
-        value_obj.Free();
+        gcHandle.Free();
         *((long*)(handle)) = 0L;
     }
 
@@ -1639,11 +1639,11 @@ internal partial class Module1
     [System.Security.SecurityCritical]
     internal static unsafe NativeRecord05* SetModelContainer(NativeRecord05* handle, garlaFen.symerixEyeshot.ModelContainer value)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
         // Setting Target on a freed handle throws, so the slot must not have been cleared by
         // FreeModelContainerHandle.
-        value_obj.Target = value;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -1654,9 +1654,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe garlaFen.symerixEyeshot.ModelContainer GetModelContainer(NativeRecord05* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (garlaFen.symerixEyeshot.ModelContainer)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (garlaFen.symerixEyeshot.ModelContainer)gcHandle.Target;
     }
 
     /// <summary>
@@ -1666,9 +1666,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe garlaFen.symerixEyeshot.ModelContainer GetModelContainerCopy(NativeRecord05* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (garlaFen.symerixEyeshot.ModelContainer)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (garlaFen.symerixEyeshot.ModelContainer)gcHandle.Target;
     }
 
     internal static unsafe void ReleaseStdHandle(std.hr* handle)
@@ -1684,9 +1684,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeEntityListHandle(NativeRecord02* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Free();
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Free();
         *((long*)(handle)) = 0L;
     }
 
@@ -1698,9 +1698,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRecord02* SetEntityList(NativeRecord02* handle, devDept.Eyeshot.EntityList value)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Target = value;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -1710,9 +1710,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe devDept.Eyeshot.EntityList GetEntityList(NativeRecord02* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (devDept.Eyeshot.EntityList)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (devDept.Eyeshot.EntityList)gcHandle.Target;
     }
 
     /// <summary>
@@ -1721,9 +1721,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe devDept.Eyeshot.EntityList GetEntityListCopy(NativeRecord02* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (devDept.Eyeshot.EntityList)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (devDept.Eyeshot.EntityList)gcHandle.Target;
     }
 
     /// <summary>
@@ -1737,8 +1737,8 @@ internal partial class Module1
     {
         // Allocating with null still yields a valid handle value (non-zero), which is what
         // distinguishes an initialised slot from the zero left behind after a free.
-        System.IntPtr value_ptr = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
-        *((long*)(handle)) = value_ptr.ToInt64();
+        System.IntPtr handleValue = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+        *((long*)(handle)) = handleValue.ToInt64();
         return handle;
     }
 
@@ -1750,9 +1750,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeEntryHandle(ie* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Free();
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Free();
         *((long*)(handle)) = 0L;
     }
 
@@ -1764,8 +1764,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRecord03* CreateLayerHandle(NativeRecord03* handle)
     {
-        System.IntPtr value_ptr = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
-        *((long*)(handle)) = value_ptr.ToInt64();
+        System.IntPtr handleValue = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+        *((long*)(handle)) = handleValue.ToInt64();
         return handle;
     }
 
@@ -1777,9 +1777,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeLayerHandle(NativeRecord03* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Free();
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Free();
         *((long*)(handle)) = 0L;
     }
 
@@ -1791,9 +1791,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRecord03* SetLayerCollection(NativeRecord03* handle, devDept.Eyeshot.LayerKeyedCollection value)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Target = value;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -1804,9 +1804,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe devDept.Eyeshot.LayerKeyedCollection GetLayerCollection(NativeRecord03* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (devDept.Eyeshot.LayerKeyedCollection)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (devDept.Eyeshot.LayerKeyedCollection)gcHandle.Target;
     }
 
     /// <summary>
@@ -1815,9 +1815,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe devDept.Eyeshot.LayerKeyedCollection GetLayerCollectionCopy(NativeRecord03* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (devDept.Eyeshot.LayerKeyedCollection)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (devDept.Eyeshot.LayerKeyedCollection)gcHandle.Target;
     }
 
     /// <summary>
@@ -1828,8 +1828,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRecord01* CreateBlockHandle(NativeRecord01* handle)
     {
-        System.IntPtr value_ptr = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
-        *((long*)(handle)) = value_ptr.ToInt64();
+        System.IntPtr handleValue = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+        *((long*)(handle)) = handleValue.ToInt64();
         return handle;
     }
 
@@ -1840,9 +1840,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeBlockHandle(NativeRecord01* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Free();
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Free();
         *((long*)(handle)) = 0L;
     }
 
@@ -1854,9 +1854,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRecord01* SetBlockCollection(NativeRecord01* handle, devDept.Eyeshot.BlockKeyedCollection value)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        value_obj.Target = value;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        gcHandle.Target = value;
         return handle;
     }
 
@@ -1866,9 +1866,9 @@ internal partial class Module1
     [System.Security.SecuritySafeCritical]
     internal static unsafe devDept.Eyeshot.BlockKeyedCollection GetBlockCollection(NativeRecord01* handle)
     {
-        System.IntPtr value_ptr = new System.IntPtr(*((long*)(handle)));
-        System.Runtime.InteropServices.GCHandle value_obj = (System.Runtime.InteropServices.GCHandle)value_ptr;
-        return (devDept.Eyeshot.BlockKeyedCollection)value_obj.Target;
+        System.IntPtr handleValue = new System.IntPtr(*((long*)(handle)));
+        System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handleValue;
+        return (devDept.Eyeshot.BlockKeyedCollection)gcHandle.Target;
     }
 
     /// <summary>
@@ -1879,8 +1879,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe NativeRecord04* CreateEntityCollectionHandle(NativeRecord04* handle)
     {
-        System.IntPtr value_ptr = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
-        *((long*)(handle)) = value_ptr.ToInt64();
+        System.IntPtr handleValue = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+        *((long*)(handle)) = handleValue.ToInt64();
         return handle;
     }
 }
