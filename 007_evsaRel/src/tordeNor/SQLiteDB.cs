@@ -108,8 +108,8 @@ namespace tordeNor
                 {
                     // The DataTable is named after the source table. Each column takes the field
                     // type the reader reports.
-                    DataTable schemaTable = new DataTable(strTableName);
-                    dataSet.Tables.Add(schemaTable);
+                    DataTable dataTable = new DataTable(strTableName);
+                    dataSet.Tables.Add(dataTable);
 
                     // define the schema table
 
@@ -120,13 +120,13 @@ namespace tordeNor
                         column.ColumnName = reader.GetName(i);
                         // A result with two columns of the same name throws DuplicateNameException
                         // here.
-                        schemaTable.Columns.Add(column);
+                        dataTable.Columns.Add(column);
                     }
 
                     while (reader.Read())
                     {
                         // add row
-                        DataRow row = schemaTable.NewRow();
+                        DataRow row = dataTable.NewRow();
 
                         for (int i = 0; i < reader.FieldCount; i++)
                         {
@@ -167,7 +167,7 @@ namespace tordeNor
                             row[fieldName] = value;
                         }
 
-                        schemaTable.Rows.Add(row);
+                        dataTable.Rows.Add(row);
                     }
                 }
             }
