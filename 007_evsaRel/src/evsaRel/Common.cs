@@ -205,8 +205,7 @@ namespace evsaRel
 
 		string GetConnectionString()
 		{
-			string connectionString = @"Data Source=" + this.strDbPath + ";Version=3;";
-			return connectionString;
+			return @"Data Source=" + this.strDbPath + ";Version=3;";
 		}
 
 		void ReadSchemaTable()
