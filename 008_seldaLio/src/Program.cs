@@ -50,7 +50,7 @@ namespace seldaLio
             table.ApplyLogOnInfo(logonInfo);
         }
 
-        private static void SetConnectionInfo(ReportDocument reportDoc, int ident, string dataSetName)
+        private static void SetConnectionInfo(ReportDocument reportDoc, int depth, string dataSetName)
         {
             if (reportDoc != null)
             {
@@ -66,7 +66,7 @@ namespace seldaLio
                         if (reportObject is SubreportObject)
                         {
                             // recursively process sub-reports
-                            SetConnectionInfo((reportObject as SubreportObject).OpenSubreport((reportObject as SubreportObject).SubreportName), ident+1, dataSetName);
+                            SetConnectionInfo((reportObject as SubreportObject).OpenSubreport((reportObject as SubreportObject).SubreportName), depth+1, dataSetName);
                         }
                     }
                 }
