@@ -35,7 +35,7 @@ internal unsafe struct CfivDevExpressRtfControlElement
 internal unsafe partial class Module1
 {
     // The element is told that the text of its RTF control changed.
-    internal static void afw(CfivDevExpressRtfControlElement* element)
+    internal static void NotifyTextChanged(CfivDevExpressRtfControlElement* element)
     {
         Console.WriteLine("RTF element: text changed");
     }

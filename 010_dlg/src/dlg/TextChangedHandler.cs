@@ -21,7 +21,7 @@ namespace dlg
             // With no element pointer the change notice is silently dropped.
             if (rtfControl != null)
             {
-                Module1.afw(rtfControl);
+                Module1.NotifyTextChanged(rtfControl);
             }
             // Keeps this handler reachable until the native call returns, so it cannot be
             // collected mid-notice.
