@@ -27,35 +27,21 @@ using Line = devDept.Eyeshot.Entities.Line;
 using Plane = devDept.Geometry.Plane;
 using Transformation = devDept.Geometry.Transformation;
 
-using DoubleCase = System.Double;
-using IntCase = System.Int32;
-using BoolCase = System.Boolean;
-using LongCase = System.Int64;
-using StringCase = System.String;
-using ListTupleIntPoint3DCase = System.Collections.Generic.List<System.Tuple<int, devDept.Geometry.Point3D>>;
-
-using IIfcWallCase = Xbim.Ifc4.SharedBldgElements.IfcWall;
-using IIfcRoofCase = Xbim.Ifc4.SharedBldgElements.IfcRoof;
-using IIfcSlabCase = Xbim.Ifc4.SharedBldgElements.IfcSlab;
-using IIfcDoorCase = Xbim.Ifc4.SharedBldgElements.IfcDoor;
-using IIfcWindowCase = Xbim.Ifc4.SharedBldgElements.IfcWindow;
-using IIfcPolylineCase = Xbim.Ifc4.GeometryResource.IfcPolyline;
-
 namespace garlaFen
 {
 	internal static partial class SymerixEyeshotGeometry
 	{
-		public static DoubleCase PrecisionGeneralWeak = 0.01;
-		public static IntCase RoundDigitsWeak = 2;
+		public static double PrecisionGeneralWeak = 0.01;
+		public static int RoundDigitsWeak = 2;
 
 		static devDept.Geometry.Entities.GMesh.edgeStyleType NewMeshStyleType { get; set; } = devDept.Geometry.Entities.GMesh.edgeStyleType.Sharp;
 		static devDept.Geometry.Entities.GMesh.normalAveragingType NewMeshNormalAveragingMode { get; set; } = devDept.Geometry.Entities.GMesh.normalAveragingType.Averaged;
 		static devDept.Geometry.Entities.GMesh.natureType NewMeshNatureType { get; set; } = devDept.Geometry.Entities.GMesh.natureType.MulticolorSmooth;
 
-		public static bool GetIsStdWallCompatible(in SymerixEyeshot.EventHandlerIfc eh, in StringCase guid, out BoolCase isCompatible)
+		public static bool GetIsStdWallCompatible(in SymerixEyeshot.EventHandlerIfc eh, in string guid, out bool isCompatible)
 		{
 			isCompatible = false;
-			var result = new Func<BoolCase, BoolCase>(value => { Assert(value); return value; });
+			var result = new Func<bool, bool>(value => { Assert(value); return value; });
 			IIfcEntity entity = eh.GetIfcEntity(guid);
 			if (null == entity) return result(false);
 
@@ -469,14 +455,14 @@ namespace garlaFen
 
 			bool init;
 
-			public BoolCase Init(
+			public bool Init(
 				SymerixEyeshot.EventHandlerIfc eh,
 				IIfcEntity wallEntity
 				)
 			{
 				try
 				{
-					DoubleCase epsVal = 1e-5;
+					double epsVal = 1e-5;
 					if (null == wallEntity)
 					{
 						Assert(false);
@@ -561,9 +547,9 @@ namespace garlaFen
 				return true;
 			}
 
-			public BoolCase GetWallOpeningOverlap(
+			public bool GetWallOpeningOverlap(
 				Mesh openingMesh,
-				out BoolCase overlap)
+				out bool overlap)
 			{
 				overlap = false;
 				if(!init)
@@ -573,7 +559,7 @@ namespace garlaFen
 				}
 				try
 				{	
-					DoubleCase epsVal = 1e-5;
+					double epsVal = 1e-5;
 					if (null == arcAxis)
 					{
 						// The direction is flattened to the XY plane, so the side test works in
@@ -584,16 +570,16 @@ namespace garlaFen
 						Plane xPlane = new Plane(wallStartPoint, xDir);
 						Plane yPlane = new Plane(wallStartPoint, yDir);
 
-						DoubleCase wallLength = wallStartPoint.DistanceTo(wallEndPoint);
+						double wallLength = wallStartPoint.DistanceTo(wallEndPoint);
 
-						IntCase negativeVCount = 0;
-						IntCase positiveVCount = 0;
-						IntCase zeroVCount = 0;
-						IntCase xInWallCount = 0;
+						int negativeVCount = 0;
+						int positiveVCount = 0;
+						int zeroVCount = 0;
+						int xInWallCount = 0;
 
-						for (IntCase ii = 0; ii < openingMesh.Vertices.Length; ++ii)
+						for (int ii = 0; ii < openingMesh.Vertices.Length; ++ii)
 						{
-							DoubleCase wallLengthDist = xPlane.DistanceTo(openingMesh.Vertices[ii]);
+							double wallLengthDist = xPlane.DistanceTo(openingMesh.Vertices[ii]);
 							// A vertex counts as within the wall length when its projection lies
 							// between the start and end points; the start point is included
 							// through eps, the end point is not.
@@ -601,7 +587,7 @@ namespace garlaFen
 							{
 								++xInWallCount;
 							}
-							DoubleCase wallWidthDist = yPlane.DistanceTo(openingMesh.Vertices[ii]);
+							double wallWidthDist = yPlane.DistanceTo(openingMesh.Vertices[ii]);
 							if (System.Math.Abs(wallWidthDist) > epsVal)
 							{
 								if (wallWidthDist > 0) 
@@ -657,14 +643,14 @@ namespace garlaFen
 						Line locLine = new Line(Point3D.Origin, Point3D.Origin);
 						Point3D pointInsideArc = null;
 						Point3D pointOutOfArc = null;
-						IntCase realOverlap = 0;
-						for (IntCase ii = 0; ii < openingMesh.Vertices.Length; ++ii)
+						int realOverlap = 0;
+						for (int ii = 0; ii < openingMesh.Vertices.Length; ++ii)
 						{
-							DoubleCase distance = Point2D.Distance(arcAxis.Center, openingMesh.Vertices[ii]);
+							double distance = Point2D.Distance(arcAxis.Center, openingMesh.Vertices[ii]);
 							// Sign of the plan distance to the centre compared with the radius:
 							// negative means inside the circle, positive outside, and vertices on
 							// the circle are skipped.
-							IntCase signOfDistanceWRTArcRadius = Utility.Compare(epsVal, distance, arcAxis.Radius);
+							int signOfDistanceWRTArcRadius = Utility.Compare(epsVal, distance, arcAxis.Radius);
 							if (signOfDistanceWRTArcRadius < 0)
 							{
 								if (null == pointInsideArc)
@@ -758,7 +744,7 @@ namespace garlaFen
 			public DwoData DoorWndData { get; set; }
 			private System.Nullable<double> m_minZ;
 
-			public BoolCase Ignore { get; set; } // unsupported types and so like not implemented or inside a type
+			public bool Ignore { get; set; } // unsupported types and so like not implemented or inside a type
 
 			public DwoData(Xbim.Ifc4.Interfaces.IIfcProduct productVal)
 			{
@@ -787,7 +773,7 @@ namespace garlaFen
 					if (null != individualMeshes)
 					{
 						m_minZ = double.MaxValue;
-						BoolCase found = false;
+						bool found = false;
 						foreach (var mesh in individualMeshes)
 						{
 							foreach (var vertex in mesh.Vertices)
