@@ -28,10 +28,10 @@ namespace garlaFen
 
             try
             {
-                Point3D p1 = null, p2 = null, pt = null;
-                // pt is null for a straight wall; when it is set, the wall is treated as an arc
-                // and pt serves as the reference point for the eye plane.
-                if (!GetWallAxis(eventHandlerIfc, wallGuid, 1e-5, out p1, out p2, out pt))
+                Point3D wallStart = null, wallEnd = null, arcCenter = null;
+                // arcCenter is null for a straight wall; when it is set, the wall is treated as an arc
+                // and arcCenter serves as the reference point for the eye plane.
+                if (!GetWallAxis(eventHandlerIfc, wallGuid, 1e-5, out wallStart, out wallEnd, out arcCenter))
                     return GetResultValue(false);
 
                 // these classes will filled by BuildMeshes method ...
@@ -83,15 +83,15 @@ namespace garlaFen
 
                 Plane eyePlane = null;
                 Vector3D wallVectorX = null;
-                if (null == pt)
+                if (null == arcCenter)
                 {
                     // it is a rectangular wall
-                    Vector2D p = new Vector2D(p1, p2);
-                    p.Normalize();
+                    Vector2D wallDir = new Vector2D(wallStart, wallEnd);
+                    wallDir.Normalize();
                     // The eye plane normal is horizontal and at right angles to the wall axis, so
                     // its distances measure depth through the wall thickness.
-                    wallVectorX = LeftOrtho(p);
-                    eyePlane = new Plane(p1, wallVectorX);
+                    wallVectorX = LeftOrtho(wallDir);
+                    eyePlane = new Plane(wallStart, wallVectorX);
 
                     // a rectangular opening inside an arc wall has already been processed, in a correct way, as the transformation of the wall is applied
                     if (cutOpeningMesh)
@@ -139,11 +139,11 @@ namespace garlaFen
                     {
                         Point3D pointFill = new Point3D();
                         pointFill.TransformBy(fill.GlobalTransformation);
-                        Point3D v2 = pointFill - pt;
-                        // The view direction is horizontal and runs from pt to the filling
+                        Point3D v2 = pointFill - arcCenter;
+                        // The view direction is horizontal and runs from arcCenter to the filling
                         // placement point.
                         wallVectorX = new Vector3D(v2.X, v2.Y, 0);
-                        eyePlane = new Plane(pt, wallVectorX);
+                        eyePlane = new Plane(arcCenter, wallVectorX);
                     }
                 }
 
@@ -412,8 +412,8 @@ namespace garlaFen
                 if (null == ie)
                     return GetResultValue(false);
 
-                Point3D p1 = null, p2 = null, pt = null;
-                if (!GetWallAxis(eventHandlerIfc, wallGuid, 1e-5, out p1, out p2, out pt))
+                Point3D wallStart = null, wallEnd = null, arcCenter = null;
+                if (!GetWallAxis(eventHandlerIfc, wallGuid, 1e-5, out wallStart, out wallEnd, out arcCenter))
                     return GetResultValue(false);
 
                 IIfcEntity ieOpening = eventHandlerIfc.GetIfcEntity(openingGuid);
@@ -428,16 +428,16 @@ namespace garlaFen
                     return GetResultValue(false);
 
                 // project opening points in wall plane and gets a silhouette ...
-                if (null == pt)
+                if (null == arcCenter)
                 {
-                    Vector3D v = new Vector3D(p1, p2);
+                    Vector3D v = new Vector3D(wallStart, wallEnd);
                     v.Z = 0;
                     v.Normalize();
                     // wallPlaneX measures position along the wall, and z measures height; together
                     // they give the opening's front extent.
-                    Plane wallPlaneX = new Plane(p1, v);
+                    Plane wallPlaneX = new Plane(wallStart, v);
                     Vector3D wallVectorY = LeftOrtho(v);
-                    Plane wallPlaneY = new Plane(p1, wallVectorY);
+                    Plane wallPlaneY = new Plane(wallStart, wallVectorY);
 
                     double minX = double.MaxValue, maxX = double.MinValue, minY = double.MaxValue, maxY = double.MinValue;
                     int countX = 0, countY = 0;
@@ -473,7 +473,7 @@ namespace garlaFen
                     // square contains the whole projection.
                     GRegion projtest = new GRegion(new GLinearPath(new List<Point3D> { new Point3D(-deltaMax, -deltaMax, 0), new Point3D(deltaMax, -deltaMax, 0), new Point3D(deltaMax, deltaMax, 0), new Point3D(-deltaMax, deltaMax, 0), new Point3D(-deltaMax, -deltaMax, 0) }));
 
-                    Point3D origin1 = p1 + v * ((minX + maxX) * 0.5);
+                    Point3D origin1 = wallStart + v * ((minX + maxX) * 0.5);
                     origin1.Z = (minY + maxY) * 0.5;
                     // This frame has X along the wall, Y vertical and Z across the wall; its
                     // inverse maps wall sections flat onto the local XY plane.
@@ -483,7 +483,7 @@ namespace garlaFen
 
                     SortedSet<double> distances = new SortedSet<double>(new DoubleCmp(1e-6));
                     int count;
-                    Plane wallPlaneYBis = new Plane(p1, wallVectorY);
+                    Plane wallPlaneYBis = new Plane(wallStart, wallVectorY);
                     foreach (Mesh m in openingMeshes)
                     {
                         distances.Clear();
@@ -526,7 +526,7 @@ namespace garlaFen
                         {
                             ++count;
 
-                            wallPlaneYBis.Origin = p1 + wallVectorY * dist;
+                            wallPlaneYBis.Origin = wallStart + wallVectorY * dist;
                             // useful when recess to check what happened on the left of the wall at the opening level
                             ICurve[] curves = m.Section(wallPlaneYBis, 1e-5);
                             if (null != curves)

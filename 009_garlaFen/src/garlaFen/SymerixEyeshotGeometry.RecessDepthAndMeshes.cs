@@ -37,17 +37,17 @@ namespace garlaFen
                 if (wall == null)
                     return assertAndReturn(false);
 
-                Point3D wallAxisPrev = null;
-                Point3D wallAxisNext = null;
-                Point3D wallAxisStart = null;
+                Point3D wallStart = null;
+                Point3D wallEnd = null;
+                Point3D wallArcCenter = null;
 
                 // Shared tolerance for the axis lookup, mesh building and every comparison below,
                 // so a change here moves all of them together.
                 double wallAxisEps = 0.00001;
 
-                // When wallAxisStart comes back null the wall is treated as straight and only
+                // When wallArcCenter comes back null the wall is treated as straight and only
                 // prev/next are used; otherwise the curved branch below is taken.
-                if (!GetWallAxis(eventHandlerIfc, wallGuid, wallAxisEps, out wallAxisPrev, out wallAxisNext, out wallAxisStart))
+                if (!GetWallAxis(eventHandlerIfc, wallGuid, wallAxisEps, out wallStart, out wallEnd, out wallArcCenter))
                     return assertAndReturn(false);
 
                 var wallListIndividualMeshes = new List<Mesh>();
@@ -75,11 +75,11 @@ namespace garlaFen
                 var pmin = double.MaxValue;
                 var pmax = double.MinValue;
 
-                if (wallAxisStart == null)
+                if (wallArcCenter == null)
                 {
                     // only x axis
 
-                    var wallAxisVector = new Vector2D(wallAxisPrev, wallAxisNext);
+                    var wallAxisVector = new Vector2D(wallStart, wallEnd);
 
                     wallAxisVector.Normalize();
 
@@ -88,7 +88,7 @@ namespace garlaFen
 
                     // The plane contains the axis and faces across the wall, so DistanceTo gives
                     // each vertex's signed offset through the wall thickness.
-                    var wallAxisPlane = new Plane(wallAxisPrev, wallLeftOrthoAxisVector);
+                    var wallAxisPlane = new Plane(wallStart, wallLeftOrthoAxisVector);
 
                     for (int i = 0; i < opListIndividualMeshes.Count; i++)
                     {
@@ -106,8 +106,8 @@ namespace garlaFen
                         }
                     }
 
-                    var pminx = double.MaxValue;
-                    var pmaxx = double.MinValue;
+                    var wallMinDist = double.MaxValue;
+                    var wallMaxDist = double.MinValue;
 
                     for (int i = 0; i < wallListIndividualMeshes.Count; i++)
                     {
@@ -117,24 +117,24 @@ namespace garlaFen
                         {
                             var dist = wallAxisPlane.DistanceTo(mesh.Vertices[j]);
 
-                            if (pminx > dist)
-                                pminx = dist;
+                            if (wallMinDist > dist)
+                                wallMinDist = dist;
 
-                            if (pmaxx < dist)
-                                pmaxx = dist;
+                            if (wallMaxDist < dist)
+                                wallMaxDist = dist;
                         }
                     }
 
                     // The opening is measured only if its far face lies beyond the wall's near
                     // face; otherwise the two do not overlap across the thickness and depth is 0.
-                    int compare = Utility.Compare(wallAxisEps, pminx, pmax);
+                    int compare = Utility.Compare(wallAxisEps, wallMinDist, pmax);
 
                     if (compare == -1)
                     {
                         // If the opening stops inside or flush with the wall's far face, its whole
                         // span counts; if it sticks out past it, only the part up to the wall's
                         // far face counts.
-                        compare = Utility.Compare(wallAxisEps, pmax, pmaxx);
+                        compare = Utility.Compare(wallAxisEps, pmax, wallMaxDist);
 
                         if (compare == 0)
                         {
@@ -150,12 +150,12 @@ namespace garlaFen
                         {
                             // Guards against an opening that starts beyond the wall's far face,
                             // which would give a negative depth.
-                            compare = Utility.Compare(wallAxisEps, pmaxx, pmin);
+                            compare = Utility.Compare(wallAxisEps, wallMaxDist, pmin);
 
                             if (compare != 1)
                                 depth = 0.0;
                             else
-                                depth = pmaxx - pmin;
+                                depth = wallMaxDist - pmin;
                         }
                     }
                     else
@@ -165,27 +165,27 @@ namespace garlaFen
                 }
                 else
                 {
-                    // Despite the name, these are the opening's vertices; their left and right
-                    // extremes set the direction from the axis start point.
-                    var allWallPts = new List<Point3D>();
+                    // The opening's vertices; their left and right extremes set the direction
+                    // from the arc centre.
+                    var openingPoints = new List<Point3D>();
 
                     for (int i = 0; i < opListIndividualMeshes.Count; i++)
                     {
                         var mesh = opListIndividualMeshes[i];
-                        allWallPts.AddRange(mesh.Vertices);
+                        openingPoints.AddRange(mesh.Vertices);
                     }
 
-                    GetLeftRightXYPoints(wallAxisStart, allWallPts, out Point3D wallLeftPoint, out Point3D wallRightPoint);
+                    GetLeftRightXYPoints(wallArcCenter, openingPoints, out Point3D wallLeftPoint, out Point3D wallRightPoint);
 
                     var wallLeftRightMiddlePoint = Point3D.MidPoint(wallLeftPoint, wallRightPoint);
 
                     // Flattened to XY so the plane is vertical and distances ignore height.
-                    var wallAxisVector = ((wallLeftRightMiddlePoint - wallAxisStart)).AsVector;
+                    var wallAxisVector = ((wallLeftRightMiddlePoint - wallArcCenter)).AsVector;
 
                     wallAxisVector.Z = 0;
                     wallAxisVector.Normalize();
 
-                    var wallAxisPlane = new Plane(wallAxisStart, wallAxisVector);
+                    var wallAxisPlane = new Plane(wallArcCenter, wallAxisVector);
 
                     for (int i = 0; i < opListIndividualMeshes.Count; i++)
                     {
@@ -204,12 +204,12 @@ namespace garlaFen
                     }
 
                     // A vertex more than eps behind the start plane means the opening lies on the
-                    // wrong side of the axis start, so the result is rejected instead of guessed.
+                    // wrong side of the arc centre, so the result is rejected instead of guessed.
                     if (Math.Abs(pmin) > wallAxisEps && pmin < 0)
                         return assertAndReturn(false);
 
-                    var pminz = double.MaxValue;
-                    var pmaxz = double.MinValue;
+                    var wallMinRadius = double.MaxValue;
+                    var wallMaxRadius = double.MinValue;
 
                     for (int i = 0; i < wallListIndividualMeshes.Count; i++)
                     {
@@ -218,47 +218,47 @@ namespace garlaFen
                         for (int j = 0; j < mesh.Vertices.Length; j++)
                         {
                             // Point2D.DistanceSquared uses only X and Y, so these are horizontal
-                            // radii from the start point; the square roots are taken once after
+                            // radii from the arc centre; the square roots are taken once after
                             // the loop.
-                            var pt = Point2D.DistanceSquared(wallAxisStart, mesh.Vertices[j]);
+                            var distSquared = Point2D.DistanceSquared(wallArcCenter, mesh.Vertices[j]);
 
-                            if (pminz > pt)
-                                pminz = pt;
+                            if (wallMinRadius > distSquared)
+                                wallMinRadius = distSquared;
 
-                            if (pmaxz < pt)
-                                pmaxz = pt;
+                            if (wallMaxRadius < distSquared)
+                                wallMaxRadius = distSquared;
                         }
                     }
 
-                    pminz = Math.Sqrt(pminz);
-                    pmaxz = Math.Sqrt(pmaxz);
+                    wallMinRadius = Math.Sqrt(wallMinRadius);
+                    wallMaxRadius = Math.Sqrt(wallMaxRadius);
 
-                    var wallStartpt = wallAxisStart.Clone() as Point3D;
-                    wallStartpt.Z = 0;
+                    var arcCenterXY = wallArcCenter.Clone() as Point3D;
+                    arcCenterXY.Z = 0;
 
 
                     // Point at the opening's far distance along the axis direction, then shifted
                     // sideways by the left half-width to match leftPt.
-                    var circleOrgPt = wallStartpt + wallAxisVector * pmax;
+                    var circleOrgPt = arcCenterXY + wallAxisVector * pmax;
 
                     var wallStartLeftOrthoAxisVector = LeftOrtho(wallAxisVector);
                     var leftptdist = wallLeftPoint.DistanceTo(wallLeftRightMiddlePoint);
 
-                    var leftPt = wallStartpt + wallStartLeftOrthoAxisVector * leftptdist;
+                    var leftPt = arcCenterXY + wallStartLeftOrthoAxisVector * leftptdist;
 
                     circleOrgPt += wallStartLeftOrthoAxisVector * leftptdist;
 
-                    // Segment along the opening's left edge at Z = 0, from the start point level
+                    // Segment along the opening's left edge at Z = 0, from the arc centre level
                     // to the far end of the opening; it is tested against the wall's inner and
                     // outer radii.
                     var wallStartLeftRightMiddlePtLine = new Line(leftPt, circleOrgPt);
 
-                    var circleMin = new Circle(wallAxisStart, pminz);
+                    var circleMin = new Circle(wallArcCenter, wallMinRadius);
                     // The centres are dropped to Z = 0 so they lie in the same plane as the
                     // segment.
                     circleMin.Center.Z = 0;
 
-                    var circleMax = new Circle(wallAxisStart, pmaxz);
+                    var circleMax = new Circle(wallArcCenter, wallMaxRadius);
                     circleMax.Center.Z = 0;
 
                     var circleMinIntPts = circleMin.IntersectWith(wallStartLeftRightMiddlePtLine, true);

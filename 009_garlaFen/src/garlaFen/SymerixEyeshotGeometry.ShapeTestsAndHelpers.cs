@@ -724,7 +724,7 @@ namespace garlaFen
     /// <returns></returns>
     public static Transformation GetWallAxisTransform(garlaFen.SymerixEyeshot.EventHandlerIfc eh, string guid, Mesh mesh, double eps)
     {
-      if (!SymerixEyeshotGeometry.GetWallAxis(eh, guid, eps, out Point3D p1, out Point3D p2, out Point3D vertical))
+      if (!SymerixEyeshotGeometry.GetWallAxis(eh, guid, eps, out Point3D p1, out Point3D p2, out Point3D arcCenter))
       {
         List<Point3D> axis = new List<Point3D>();
         BuildingElementAxis(eh, mesh, ref axis, eps);
@@ -734,7 +734,7 @@ namespace garlaFen
           p2 = axis[1];
         }
       }
-      else if (vertical != null)
+      else if (arcCenter != null)
         return null;
 
       Transformation tx = null;

@@ -48,9 +48,9 @@ namespace garlaFen
 			double minWallLength = 1e-5;
 			Point3D p0;
 			Point3D p1;
-			Point3D pMid;
-			if (!GetWallAxis(eh, guid, minWallLength, out p0, out p1, out pMid)) return result(false);
-			if (null != pMid) return result(false); // has arc
+			Point3D arcCenter;
+			if (!GetWallAxis(eh, guid, minWallLength, out p0, out p1, out arcCenter)) return result(false);
+			if (null != arcCenter) return result(false); // has arc
 			SymerixWallCache wallCache = eh.WallCache;
 			IIfcWall wall;
 			wallCache.GetWalls(eh.GetDatabase().Instances).TryGetValue(guid, out wall);
