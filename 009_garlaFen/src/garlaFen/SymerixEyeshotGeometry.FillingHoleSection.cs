@@ -94,9 +94,9 @@ namespace garlaFen
                 double filling_min_Z = double.MaxValue;
                 double filling_max_Z = double.MinValue;
 
-                for (int verticesCounter = 0; verticesCounter < fillingMeshes.Count; verticesCounter++)
+                for (int meshCounter = 0; meshCounter < fillingMeshes.Count; meshCounter++)
                 {
-                    var vertices = fillingMeshes[verticesCounter].Vertices;
+                    var vertices = fillingMeshes[meshCounter].Vertices;
                     foreach (var p in vertices)
                     {
                         if (filling_min_Z > p.Z)
@@ -130,9 +130,9 @@ namespace garlaFen
                 // stays 1.0 when the unit is unknown.
                 double scaleFromMeter = 1.0;
                 if (GetMeterToFileLengthUnitScale(
-                    eventHandlerIfc.GetDatabase(), out var ThisScale))
+                    eventHandlerIfc.GetDatabase(), out var fileUnitScale))
                 {
-                    scaleFromMeter = ThisScale;
+                    scaleFromMeter = fileUnitScale;
                 }
 
                 // Straight wall.
@@ -158,17 +158,17 @@ namespace garlaFen
                     double wallStartDirPlaneMaxDist = double.MinValue;
                     int wallStartDirPlaneCounter = 0;
 
-                    for (int verticesCounter = 0; verticesCounter < fillingMeshes.Count; verticesCounter++)
+                    for (int meshCounter = 0; meshCounter < fillingMeshes.Count; meshCounter++)
                     {
                         if (GetPlaneDistances(
-                            wallStartDirPlane, fillingMeshes[verticesCounter].Vertices,
-                            out var start0, out var end2))
+                            wallStartDirPlane, fillingMeshes[meshCounter].Vertices,
+                            out var fillingMinDist, out var fillingMaxDist))
                         {
-                            if (wallStartDirPlaneMinDist > start0)
-                                wallStartDirPlaneMinDist = start0;
+                            if (wallStartDirPlaneMinDist > fillingMinDist)
+                                wallStartDirPlaneMinDist = fillingMinDist;
 
-                            if (wallStartDirPlaneMaxDist < end2)
-                                wallStartDirPlaneMaxDist = end2;
+                            if (wallStartDirPlaneMaxDist < fillingMaxDist)
+                                wallStartDirPlaneMaxDist = fillingMaxDist;
 
                             wallStartDirPlaneCounter++;
                         }
@@ -184,7 +184,7 @@ namespace garlaFen
                     // Pass 0 tries the wall meshes. Pass 1 only happens after pass 0 has built an
                     // outline that gave no section, and then it uses the filling meshes. The two
                     // passes share no state.
-                    for (int gatewayCounter = 0; gatewayCounter < 2; gatewayCounter++)
+                    for (int pass = 0; pass < 2; pass++)
                     {
                         var holePoints = new List<Point3D>();
 
@@ -212,9 +212,9 @@ namespace garlaFen
                         {
                             bool forceBreak = false;
 
-                            for (int verticesCounter = 0; verticesCounter < currentMeshes.Count; verticesCounter++)
+                            for (int meshCounter = 0; meshCounter < currentMeshes.Count; meshCounter++)
                             {
-                                var vertices = currentMeshes[verticesCounter].Vertices;
+                                var vertices = currentMeshes[meshCounter].Vertices;
 
                                 foreach (var p in vertices)
                                 {
@@ -318,7 +318,7 @@ namespace garlaFen
                             }
                         }
 
-                        if (gatewayCounter == 0)
+                        if (pass == 0)
                         {
                             GetFillingHolePoints(wall_meshes_A);
                         }
@@ -437,7 +437,7 @@ namespace garlaFen
                         if (GetFillingHoleSection(1e-05,
                                 hole_initial_plane, Rotational_HoleBuilder, section))
                         {
-                            SetDoorWindowWidthHeight(section, gatewayCounter == 0);
+                            SetDoorWindowWidthHeight(section, pass == 0);
 
                             return GetResultValue(true);
                         }
@@ -513,12 +513,12 @@ namespace garlaFen
                 double rightDist = wallCenterPlane.DistanceTo(fillingRightP);
                 double halfWidth = Math.Max(Math.Abs(leftDist), Math.Abs(rightDist));
 
-                for (int gatewayCounter = 0; gatewayCounter < 2; gatewayCounter++)
+                for (int pass = 0; pass < 2; pass++)
                 {
                     var holePoints = new List<Point3D>();
                     bool fillingMeshesUsed = false;
 
-                    if (gatewayCounter == 0)
+                    if (pass == 0)
                     {
                         // On pass 0 the wall vertices inside the filling's half width, plus the
                         // tolerance, become the outline points.
@@ -652,7 +652,7 @@ namespace garlaFen
                         hole_initial_plane, Rotational_HoleBuilder, section);
                     if (sectionFound)
                     {
-                        SetDoorWindowWidthHeight(section, gatewayCounter == 0);
+                        SetDoorWindowWidthHeight(section, pass == 0);
 
                         return GetResultValue(sectionFound);
                     }
