@@ -31,7 +31,7 @@ namespace garlaFen
             double dist = double.MaxValue;
             double curDist;
             int idxH = -1;
-            for (int i = 0, vertx=holes.Count; i < vertx; ++i)
+            for (int i = 0; i < holes.Count; ++i)
             {
                 var hole = holes[i];
                 var normal = GetHoleNormal(hole);
@@ -47,10 +47,10 @@ namespace garlaFen
                         // only in-plane distance counts toward the match.
                         projVert.Add(vertex - (normal * plane.DistanceTo(vertex)));
                     }
-                    for (int j = 0, vertx1=hole.Count; j < vertx1; ++j)
+                    for (int j = 0; j < hole.Count; ++j)
                     {
                         Point3D pnthole = hole[j];
-                        for (int k = 0, vertxk=projVert.Count; k < vertxk; ++k)
+                        for (int k = 0; k < projVert.Count; ++k)
                         {
                             // Squared distances avoid a square root per pair. The root is taken
                             // once on the overall minimum.
@@ -197,15 +197,15 @@ namespace garlaFen
                 if (3 != planeNormals.Count)
                     return false;
 
-                var mtp = planeNormals.ToArray();
+                var normals = planeNormals.ToArray();
                 // All three directions must be pairwise orthogonal for the hull to be a box.
-                if (!Vector3D.AreOrthogonal(mtp[0], mtp[1]))
+                if (!Vector3D.AreOrthogonal(normals[0], normals[1]))
                     return false;
 
-                if (!Vector3D.AreOrthogonal(mtp[0], mtp[2]))
+                if (!Vector3D.AreOrthogonal(normals[0], normals[2]))
                     return false;
 
-                if (!Vector3D.AreOrthogonal(mtp[1], mtp[2]))
+                if (!Vector3D.AreOrthogonal(normals[1], normals[2]))
                     return false;
 
                 // The hull must have the same mesh nature as the source primitive before both are
@@ -286,7 +286,7 @@ namespace garlaFen
         public static void GetFreeStandingWallDwoData(SymerixEyeshot.EventHandlerIfc eh, out List<Tuple<string, string, List<Point3D>>> wallDwoData)
         {
             wallDwoData = new List<Tuple<string, string, List<Point3D>>>();
-            List<DwoData> files = new List<DwoData>();
+            List<DwoData> doorsWindows = new List<DwoData>();
             List<DwoData> openings = new List<DwoData>();
             List<WallData> walls = new List<WallData>();
             foreach (var ifcProduct in eh.GetDatabase().Instances.OfType<IIfcProduct>())
@@ -298,7 +298,7 @@ namespace garlaFen
                     // Only doors and windows that fill no void are collected. Those already linked
                     // to an opening are left alone.
                     if ((ifcProduct as Xbim.Ifc4.Interfaces.IIfcBuildingElement).FillsVoids.Count() == 0)
-                        files.Add(new DwoData(ifcProduct as IIfcBuildingElement));
+                        doorsWindows.Add(new DwoData(ifcProduct as IIfcBuildingElement));
                 }
                 else if (ifcProduct is Xbim.Ifc4.Interfaces.IIfcOpeningElement)
                 {
@@ -341,11 +341,11 @@ namespace garlaFen
 
             // With nothing to place, or no walls with an axis, there is nothing to pair, and the
             // output stays empty.
-            if ((0 == files.Count && 0 == openings.Count) || (0 == walls.Count))
+            if ((0 == doorsWindows.Count && 0 == openings.Count) || (0 == walls.Count))
                 return;
 
             List<DwoData> dwoEntities = new List<DwoData>();
-            dwoEntities.AddRange(files);
+            dwoEntities.AddRange(doorsWindows);
             dwoEntities.AddRange(openings);
 
             foreach (DwoData data in dwoEntities)
@@ -353,9 +353,9 @@ namespace garlaFen
                 if (eh.GetCancelImport())
                     return;
                 List<Mesh> meshes = new List<Mesh>();
-                List<Mesh> meshTit = null; // not needed but helps in filtering for wall
+                List<Mesh> mergedMeshes = null; // not needed but helps in filtering for wall
                 var element = eh.GetIfcEntity(data.Product.GlobalId);
-                BuildMeshes(eh, element as Entity, ref meshes, ref meshTit);
+                BuildMeshes(eh, element as Entity, ref meshes, ref mergedMeshes);
                 if (0 != meshes.Count)
                 {
                     data.IndividualMeshes = meshes;
@@ -364,21 +364,21 @@ namespace garlaFen
             }
             for (int i = 0; i < openings.Count; i++)
             {
-                for (int j = 0; j < files.Count; j++)
+                for (int j = 0; j < doorsWindows.Count; j++)
                 {
                     if (eh.GetCancelImport())
                         return;
                     // Each door or window is linked to at most one opening. Each opening takes the
                     // first free door or window it overlaps.
-                    if (null == files[j].OpeningData)
+                    if (null == doorsWindows[j].OpeningData)
                     {
                         bool overlap;
                         double mindDist;
-                        MeshOverlap(openings[i].IndividualMeshes, files[j].IndividualMeshes, out overlap, out mindDist);
+                        MeshOverlap(openings[i].IndividualMeshes, doorsWindows[j].IndividualMeshes, out overlap, out mindDist);
                         if (overlap)
                         {
-                            files[j].OpeningData = openings[i];
-                            openings[i].DoorWndData = files[j];
+                            doorsWindows[j].OpeningData = openings[i];
+                            openings[i].DoorWndData = doorsWindows[j];
                             break;
                         }
                     }
@@ -406,28 +406,28 @@ namespace garlaFen
                 }
             }
 
-            List<Point3D> brt = new List<Point3D>();
+            List<Point3D> wallVertices = new List<Point3D>();
 
             foreach (var wall in walls)
             {
                 List<Mesh> meshes = new List<Mesh>();
-                List<Mesh> meshTit = new List<Mesh>();
+                List<Mesh> mergedMeshes = new List<Mesh>();
 
                 var element = eh.GetIfcEntity(wall.Wall.GlobalId);
-                BuildMeshes(eh, element as Entity, ref meshes, ref meshTit);
+                BuildMeshes(eh, element as Entity, ref meshes, ref mergedMeshes);
 
                 if (0 != meshes.Count)
                 {
                     wall.IndividualMeshes = meshes;
                     meshes = null;
-                    brt.Clear();
+                    wallVertices.Clear();
 
                     foreach (var mesht in wall.IndividualMeshes)
-                        brt.AddRange(mesht.Vertices);
+                        wallVertices.AddRange(mesht.Vertices);
 
                     // Bounding box
                     Point3D min, max;
-                    Utility.ComputeBoundingBox(brt, out min, out max);
+                    Utility.ComputeBoundingBox(wallVertices, out min, out max);
                     wall.BBoxMin = min;
                     wall.BBoxMax = max;
                     int count = 0;
@@ -478,11 +478,11 @@ namespace garlaFen
                         {
                             // get combined wall
                             wall.IndividualMeshes.Clear();
-                            // After the clear, the rebuild refills IndividualMeshes, and meshTit
+                            // After the clear, the rebuild refills IndividualMeshes, and mergedMeshes
                             // supplies the combined wall mesh used for hole detection.
                             var individual = wall.IndividualMeshes;
-                            BuildMeshes(eh, element as Entity, ref individual, ref meshTit);
-                            mesh = meshTit.First();
+                            BuildMeshes(eh, element as Entity, ref individual, ref mergedMeshes);
+                            mesh = mergedMeshes.First();
                         }
 
                         var tmpHoles = new List<List<Point3D>>();
@@ -586,7 +586,7 @@ namespace garlaFen
                 int numEdge = mesh.Edges.Length;
                 // The loop starts at zero. Every edge lying within tol of a plane contributes its
                 // midpoint, and each edge is paired with the first such plane only.
-                for (int i = numEdge - numEdge; i < numEdge; ++i)
+                for (int i = 0; i < numEdge; ++i)
                 {
                     IndexLine l = mesh.Edges[i];
                     Point3D p1 = mesh.Vertices[l.V1];
