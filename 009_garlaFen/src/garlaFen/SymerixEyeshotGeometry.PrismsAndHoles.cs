@@ -302,12 +302,12 @@ namespace garlaFen
 
             List<Region> lstFaceRegs = new List<Region>();
 
-            SortedDictionary<int, Point2D> ordDict = new SortedDictionary<int, Point2D>();
+            SortedDictionary<int, Point2D> planeVertices = new SortedDictionary<int, Point2D>();
             {
                 // build regions from faces triangles
                 var lstTriangles = faces[faceIdx];
 
-                List<Region> lstUnionedRegs = new List<Region>();
+                List<Region> lstOffPlaneRegs = new List<Region>();
 
                 for (int i = 0; i < lstTriangles.Count; ++i)
                 {
@@ -318,15 +318,15 @@ namespace garlaFen
                         // face being dropped.
                         for (; i < lstTriangles.Count; ++i)
                         {
-                            int countEdgeEnds = 0;
-                            Region reg = GetTriangle2DRegionByTransf(mesh.Vertices, ordDict, mesh.Triangles[lstTriangles[i]], toPlaneTransform, 1E-05, ref countEdgeEnds, false);
+                            int invalidZ = 0;
+                            Region reg = GetTriangle2DRegionByTransf(mesh.Vertices, planeVertices, mesh.Triangles[lstTriangles[i]], toPlaneTransform, 1E-05, ref invalidZ, false);
                             if (null == reg)
                                 continue;
 
                             lstFaceRegs.Add(reg);
-                            if (countEdgeEnds > 0)
+                            if (invalidZ > 0)
                             {
-                                lstUnionedRegs.Add(reg);
+                                lstOffPlaneRegs.Add(reg);
                             }
                         }
                     }
@@ -719,24 +719,24 @@ namespace garlaFen
             var toPlaneTransform = toFaceTransform.Clone() as Transformation; toPlaneTransform.Invert();
             var lstFaceRegs = new List<Region>();
 
-            SortedDictionary<int, Point2D> ordDict = new SortedDictionary<int, Point2D>();
+            SortedDictionary<int, Point2D> planeVertices = new SortedDictionary<int, Point2D>();
             {
-                var lstUnionedRegs = new List<Region>();
+                var lstOffPlaneRegs = new List<Region>();
                 for (int i = 0; i < faceTriangles.Count; ++i)
                 {
                     try
                     {
                         for (; i < faceTriangles.Count; ++i)
                         {
-                            int countEdgeEnds = 0;
-                            Region reg = GetTriangle2DRegionByTransf(mesh.Vertices, ordDict, mesh.Triangles[faceTriangles[i]], toPlaneTransform, eps, ref countEdgeEnds, false);
+                            int invalidZ = 0;
+                            Region reg = GetTriangle2DRegionByTransf(mesh.Vertices, planeVertices, mesh.Triangles[faceTriangles[i]], toPlaneTransform, eps, ref invalidZ, false);
                             if (null == reg)
                                 continue;
                             lstFaceRegs.Add(reg);
 
-                            if (countEdgeEnds > 0)
+                            if (invalidZ > 0)
                             {
-                                lstUnionedRegs.Add(reg);
+                                lstOffPlaneRegs.Add(reg);
                             }
                         }
                     }
@@ -865,7 +865,7 @@ namespace garlaFen
             List<List<Point3D>> faceHolesVGroups = new List<List<Point3D>>();
             GetMeshHoles(mesh, orthoRight, faceHolesVGroups);
 
-            SortedSet<int> usedLeftHGiven = new SortedSet<int>();
+            SortedSet<int> usedRightHoles = new SortedSet<int>();
 
             // here insert holes in horizontal groups (2 face holes; Vertical group should be inserted if necessary)
 
@@ -886,7 +886,7 @@ namespace garlaFen
                 {
                     // A right-side hole that was already matched is not reused, so each
                     // through-opening is added at most once per right hole.
-                    if (usedLeftHGiven.Contains(j))
+                    if (usedRightHoles.Contains(j))
                         continue;
 
                     for (int k = 0; k < faceHolesVGroups[j].Count; ++k)
@@ -898,7 +898,7 @@ namespace garlaFen
                         {
                             // insert I
                             holes.Add(faceHolesHGroups[i]);
-                            usedLeftHGiven.Add(j);
+                            usedRightHoles.Add(j);
 
                             break;
                         }
