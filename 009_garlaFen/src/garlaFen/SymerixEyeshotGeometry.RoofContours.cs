@@ -22,10 +22,10 @@ namespace garlaFen
 
             //trovo l'origine del piano e la normale
             Point3D planeOrigin = new Point3D();
-            Vector3D planeNormal = new Vector3D();
-            // planeOrigin and planeNormal are filled in by the call and later define the
+            Vector3D dirInPlane = new Vector3D();
+            // planeOrigin and dirInPlane are filled in by the call and later define the
             // plane-to-world transformation.
-            if (!GetFaceNormal(mesh, faces, faceIdx, ref faceData.normal, planeOrigin, planeNormal, minTriangleArea))
+            if (!GetFaceNormal(mesh, faces, faceIdx, ref faceData.normal, planeOrigin, dirInPlane, minTriangleArea))
                 return false;
 
             //skippo le facce perpendicolari al piano XY
@@ -33,8 +33,8 @@ namespace garlaFen
                 return false;
 
             //calcolo l'area della face
-            double wcfFaceArea = 0;
-            if (!GetFaceArea(mesh, faces, faceIdx, ref wcfFaceArea))
+            double meshFaceArea = 0;
+            if (!GetFaceArea(mesh, faces, faceIdx, ref meshFaceArea))
                 return false;
 
             //inverse normal
@@ -44,7 +44,7 @@ namespace garlaFen
             faceData.invNormal.Negate();
 
             //genero la trasformazione
-            faceData.PcsToWcs = GetPlaneToWorldTransf(planeOrigin, faceData.normal, planeNormal);
+            faceData.PcsToWcs = GetPlaneToWorldTransf(planeOrigin, faceData.normal, dirInPlane);
             // WcsToPcs is the inverse of PcsToWcs, so a point taken to the plane and back ends up
             // where it started.
             faceData.WcsToPcs = (Transformation)faceData.PcsToWcs.Clone();
@@ -93,7 +93,7 @@ namespace garlaFen
             faceData.area = Math.Abs(orderedArea);
             // The face is rejected if the mesh area is larger than the area of the merged contour
             // by more than 1E-3. This catches triangles that were lost during the merge.
-            if (1 == Utility.Compare(1E-3, wcfFaceArea, faceData.area))
+            if (1 == Utility.Compare(1E-3, meshFaceArea, faceData.area))
             {
                 Assert(false);
                 return false;
@@ -508,11 +508,11 @@ namespace garlaFen
             polyRegionA.UpdateBoundingRect();
             var polyRegionB = new PolyRegion2D(new List<Polygon2D>() { polygonB });
             polyRegionB.UpdateBoundingRect();
-            var i = PolyRegion2D.Intersection(polyRegionA, polyRegionB);
-            if (null != i && 1 == i.Length)
+            var intersection = PolyRegion2D.Intersection(polyRegionA, polyRegionB);
+            if (null != intersection && 1 == intersection.Length)
             {
                 var bArea = Math.Abs(Utility.PolygonArea(polygonB.Points));
-                var iArea = Math.Abs(Utility.PolygonArea(i[0].ContourList[0].Points));
+                var iArea = Math.Abs(Utility.PolygonArea(intersection[0].ContourList[0].Points));
                 // Two polygons count as overlapping only when their intersection is one region
                 // whose area is more than 75% of B's area. The test is not symmetric: a small B
                 // inside a large A passes, but a large B over a small A does not. For example, if
@@ -534,8 +534,8 @@ namespace garlaFen
             var entity = eh.GetIfcEntity(guid) as Entity;
 
             List<Mesh> meshes = new List<Mesh>();
-            List<Mesh> edges = null;
-            BuildMeshes(eh, entity, ref meshes, ref edges);
+            List<Mesh> mergedMeshes = null;
+            BuildMeshes(eh, entity, ref meshes, ref mergedMeshes);
 
             //richiamo la funzione ottimizzata se ho un solo mesh
             if (1 == meshes.Count)
