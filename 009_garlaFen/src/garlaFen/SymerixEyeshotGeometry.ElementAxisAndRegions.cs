@@ -220,8 +220,8 @@ namespace garlaFen
             axisPoints.Clear();
             if (ifcEntity == null) { Assert(false); return; }
 
-            var identity = new Transformation();
-            identity.Identity();
+            var boxTransformation = new Transformation();
+            boxTransformation.Identity();
             bool hasAxis = false;
 
             try
@@ -326,7 +326,7 @@ namespace garlaFen
                     // Plain IFC meshes use the box's own transformation, while other entities use
                     // the full one. The axis points, plane and path below are built in box-local
                     // coordinates and moved by this transform.
-                    identity = (ifcEntity is devDept.Eyeshot.Translators.IfcMesh) ? orientedBBox.Transformation : orientedBBox.GetFullTransformation();
+                    boxTransformation = (ifcEntity is devDept.Eyeshot.Translators.IfcMesh) ? orientedBBox.Transformation : orientedBBox.GetFullTransformation();
 
 
                     var unitizerA = hasAxis ? unitizer : new Vector3D((axis[0] as Vector3D).ToArray());
@@ -377,8 +377,8 @@ namespace garlaFen
                 {
                     if (!hasAxis)
                     {
-                        axisPoints[0].TransformBy(identity);
-                        axisPoints[1].TransformBy(identity);
+                        axisPoints[0].TransformBy(boxTransformation);
+                        axisPoints[1].TransformBy(boxTransformation);
 
                         // A fallback axis that collapses to one point after transformation is
                         // treated as an error rather than returned.
@@ -388,9 +388,9 @@ namespace garlaFen
 
                 if (!hasAxis)
                 {
-                    if (axisZPlane != null) { axisZPlane.TransformBy(identity); }
+                    if (axisZPlane != null) { axisZPlane.TransformBy(boxTransformation); }
 
-                    if (orientedBBoxPath != null) { orientedBBoxPath.TransformBy(identity); }
+                    if (orientedBBoxPath != null) { orientedBBoxPath.TransformBy(boxTransformation); }
                 }
             }
             catch (Exception ex)
@@ -643,9 +643,9 @@ namespace garlaFen
                 return new devDept.Eyeshot.Entities.Curve(curve);
             }
 
-            if (igCurve is devDept.Geometry.Entities.GLinearPath ldb)
+            if (igCurve is devDept.Geometry.Entities.GLinearPath linearPath)
             {
-                return new devDept.Eyeshot.Entities.LinearPath(ldb);
+                return new devDept.Eyeshot.Entities.LinearPath(linearPath);
             }
 
             return null;

@@ -780,8 +780,8 @@ namespace garlaFen
         List<Mesh> freeSolidMeshes = new List<Mesh>();
         List<int> section = new List<int>();
 
-        bool tooManyTriangles = false;
-        BuildMeshesByBlock(eh, ifcEntity as Entity, ref solidMeshes, ref freeSolidMeshes, ref tooManyTriangles);
+        bool withBlockMerge = false;
+        BuildMeshesByBlock(eh, ifcEntity as Entity, ref solidMeshes, ref freeSolidMeshes, ref withBlockMerge);
         if (freeSolidMeshes.Count == 0)
           return false;
 
