@@ -172,8 +172,8 @@ namespace garlaFen
             double pointSnapTolerance = 0.001;
             List<List<Point3D>> contoursLong = null;
 
-            int iContviceCorrections = 0;
-            while (iContviceCorrections < 3)
+            int snapRetries = 0;
+            while (snapRetries < 3)
             {
                 var pointCmp = new Point2DCmp(pointSnapTolerance);
                 var edges = new SortedDictionary<Point3D, SortedDictionary<Point3D, int>>(pointCmp);
@@ -337,7 +337,7 @@ namespace garlaFen
 
                 contoursLong = null;
 
-                ++iContviceCorrections;
+                ++snapRetries;
                 // Each retry rebuilds every edge with the tolerance scaled by
                 // DefaultMinTriangleArea; after three failed passes contoursLong stays null and no
                 // outer contour is returned.
@@ -486,8 +486,8 @@ namespace garlaFen
             List<List<Point3D>> contoursLong = null;
             double pointSnapTolerance = 0.001;
 
-            int iContviceCorrections = 0;
-            while (iContviceCorrections < 3)
+            int snapRetries = 0;
+            while (snapRetries < 3)
             {
                 var pointCmp = new Point2DCmp(pointSnapTolerance);
                 var edges = new SortedDictionary<Point3D, SortedDictionary<Point3D, int>>(pointCmp);
@@ -636,7 +636,7 @@ namespace garlaFen
 
                 contoursLong = null;
 
-                ++iContviceCorrections;
+                ++snapRetries;
                 pointSnapTolerance *= DefaultMinTriangleArea;
             }
 
