@@ -42,35 +42,35 @@ namespace garlaFen
             if (4 != section.Count)
                 return;
 
-            SortedSet<Point2D> ss_2d = new SortedSet<Point2D>(new Point2DCmp(eps));
-            SortedDictionary<double, SortedSet<int>> sd_zcoord_face = new SortedDictionary<double, SortedSet<int>>(new DoubleCmp(eps));
+            SortedSet<Point2D> planPoints = new SortedSet<Point2D>(new Point2DCmp(eps));
+            SortedDictionary<double, SortedSet<int>> cornersByZ = new SortedDictionary<double, SortedSet<int>>(new DoubleCmp(eps));
             for (int i = 0; i < 4; ++i)
             {
                 Point3D pt = section[i];
-                ss_2d.Add(pt);
+                planPoints.Add(pt);
 
-                SortedSet<int> faces;
-                sd_zcoord_face.TryGetValue(pt.Z, out faces);
-                if (null == faces)
+                SortedSet<int> corners;
+                cornersByZ.TryGetValue(pt.Z, out corners);
+                if (null == corners)
                 {
-                    faces = new SortedSet<int>();
-                    sd_zcoord_face[pt.Z] = faces;
+                    corners = new SortedSet<int>();
+                    cornersByZ[pt.Z] = corners;
                 }
-                faces.Add(i);
+                corners.Add(i);
             }
 
             // Handle special case: if an inclined side is created during the angle of the initial section
-            if (2 < sd_zcoord_face.Count)
+            if (2 < cornersByZ.Count)
             {
                 // With more than two heights, only a section whose lowest height holds a single
                 // corner is handled. Otherwise it returns without change.
-                var kvMin = sd_zcoord_face.First();
+                var kvMin = cornersByZ.First();
                 if (1 == kvMin.Value.Count)
                 {
-                    var kvMid = sd_zcoord_face.ElementAt(1); // >= 2 --> Count > 1
+                    var kvMid = cornersByZ.ElementAt(1); // >= 2 --> Count > 1
                     if (1 == kvMid.Value.Count)
                     {
-                        var kvMax = sd_zcoord_face.Last();
+                        var kvMax = cornersByZ.Last();
 
                         double delta1 = Math.Abs(kvMin.Key - kvMid.Key);
                         double delta2 = Math.Abs(kvMax.Key - kvMid.Key);
@@ -88,7 +88,7 @@ namespace garlaFen
                             if (((idxMin + 1) % 4 == idxMid) || ((idxMid + 1) % 4 == idxMin))
                             {
                                 section[idxMid].Z = section[idxMin].Z;
-                                sd_zcoord_face.Remove(kvMid.Key);
+                                cornersByZ.Remove(kvMid.Key);
                                 kvMin.Value.Add(idxMid);
                             }
                         }
@@ -102,7 +102,7 @@ namespace garlaFen
 
             // A clean rectangle needs exactly two heights, top and bottom. It also needs at least
             // three distinct plan positions, since a section seen edge-on collapses to fewer.
-            if (2 == sd_zcoord_face.Count && ss_2d.Count > 2)
+            if (2 == cornersByZ.Count && planPoints.Count > 2)
             {
                 if (null != fillingWidthHeight)
                 {
@@ -110,31 +110,31 @@ namespace garlaFen
 
                     // Edges are walked as pairs (previous, current), beginning with the closing
                     // edge 3→0. An edge whose Z change is within eps counts as horizontal.
-                    int fkvIdxPreV = 3;
-                    for (int fkvIdx = 0; fkvIdx < 4; ++fkvIdx)
+                    int prevIdx = 3;
+                    for (int currIdx = 0; currIdx < 4; ++currIdx)
                     {
-                        bool isShortSide = (Math.Abs(section[fkvIdxPreV].Z - section[fkvIdx].Z) > eps);
+                        bool isShortSide = (Math.Abs(section[prevIdx].Z - section[currIdx].Z) > eps);
                         if (!isShortSide)
                         {
                             // horizontal edge, test width
-                            double distance = Point3D.Distance(section[fkvIdxPreV], section[fkvIdx]);
+                            double distance = Point3D.Distance(section[prevIdx], section[currIdx]);
                             // A horizontal edge as long as the known filling width marks the
                             // opening's cross-section. Once such an edge is found, the method
                             // returns whether or not points were moved.
                             if (Utility.Compare(eps, distance, layerWidth) == 0)
                             {
-                                int fkvIdxPreH = (fkvIdxPreV + 3) % 4;
+                                int beforePrevIdx = (prevIdx + 3) % 4;
                                 {
-                                    int fkvIdxPreHV2 = (fkvIdx + 1) % 4;
+                                    int afterCurrIdx = (currIdx + 1) % 4;
                                     // test vertical width
-                                    double distance2 = Point3D.Distance(section[fkvIdxPreH], section[fkvIdxPreHV2]);
+                                    double distance2 = Point3D.Distance(section[beforePrevIdx], section[afterCurrIdx]);
                                     // The opposite horizontal edge is longer than the width, so
                                     // its two corners are pulled along the edge direction to line
                                     // up with this edge.
                                     if (Utility.Compare(eps, distance2, layerWidth) > 0)
                                     {
                                         // move line
-                                        Vector3D dir = new Vector3D(section[fkvIdxPreV], section[fkvIdx]);
+                                        Vector3D dir = new Vector3D(section[prevIdx], section[currIdx]);
                                         dir.Normalize();
 
                                         // Only offsets under a fifth of the width are corrected.
@@ -149,15 +149,15 @@ namespace garlaFen
                                                 section[otherIdx] -= dir * dist;
                                         }
 
-                                        MovePoint(fkvIdxPreV, fkvIdxPreH);
-                                        MovePoint(fkvIdx, fkvIdxPreHV2);
+                                        MovePoint(prevIdx, beforePrevIdx);
+                                        MovePoint(currIdx, afterCurrIdx);
                                     }
                                 }
                                 return;
                             }
                         }
 
-                        fkvIdxPreV = fkvIdx;
+                        prevIdx = currIdx;
                     }
                 }
 
@@ -170,21 +170,21 @@ namespace garlaFen
                 if (!useMinDistance)
                 {
                     double maxDist2 = double.MinValue;
-                    int fkvIdxPreV = 3;
-                    for (int fkvIdx = 0; fkvIdx < 4; ++fkvIdx)
+                    int prevIdx = 3;
+                    for (int currIdx = 0; currIdx < 4; ++currIdx)
                     {
-                        bool isShortSide = (Math.Abs(section[fkvIdxPreV].Z - section[fkvIdx].Z) > eps);
+                        bool isShortSide = (Math.Abs(section[prevIdx].Z - section[currIdx].Z) > eps);
                         if (!isShortSide)
                         {
-                            double dist = Point2D.DistanceSquared(section[fkvIdxPreV], section[fkvIdx]);
+                            double dist = Point2D.DistanceSquared(section[prevIdx], section[currIdx]);
                             if (Utility.Compare(eps, dist, maxDist2) > 0)
                             {
                                 maxDist2 = Math.Max(maxDist2, dist);
-                                idx0 = fkvIdxPreV;
-                                idx1 = fkvIdx;
+                                idx0 = prevIdx;
+                                idx1 = currIdx;
                             }
                         }
-                        fkvIdxPreV = fkvIdx;
+                        prevIdx = currIdx;
                     }
 
                     if (idx0 > -1)
@@ -193,21 +193,21 @@ namespace garlaFen
                 else
                 {
                     double minDist2 = double.MaxValue;
-                    int fkvIdxPreV = 3;
-                    for (int fkvIdx = 0; fkvIdx < 4; ++fkvIdx)
+                    int prevIdx = 3;
+                    for (int currIdx = 0; currIdx < 4; ++currIdx)
                     {
-                        bool isShortSide = (Math.Abs(section[fkvIdxPreV].Z - section[fkvIdx].Z) > eps);
+                        bool isShortSide = (Math.Abs(section[prevIdx].Z - section[currIdx].Z) > eps);
                         if (!isShortSide)
                         {
-                            double dist = Point2D.DistanceSquared(section[fkvIdxPreV], section[fkvIdx]);
+                            double dist = Point2D.DistanceSquared(section[prevIdx], section[currIdx]);
                             if (Utility.Compare(eps, dist, minDist2) < 0)
                             {
                                 minDist2 = Math.Min(minDist2, dist);
-                                idx0 = fkvIdxPreV;
-                                idx1 = fkvIdx;
+                                idx0 = prevIdx;
+                                idx1 = currIdx;
                             }
                         }
-                        fkvIdxPreV = fkvIdx;
+                        prevIdx = currIdx;
                     }
 
                     if (idx0 > -1)
