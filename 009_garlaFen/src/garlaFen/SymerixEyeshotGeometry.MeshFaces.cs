@@ -135,15 +135,15 @@ namespace garlaFen
                 // check if it's part of a planar polygon
                 if (!checkedTriangles.Contains(i))
                 {
-                    var it = mesh.GetFaceTriangles(i, 1e-06);
+                    var faceTriangles = mesh.GetFaceTriangles(i, 1e-06);
 
-                    if (null != it)
+                    if (null != faceTriangles)
                     {
                         // Each triangle is claimed by the first face that contains it, so no
                         // triangle appears in two faces of the result.
                         checkedTriangles.Add(i);
-                        checkedTriangles.UnionWith(it);
-                        faces.Add(it);
+                        checkedTriangles.UnionWith(faceTriangles);
+                        faces.Add(faceTriangles);
                     }
                 }
             }
@@ -175,7 +175,7 @@ namespace garlaFen
         {
             regions = null;
 
-            List<Region> rs0 = new List<Region>();
+            List<Region> triangleRegions = new List<Region>();
 
             for (int faceTriangleIdx = 0; faceTriangleIdx < faceTriangles.Count; faceTriangleIdx++)
             {
@@ -190,7 +190,7 @@ namespace garlaFen
                         var r = GetTriangle2DRegion(mesh.Vertices, faceTriangle, eps);
                         if (null != r)
                         {
-                            rs0.Add(r);
+                            triangleRegions.Add(r);
                         }
                     }
                 }
@@ -200,24 +200,24 @@ namespace garlaFen
                 }
             }
 
-            List<Region> rs1 = new List<Region>();
+            List<Region> unitedRegions = new List<Region>();
             
-            UnionRgions(rs0, Plane.XY, ref rs1);
+            UnionRgions(triangleRegions, Plane.XY, ref unitedRegions);
 
             // A single union pass can leave regions that still touch, so a second pass runs
             // whenever more than one region remains.
-            if (rs1.Count > 1)
+            if (unitedRegions.Count > 1)
             {
                 // union second time for sure
-                var _rs = new List<Region>(rs1);
-                rs1.Clear();
-                UnionRgions(_rs, Plane.XY, ref rs1);
+                var firstUnion = new List<Region>(unitedRegions);
+                unitedRegions.Clear();
+                UnionRgions(firstUnion, Plane.XY, ref unitedRegions);
             }
 
             // regions stays null when no triangle gives a non-degenerate projected region.
-            if (rs1.Count > 0)
+            if (unitedRegions.Count > 0)
             {
-                regions = rs1;
+                regions = unitedRegions;
             }
         }
 
