@@ -41,9 +41,9 @@ namespace garlaFen
 				}
 				// The outline is rejected if it does not fit the mesh's bounding box within 0.001,
 				// or, when it fits, if it is degenerate.
-				var res1 = VerifySection2DBBox(mesh, new List<List<Point3D>> {points}, 0.001);
-				var res2 = res1 ? Utility.IsPolygonDegenerated(points) : false;
-				if (!res1 || res2)
+				var fitsBox = VerifySection2DBBox(mesh, new List<List<Point3D>> {points}, 0.001);
+				var isDegenerate = fitsBox ? Utility.IsPolygonDegenerated(points) : false;
+				if (!fitsBox || isDegenerate)
 				{
 					Assert(false);
 					points.Clear();
@@ -101,9 +101,9 @@ namespace garlaFen
 					}
 					// The union outline is checked against the bounding box of all meshes cut by the
 					// plane.
-					var res1 = VerifySection2DBBox(unionMesh, new List<List<Point3D>> {points}, 0.001);
-					var res2 = res1 ? Utility.IsPolygonDegenerated(points) : false;
-					if (!res1 || res2)
+					var fitsBox = VerifySection2DBBox(unionMesh, new List<List<Point3D>> {points}, 0.001);
+					var isDegenerate = fitsBox ? Utility.IsPolygonDegenerated(points) : false;
+					if (!fitsBox || isDegenerate)
 					{
 						Assert(false);
 						points.Clear();
@@ -138,7 +138,7 @@ namespace garlaFen
 				}
 
 				var bbMinSize = 1e-5;
-				Mesh openingMesh1 = null;
+				Mesh openingMesh = null;
 				{
 					var openingEntity = eventHandlerIfc.GetIfcEntity(openingGuid);
 					if (openingEntity == null)
@@ -150,13 +150,13 @@ namespace garlaFen
 					// computed and false is returned.
 					if (meshes.Count != 1)
 						return false;
-					openingMesh1 = meshes[0];
+					openingMesh = meshes[0];
 				}
 
 				var wallOpHelper = new SymerixEyeshotGeometry.WallOpeningOverlapAlgo();
 				wallOpHelper.Init(eventHandlerIfc, wallEntity);
 
-				return wallOpHelper.GetWallOpeningOverlap(openingMesh1, out overlap);
+				return wallOpHelper.GetWallOpeningOverlap(openingMesh, out overlap);
 			}
 			catch (Exception ex)
 			{
