@@ -36,14 +36,14 @@ namespace garlaFen
 
                 // these classes will filled by BuildMeshes method ...
                 Mesh openingMesh = null;
-                IIfcEntity ie = eventHandlerIfc.GetIfcEntity(openingGuid);
-                if (null == ie)
+                IIfcEntity openingEntity = eventHandlerIfc.GetIfcEntity(openingGuid);
+                if (null == openingEntity)
                     return GetResultValue(false);
                 List<Mesh> tmpMeshesFace = new List<Mesh>();
                 List<Mesh> openingMeshes = new List<Mesh>();
                 // The opening mesh is the fourth argument, unlike GetOpeningFrontView which reads
                 // the third; exactly one mesh is required below, otherwise the method fails.
-                BuildMeshes(eventHandlerIfc, ie as Entity, ref tmpMeshesFace, ref openingMeshes, null);
+                BuildMeshes(eventHandlerIfc, openingEntity as Entity, ref tmpMeshesFace, ref openingMeshes, null);
                 // ... it is useless to use tmpMeshesFace anymore
                 if (1 != openingMeshes.Count)
                     return GetResultValue(false);
@@ -153,8 +153,8 @@ namespace garlaFen
                 {
                     // Set the opening mesh with the convex hull of its points
                     // This will help to find close vertices and triangle faces
-                    GMesh rg = Utility.ConvexHull(openingMesh.Vertices, 0, true, true);
-                    if (null != rg)
+                    GMesh hull = Utility.ConvexHull(openingMesh.Vertices, 0, true, true);
+                    if (null != hull)
                     {
                         // check that all opening mesh vertices are on the convex hull
                         SortedSet<Point3D> pts = new SortedSet<Point3D>(new Point3DCmp(1e-5));
@@ -167,7 +167,7 @@ namespace garlaFen
                         {
                             try
                             {
-                                if (rg.IsPointInside(point))
+                                if (hull.IsPointInside(point))
                                     state.Stop();
                                 else
                                     lock (openingMesh)
@@ -179,7 +179,7 @@ namespace garlaFen
                             }
                         });
                         if (pts.Count == onCount)
-                            openingMesh = new Mesh(rg);
+                            openingMesh = new Mesh(hull);
                     }
                 }
 
@@ -408,8 +408,8 @@ namespace garlaFen
                 // to it; here the result flag is ignored.
                 GetMeterToFileLengthUnitScale(eventHandlerIfc.GetDatabase(), out double unitScale);
 
-                IIfcEntity ie = eventHandlerIfc.GetIfcEntity(wallGuid);
-                if (null == ie)
+                IIfcEntity wallEntity = eventHandlerIfc.GetIfcEntity(wallGuid);
+                if (null == wallEntity)
                     return GetResultValue(false);
 
                 Point3D wallStart = null, wallEnd = null, arcCenter = null;
@@ -477,9 +477,9 @@ namespace garlaFen
                     origin1.Z = (minY + maxY) * 0.5;
                     // This frame has X along the wall, Y vertical and Z across the wall; its
                     // inverse maps wall sections flat onto the local XY plane.
-                    Transformation tt = new Transformation(origin1, v, Vector3D.AxisZ, Vector3D.Cross(v, Vector3D.AxisZ));
-                    Transformation tti = (Transformation)(tt.Clone());
-                    tti.Invert();
+                    Transformation openingToWorld = new Transformation(origin1, v, Vector3D.AxisZ, Vector3D.Cross(v, Vector3D.AxisZ));
+                    Transformation worldToOpening = (Transformation)(openingToWorld.Clone());
+                    worldToOpening.Invert();
 
                     SortedSet<double> distances = new SortedSet<double>(new DoubleCmp(1e-6));
                     int count;
@@ -539,7 +539,7 @@ namespace garlaFen
                                     // turns into false.
                                     if (lp.IsClosed)
                                     {
-                                        lp.TransformBy(tti);
+                                        lp.TransformBy(worldToOpening);
                                         double z = lp.Vertices[0].Z;
                                         // Sections come from different depths; flattening them to
                                         // z = 0 lets them be subtracted within one plane.
@@ -571,7 +571,7 @@ namespace garlaFen
                     if (!projtest.HasHoles)
                         return GetResultValue(false);
 
-                    projtest.TransformBy(tt);
+                    projtest.TransformBy(openingToWorld);
 
                     List<Point3D> tmpSection = new List<Point3D>();
 

@@ -605,15 +605,15 @@ namespace garlaFen
 
                 // A fresh list per block, so each block reference contributes its own merged mesh
                 // and not one shared with its siblings.
-                var dummyList = new List<Mesh>();
+                var blockMergedMesh = new List<Mesh>();
 
                 foreach (var ent in listofents)
-                    BuildMeshesByIfcMesh(eventHandlerIfc, ent, ref individualMeshes, dummyList, parentEntity,
+                    BuildMeshesByIfcMesh(eventHandlerIfc, ent, ref individualMeshes, blockMergedMesh, parentEntity,
                         isModifier, blockReferenceTopMost, eps);
 
-                if (dummyList.Count > 0)
+                if (blockMergedMesh.Count > 0)
                 {
-                    individualMeshes.Add(dummyList[0]);
+                    individualMeshes.Add(blockMergedMesh[0]);
                 }
             }
                 
@@ -816,10 +816,10 @@ namespace garlaFen
 
                         var wallPlaneAxis = new Plane(allBndPoints[0], wallAxis, Vector3D.AxisZ);
 
-                        var wallzardPlane = Plane.XZ;
-                        convTransformation = new Align3D(wallPlaneAxis, wallzardPlane);
+                        var xzPlane = Plane.XZ;
+                        convTransformation = new Align3D(wallPlaneAxis, xzPlane);
 
-                        convInvTransformation = new Align3D(wallPlaneAxis, wallzardPlane);
+                        convInvTransformation = new Align3D(wallPlaneAxis, xzPlane);
                         convInvTransformation.Invert();
 
                     }

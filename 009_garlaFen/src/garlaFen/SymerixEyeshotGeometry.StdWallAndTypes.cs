@@ -292,11 +292,11 @@ namespace garlaFen
 					overlappedWallPoints = new List<Tuple<Point3D, Plane>>();
 					GetPlaneMids(wallIndividualMeshes, testBooleanClippingAlgo.parallelPlanes, overlappedWallPoints);
 				}
-				Point3D pMax = new Point3D(); // temp
+				Point3D samplePoint = new Point3D(); // temp
 				Vector3D v2 = new Vector3D(); // temp
 				foreach(var p in overlappedWallPoints)
 				{
-					SetPointCoords3D(p.Item1, pMax);
+					SetPointCoords3D(p.Item1, samplePoint);
 					SetVectorCoords3D(p.Item2.AxisZ, v2);
 					// Each sample point is moved 0.01 along its plane normal, flipped so the step
 					// points upward, before testing whether it lies inside a roof mesh.
@@ -305,12 +305,12 @@ namespace garlaFen
 					{
 						v2.Negate();
 					}
-					pMax += v2;
+					samplePoint += v2;
 					foreach (var m in belowZMesh)
 					{
 						// A single sample point inside any low roof mesh marks the wall
 						// compatible; the loops keep going after that but cannot clear the flag.
-						if (!m.IsPointInside(pMax)) continue;
+						if (!m.IsPointInside(samplePoint)) continue;
 						isCompatible = true;
 						break;
 					}
