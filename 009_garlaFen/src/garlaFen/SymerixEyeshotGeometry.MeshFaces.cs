@@ -328,7 +328,7 @@ namespace garlaFen
                 }
             }
 
-            int _0 = 0, _1 = 1, _2 = 2;
+            int prevIdx = 0, currIdx = 1, nextIdx = 2;
 
             // triangle check needs 2 vertices before and after the ref, thus:
             // remove last if f == l - 2 (remove the last vertex)
@@ -340,9 +340,9 @@ namespace garlaFen
                 {
                     return ret;
                 }
-                _0 = removedIdenticalPts.Count - 2;
-                _1 = 0;
-                _2 = 1;
+                prevIdx = removedIdenticalPts.Count - 2;
+                currIdx = 0;
+                nextIdx = 1;
             }
             else
             {
@@ -354,20 +354,20 @@ namespace garlaFen
                 // treated as wrapping around: the last point is the previous point of the first,
                 // and the first is the next point of the last.
                 removedIdenticalPts.Add(removedIdenticalPts.First());
-                _0 = removedIdenticalPts.Count - 2;
-                _1 = 0;
-                _2 = 1;
+                prevIdx = removedIdenticalPts.Count - 2;
+                currIdx = 0;
+                nextIdx = 1;
             }
 
-            for (; _2 < removedIdenticalPts.Count; _0 = _1, _1 = _2, ++_2)
+            for (; nextIdx < removedIdenticalPts.Count; prevIdx = currIdx, currIdx = nextIdx, ++nextIdx)
             {
                 // The collinearity threshold is a fixed 1e-06 area, not eps. eps is used only to
                 // merge successive coincident points.
-                if (Math.Abs(Utility.TriangleArea(removedIdenticalPts[_0].Item1, removedIdenticalPts[_1].Item1, removedIdenticalPts[_2].Item1)) > 1e-06)
+                if (Math.Abs(Utility.TriangleArea(removedIdenticalPts[prevIdx].Item1, removedIdenticalPts[currIdx].Item1, removedIdenticalPts[nextIdx].Item1)) > 1e-06)
                 {
                     // Returned indices refer to the original vertices list, not to the
                     // deduplicated one.
-                    ret.Add(removedIdenticalPts[_1].Item2);
+                    ret.Add(removedIdenticalPts[currIdx].Item2);
                 }
             }
 
@@ -433,11 +433,11 @@ namespace garlaFen
                 hullUnqPts.Add(hull.Vertices[hullIdxList[hullIdxListIdx]]);
             }
 
-            int _0 = hullUnqPts.Count - 1;
-            var refDir = new Vector2D(hullUnqPts[hullUnqPts.Count - 2], hullUnqPts[_0]);
+            int prevIdx = hullUnqPts.Count - 1;
+            var refDir = new Vector2D(hullUnqPts[hullUnqPts.Count - 2], hullUnqPts[prevIdx]);
             refDir.Normalize();
             var dir = new Vector2D();
-            int _1 = 0;
+            int currIdx = 0;
             const double POS_EPS = 0.01;
             
             // The axis must be parallel or perpendicular to the last hull edge within 0.01.
@@ -447,13 +447,13 @@ namespace garlaFen
                 return IsRectangularCuboidMeshEnum.DirectionDiff;
             }
 
-            // Each step compares edge (_0,_1) with the previous edge. The first comparison uses
+            // Each step compares edge (prevIdx,currIdx) with the previous edge. The first comparison uses
             // the last edge, so all four corners are checked against 90 degrees with a 0.4 degree
             // tolerance.
-            for (; _1 < hullUnqPts.Count; _0 = _1++, refDir.X = dir.X, refDir.Y = dir.Y)
+            for (; currIdx < hullUnqPts.Count; prevIdx = currIdx++, refDir.X = dir.X, refDir.Y = dir.Y)
             {
-                dir.X = hullUnqPts[_1].X - hullUnqPts[_0].X;
-                dir.Y = hullUnqPts[_1].Y - hullUnqPts[_0].Y;
+                dir.X = hullUnqPts[currIdx].X - hullUnqPts[prevIdx].X;
+                dir.Y = hullUnqPts[currIdx].Y - hullUnqPts[prevIdx].Y;
                 dir.Normalize();
 
                 var deg = Utility.RadToDeg(Vector2D.AngleBetween(refDir, dir));
