@@ -138,10 +138,10 @@ namespace garlaFen
             var axisY_calc = new Vector3D();
             double min = 0;
             double max = 0;
-            double height_temp = 0;
+            double edgeDepth = 0;
 
-            double bboxA = double.MaxValue;
-            double bboxW = 0;
+            double bestDepth = double.MaxValue;
+            double bestWidth = 0;
 
             int iter = 0;
 
@@ -180,12 +180,12 @@ namespace garlaFen
 
                 if (ComputePlaneDistances(plane, poly.Vertices, out min, out max))
                 {
-                    height_temp = max - min;
-                    if (height_temp < bboxA)
+                    edgeDepth = max - min;
+                    if (edgeDepth < bestDepth)
                     {
                         ++iter;
 
-                        bboxA = height_temp;
+                        bestDepth = edgeDepth;
 
                         // The origin is shifted to the minimum across the edge. The normal is then
                         // switched to the edge direction, and the origin is shifted again to the
@@ -197,7 +197,7 @@ namespace garlaFen
                         SetVectorCoords2D(axis, plane.AxisZ);
                         plane.AxisZ.Z = 0;
                         ComputePlaneDistances(plane, poly.Vertices, out min, out max);
-                        bboxW = max - min;
+                        bestWidth = max - min;
                         origin_calc += (plane.AxisZ * min);
                     }
                 }
@@ -205,7 +205,7 @@ namespace garlaFen
                 pi = i;
             }
 
-            origin = origin_calc; axisX = axisX_calc; axisY = axisY_calc; width = bboxW; depth = bboxA;
+            origin = origin_calc; axisX = axisX_calc; axisY = axisY_calc; width = bestWidth; depth = bestDepth;
 
             return iter > 0;
         }
