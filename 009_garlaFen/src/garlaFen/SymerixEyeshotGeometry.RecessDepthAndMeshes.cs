@@ -46,7 +46,7 @@ namespace garlaFen
                 double wallAxisEps = 0.00001;
 
                 // When wallArcCenter comes back null the wall is treated as straight and only
-                // prev/next are used; otherwise the curved branch below is taken.
+                // wallStart/wallEnd are used; otherwise the curved branch below is taken.
                 if (!GetWallAxis(eventHandlerIfc, wallGuid, wallAxisEps, out wallStart, out wallEnd, out wallArcCenter))
                     return assertAndReturn(false);
 
