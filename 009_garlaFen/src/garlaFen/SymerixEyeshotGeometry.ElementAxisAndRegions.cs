@@ -138,10 +138,10 @@ namespace garlaFen
             var axisY_calc = new Vector3D();
             double min = 0;
             double max = 0;
-            double height_temp = 0;
+            double edgeDepth = 0;
 
-            double bboxA = double.MaxValue;
-            double bboxW = 0;
+            double bestDepth = double.MaxValue;
+            double bestWidth = 0;
 
             int iter = 0;
 
@@ -180,12 +180,12 @@ namespace garlaFen
 
                 if (ComputePlaneDistances(plane, poly.Vertices, out min, out max))
                 {
-                    height_temp = max - min;
-                    if (height_temp < bboxA)
+                    edgeDepth = max - min;
+                    if (edgeDepth < bestDepth)
                     {
                         ++iter;
 
-                        bboxA = height_temp;
+                        bestDepth = edgeDepth;
 
                         // The origin is shifted to the minimum across the edge. The normal is then
                         // switched to the edge direction, and the origin is shifted again to the
@@ -197,7 +197,7 @@ namespace garlaFen
                         SetVectorCoords2D(axis, plane.AxisZ);
                         plane.AxisZ.Z = 0;
                         ComputePlaneDistances(plane, poly.Vertices, out min, out max);
-                        bboxW = max - min;
+                        bestWidth = max - min;
                         origin_calc += (plane.AxisZ * min);
                     }
                 }
@@ -205,7 +205,7 @@ namespace garlaFen
                 pi = i;
             }
 
-            origin = origin_calc; axisX = axisX_calc; axisY = axisY_calc; width = bboxW; depth = bboxA;
+            origin = origin_calc; axisX = axisX_calc; axisY = axisY_calc; width = bestWidth; depth = bestDepth;
 
             return iter > 0;
         }
@@ -220,8 +220,8 @@ namespace garlaFen
             axisPoints.Clear();
             if (ifcEntity == null) { Assert(false); return; }
 
-            var identity = new Transformation();
-            identity.Identity();
+            var boxTransformation = new Transformation();
+            boxTransformation.Identity();
             bool hasAxis = false;
 
             try
@@ -326,7 +326,7 @@ namespace garlaFen
                     // Plain IFC meshes use the box's own transformation, while other entities use
                     // the full one. The axis points, plane and path below are built in box-local
                     // coordinates and moved by this transform.
-                    identity = (ifcEntity is devDept.Eyeshot.Translators.IfcMesh) ? orientedBBox.Transformation : orientedBBox.GetFullTransformation();
+                    boxTransformation = (ifcEntity is devDept.Eyeshot.Translators.IfcMesh) ? orientedBBox.Transformation : orientedBBox.GetFullTransformation();
 
 
                     var unitizerA = hasAxis ? unitizer : new Vector3D((axis[0] as Vector3D).ToArray());
@@ -377,8 +377,8 @@ namespace garlaFen
                 {
                     if (!hasAxis)
                     {
-                        axisPoints[0].TransformBy(identity);
-                        axisPoints[1].TransformBy(identity);
+                        axisPoints[0].TransformBy(boxTransformation);
+                        axisPoints[1].TransformBy(boxTransformation);
 
                         // A fallback axis that collapses to one point after transformation is
                         // treated as an error rather than returned.
@@ -388,9 +388,9 @@ namespace garlaFen
 
                 if (!hasAxis)
                 {
-                    if (axisZPlane != null) { axisZPlane.TransformBy(identity); }
+                    if (axisZPlane != null) { axisZPlane.TransformBy(boxTransformation); }
 
-                    if (orientedBBoxPath != null) { orientedBBoxPath.TransformBy(identity); }
+                    if (orientedBBoxPath != null) { orientedBBoxPath.TransformBy(boxTransformation); }
                 }
             }
             catch (Exception ex)
@@ -643,9 +643,9 @@ namespace garlaFen
                 return new devDept.Eyeshot.Entities.Curve(curve);
             }
 
-            if (igCurve is devDept.Geometry.Entities.GLinearPath ldb)
+            if (igCurve is devDept.Geometry.Entities.GLinearPath linearPath)
             {
-                return new devDept.Eyeshot.Entities.LinearPath(ldb);
+                return new devDept.Eyeshot.Entities.LinearPath(linearPath);
             }
 
             return null;
