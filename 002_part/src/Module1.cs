@@ -134,56 +134,56 @@ internal partial class Module1
 
   internal static unsafe void AppendPointer(NativeStd.PointerList* b, void** _Val)
   {
-    uint num = (uint) *(int*) ((byte*) b + 4);
-    int num1;
+    uint end = (uint) *(int*) ((byte*) b + 4);
+    int inside;
     // Checks whether _Val points into this list's own storage (begin <= _Val < end). Growing may
     // move that storage, so the element's index is kept instead of the raw pointer.
-    if (!((uint) _Val >= num) && !((uint) *(int*) b > (uint) _Val))
-      num1 = 1;
+    if (!((uint) _Val >= end) && !((uint) *(int*) b > (uint) _Val))
+      inside = 1;
     else
-      num1 = 0;
-    if (num1 != 0)
+      inside = 0;
+    if (inside != 0)
     {
       // Index of the aliased element, for example 12 bytes past begin / 4 = index 3. It is turned
       // back into an address after any growth.
-      int num2 = (int) _Val - *(int*) b >> 2;
+      int index = (int) _Val - *(int*) b >> 2;
       // When end equals capacity (+8), room is made for one more element before writing at end.
-      if ((int) num == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
       // The address is worked out again from the possibly new begin, so the copy reads from live
       // storage.
-      void** voidPtr = (void**) (num2 * 4 + *(int*) b);
-      void** voidPtr3 = (void**) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      void** source = (void**) (index * 4 + *(int*) b);
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (voidPtr3 != null)
-          *(int*) voidPtr3 = *(int*) voidPtr;
-        flag = true;
+        if (target != null)
+          *(int*) target = *(int*) source;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) voidPtr3, (void*) voidPtr3);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
     else
     {
-      if ((int) num == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
-      void** obj2 = (void**) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (obj2 != null)
-          *(int*) obj2 = *(int*) _Val;
-        flag = true;
+        if (target != null)
+          *(int*) target = *(int*) _Val;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) obj2, (void*) obj2);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
@@ -193,42 +193,42 @@ internal partial class Module1
 
   internal static unsafe void InsertPointer(NativeStd.PointerList* b, void** _Val)
   {
-    uint num1 = (uint) *(int*) ((byte*) b + 4);
-    int num2;
+    uint end = (uint) *(int*) ((byte*) b + 4);
+    int inside;
     // Same aliasing guard as AppendPointer: a pointer into the list is turned into an index before
     // growth.
-    if (!((uint) _Val >= num1) && !((uint) *(int*) b > (uint) _Val))
-      num2 = 1;
+    if (!((uint) _Val >= end) && !((uint) *(int*) b > (uint) _Val))
+      inside = 1;
     else
-      num2 = 0;
-    if (num2 != 0)
+      inside = 0;
+    if (inside != 0)
     {
-      int num3 = (int) _Val - *(int*) b >> 2;
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      int index = (int) _Val - *(int*) b >> 2;
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
-      void** voidPtr5 = (void**) (num3 * 4 + *(int*) b);
-      void** voidPtr4 = (void**) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      void** source = (void**) (index * 4 + *(int*) b);
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (voidPtr4 != null)
-          *(int*) voidPtr4 = *(int*) voidPtr5;
-        flag = true;
+        if (target != null)
+          *(int*) target = *(int*) source;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) voidPtr4, (void*) voidPtr4);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
     else
     {
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
-      void** voidPtr6 = (void**) *(int*) ((byte*) b + 4);
-      if (voidPtr6 != null)
-        *(int*) voidPtr6 = *(int*) _Val;
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      if (target != null)
+        *(int*) target = *(int*) _Val;
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
   }
@@ -456,42 +456,42 @@ internal partial class Module1
 
   internal static unsafe void PushBackDouble(NativeStd.DoubleVector* b, double* _Val)
   {
-    uint num1 = (uint) *(int*) ((byte*) b + 4);
-    int num2;
-    if (!((uint) _Val >= num1) && !((uint) *(int*) b > (uint) _Val))
-      num2 = 1;
+    uint end = (uint) *(int*) ((byte*) b + 4);
+    int inside;
+    if (!((uint) _Val >= end) && !((uint) *(int*) b > (uint) _Val))
+      inside = 1;
     else
-      num2 = 0;
-    if (num2 != 0)
+      inside = 0;
+    if (inside != 0)
     {
       // The index is taken before GrowDoubleVector, for the same reason as in AppendPointer:
       // growth may move the storage _Val points into.
-      int num3 = (int) _Val - *(int*) b >> 3;
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      int index = (int) _Val - *(int*) b >> 3;
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowDoubleVector(b, 1U);
-      double* numPtr1 = (double*) (num3 * 8 + *(int*) b);
-      double* numPtr3 = (double*) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      double* source = (double*) (index * 8 + *(int*) b);
+      double* target = (double*) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (numPtr3 != null)
-          *numPtr3 = *numPtr1;
-        flag = true;
+        if (target != null)
+          *target = *source;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) numPtr3, (void*) numPtr3);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 8;
     }
     else
     {
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowDoubleVector(b, 1U);
-      double* numPtr = (double*) *(int*) ((byte*) b + 4);
-      if (numPtr != null)
-        *numPtr = *_Val;
+      double* target = (double*) *(int*) ((byte*) b + 4);
+      if (target != null)
+        *target = *_Val;
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 8;
     }
   }
