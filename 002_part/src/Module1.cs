@@ -65,13 +65,13 @@ internal partial class Module1
   internal static unsafe bool IsSaveEnabled(dxf.CDXFSaver* b) => ((sbyte*) b)[28] != (sbyte) 0;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool SaveLinetype(dxf.CDXFSaver* b, LinetypeRecord* A_0)
+  internal static unsafe bool SaveLinetype(dxf.CDXFSaver* b, LinetypeRecord* linetype)
   {
     // The object handle is generated before the linetype is added, so the added record already
     // carries it.
-    GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) A_0 + 2968);
+    GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) linetype + 2968);
     byte num;
-    if (AddLinetype(*(int*) ((byte*) b + 12), A_0) != 0)
+    if (AddLinetype(*(int*) ((byte*) b + 12), linetype) != 0)
       num = (byte) 1;
     else
       num = (byte) 0;
@@ -81,19 +81,19 @@ internal partial class Module1
 
   internal static unsafe void DisposeEntityState(NativeStd.EntityState* b) => ReleaseComPtr((ATL.ComPtr*) b);
 
-  internal static unsafe void WriteShapeTable(dxf.CDXFSaver* b, ShapefileTable* A_0) => SetShapeFileDefaults(A_0);
+  internal static unsafe void WriteShapeTable(dxf.CDXFSaver* b, ShapefileTable* shapeTable) => SetShapeFileDefaults(shapeTable);
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool TryWriteShapeTableEntry(dxf.CDXFSaver* b, ShapefileTable* A_0)
+  internal static unsafe bool TryWriteShapeTableEntry(dxf.CDXFSaver* b, ShapefileTable* shapeTable)
   {
     // The handle and the registration use the record at +1072 inside the shape table.
-    ShapefileTable* shapefileTablePtr = (ShapefileTable*) ((byte*) A_0 + 1072);
+    ShapefileTable* shapefileTablePtr = (ShapefileTable*) ((byte*) shapeTable + 1072);
     GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) shapefileTablePtr);
-    if (AddShapeFile(*(int*) ((byte*) b + 12), A_0) == 0)
+    if (AddShapeFile(*(int*) ((byte*) b + 12), shapeTable) == 0)
       return false;
     // Registration happens only after AddShapeFile succeeds. On failure, the generated handle
     // stays unused.
-    RegisterShapeFile(*(int*) ((byte*) b + 12), (byte*) shapefileTablePtr, A_0);
+    RegisterShapeFile(*(int*) ((byte*) b + 12), (byte*) shapefileTablePtr, shapeTable);
     return true;
   }
 
@@ -244,46 +244,46 @@ internal partial class Module1
   internal static unsafe PointArray* CreatePointArray(PointArray* b, uint n)
   {
     *(sbyte*) b = (sbyte) 1;
-    uint Size;
+    uint byteCount;
     // 536870911 * 8 = 4294967288 still fits in 32 bits. Larger counts ask for uint.MaxValue bytes
     // so the allocation fails instead of wrapping to a small size.
     if (n <= 536870911U)
-      Size = n << 3;
+      byteCount = n << 3;
     else
-      Size = uint.MaxValue;
-    Gdiplus.PointF* pointFPtr1 = (Gdiplus.PointF*) AllocateRaw(Size);
+      byteCount = uint.MaxValue;
+    Gdiplus.PointF* points = (Gdiplus.PointF*) AllocateRaw(byteCount);
     Gdiplus.PointF* result;
-    bool flag = false;
+    bool zeroed = false;
     try
     {
-      if (pointFPtr1 != null)
+      if (points != null)
       {
-        byte* cursor = (byte*) pointFPtr1;
+        byte* cursor = (byte*) points;
         // Each PointF takes 8 bytes, with X at +0 and Y at +4. The loop runs n times and does
         // nothing when n is 0.
-        int num = (int) n - 1;
-        if (num >= 0)
+        int remaining = (int) n - 1;
+        if (remaining >= 0)
         {
           do
           {
             *(float*) (cursor + 4) = 0f;
             *(float*) cursor = 0f;
             cursor += 8;
-            --num;
+            --remaining;
           }
-          while (num >= 0);
+          while (remaining >= 0);
         }
-        result = pointFPtr1;
+        result = points;
       }
       else
         result = (Gdiplus.PointF*) null;
-      flag = true;
+      zeroed = true;
     }
     finally
     {
       // If zeroing throws, the raw block is released so it is not lost.
-      if (!flag)
-        FreeRaw((void*) pointFPtr1);
+      if (!zeroed)
+        FreeRaw((void*) points);
     }
     *(int*) ((byte*) b + 4) = (int) result;
     return b;
@@ -696,8 +696,8 @@ internal partial class Module1
   {
     // The byte count is rounded down to whole 4-byte elements. memmove allows overlapping ranges,
     // and the result points just past the last element copied.
-    uint num = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 2) * 4);
-    return (void**) ((byte*) memmove((void*) _Dest, (void*) _First, num) + (int) num);
+    uint byteCount = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 2) * 4);
+    return (void**) ((byte*) memmove((void*) _Dest, (void*) _First, byteCount) + (int) byteCount);
   }
 
   internal static unsafe double* CopyDoubles(
@@ -709,8 +709,8 @@ internal partial class Module1
     NativeStd._Scalar_ptr_iterator_tag __unnamed005)
   {
     // Same as CopyPointers, with 8-byte elements.
-    uint num = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 3) * 8);
-    return (double*) ((byte*) memmove((void*) _Dest, (void*) _First, num) + (int) num);
+    uint byteCount = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 3) * 8);
+    return (double*) ((byte*) memmove((void*) _Dest, (void*) _First, byteCount) + (int) byteCount);
   }
 
   internal static unsafe void delete(void* A_0, void* A_1)
@@ -760,11 +760,11 @@ internal partial class Module1
 
   internal static unsafe void FreeAllocatedBuffer(NativeStd.AllocatedBuffer* b)
   {
-    uint num = (uint) *(int*) ((byte*) b + 4);
+    uint buffer = (uint) *(int*) ((byte*) b + 4);
     // A zero handle at +4 means nothing was allocated.
-    if (num == 0U)
+    if (buffer == 0U)
       return;
-    Module1.FreeBuffer(num);
+    Module1.FreeBuffer(buffer);
   }
 
   internal static unsafe NativeStd.SharedPointer* MoveSharedPointer(NativeStd.SharedPointer* b, NativeStd.SharedPointer* _Right)
@@ -819,27 +819,27 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool RemoveEntityFromStack(EntityObj* b, NativeStd.EntityHandle* pEntity)
   {
-    NativeStd.BlockEntityList* lkPtr = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
+    NativeStd.BlockEntityList* stack = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
     // The list at +3304 holds 8-byte entries. The top of the stack is the last entry, at end - 8.
-    if ((uint) (*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) > 0U)
+    if ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U)
     {
       do
       {
         // Descends while the top entry owns pEntity, so the entity goes to the innermost owner.
-        NativeStd.EntityHandle* ljPtr = (NativeStd.EntityHandle*) ((*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) * 8 + *(int*) lkPtr - 8);
-        if (!Module1.OwnsEntity((EntityObj*) *(int*) ljPtr, pEntity))
+        NativeStd.EntityHandle* top = (NativeStd.EntityHandle*) ((*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) * 8 + *(int*) stack - 8);
+        if (!Module1.OwnsEntity((EntityObj*) *(int*) top, pEntity))
           break;
-        b = (EntityObj*) *(int*) ljPtr;
-        lkPtr = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
+        b = (EntityObj*) *(int*) top;
+        stack = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
       }
-      while ((uint) (*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) > 0U);
+      while ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U);
     }
     // Inserts only when the final object owns the entity. The result tells the caller whether it
     // was placed.
-    bool flag = Module1.OwnsEntity(b, pEntity);
-    if (flag)
+    bool owns = Module1.OwnsEntity(b, pEntity);
+    if (owns)
       Module1.InsertIntoMapList((NativeStd.BlockEntityList*) ((byte*) b + 3304), pEntity);
-    return flag;
+    return owns;
   }
 
   internal static unsafe Entity AddEntityToList(EntityObj* b, Entity entity)
@@ -858,13 +858,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool TryRemoveFromBlockStack(EntityBlockHeader* b, NativeStd.EntityHandle* pEntity)
   {
-    NativeStd.BlockEntityList* lkPtr = (NativeStd.BlockEntityList*) ((byte*) b + 1612);
-    if ((uint) (*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) > 0U)
+    NativeStd.BlockEntityList* stack = (NativeStd.BlockEntityList*) ((byte*) b + 1612);
+    if ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U)
     {
       // Only the top entry of the block's list at +1612 is checked before the deeper search.
-      NativeStd.EntityHandle* ljPtr = (NativeStd.EntityHandle*) ((*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) * 8 + *(int*) lkPtr - 8);
-      if (Module1.OwnsEntity((EntityObj*) *(int*) ljPtr, pEntity))
-        return Module1.RemoveEntityFromStack((EntityObj*) *(int*) ljPtr, pEntity);
+      NativeStd.EntityHandle* top = (NativeStd.EntityHandle*) ((*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) * 8 + *(int*) stack - 8);
+      if (Module1.OwnsEntity((EntityObj*) *(int*) top, pEntity))
+        return Module1.RemoveEntityFromStack((EntityObj*) *(int*) top, pEntity);
     }
     return false;
   }
