@@ -817,7 +817,7 @@ internal partial class Module1
   internal static unsafe byte* GetObjFlags(EntityObj* b) => (byte*) b + 10L;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool RemoveEntityFromStack(EntityObj* b, NativeStd.EntityHandle* pEntity)
+  internal static unsafe bool AddToInnermostOwner(EntityObj* b, NativeStd.EntityHandle* pEntity)
   {
     NativeStd.BlockEntityList* stack = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
     // The list at +3304 holds 8-byte entries. The top of the stack is the last entry, at end - 8.
@@ -856,7 +856,7 @@ internal partial class Module1
   internal static unsafe byte* GetBlockHeaderFlags(EntityBlockHeader* b) => (byte*) b + 544L;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool TryRemoveFromBlockStack(EntityBlockHeader* b, NativeStd.EntityHandle* pEntity)
+  internal static unsafe bool TryAddToInnermostOwner(EntityBlockHeader* b, NativeStd.EntityHandle* pEntity)
   {
     NativeStd.BlockEntityList* stack = (NativeStd.BlockEntityList*) ((byte*) b + 1612);
     if ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U)
@@ -864,7 +864,7 @@ internal partial class Module1
       // Only the top entry of the block's list at +1612 is checked before the deeper search.
       NativeStd.EntityHandle* top = (NativeStd.EntityHandle*) ((*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) * 8 + *(int*) stack - 8);
       if (Module1.OwnsEntity((EntityObj*) *(int*) top, pEntity))
-        return Module1.RemoveEntityFromStack((EntityObj*) *(int*) top, pEntity);
+        return Module1.AddToInnermostOwner((EntityObj*) *(int*) top, pEntity);
     }
     return false;
   }
