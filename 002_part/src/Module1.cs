@@ -9,30 +9,18 @@ internal partial class Module1
   {
     // The value written to AnsiCp is stored even on failure. True is returned only when the mapped
     // code page is nonzero, so zero means no mapping.
-    uint num = AcadCpToAnsiCp(AcadCp);
-    *(int*) AnsiCp = (int) num;
-    byte num1;
-    if (num != 0U)
-      num1 = (byte) 1;
-    else
-      num1 = (byte) 0;
-    int num2 = (int) num1;
-    return num2 != 0;
+    uint mapped = AcadCpToAnsiCp(AcadCp);
+    *AnsiCp = mapped;
+    return mapped != 0U;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool APDXFAnsiCp2Acad(uint AnsiCp, short* AcadCp)
   {
     // AcadCp is always written, and the result is true only for a nonzero drawing code page.
-    short num = AnsiCpToAcadCp(AnsiCp);
-    *AcadCp = num;
-    byte num1;
-    if ((int) num != 0)
-      num1 = (byte) 1;
-    else
-      num1 = (byte) 0;
-    int num2 = (int) num1;
-    return num2 != 0;
+    short mapped = AnsiCpToAcadCp(AnsiCp);
+    *AcadCp = mapped;
+    return mapped != 0;
   }
 
   internal static unsafe void RegisterExitHandler() => _atexit_m((delegate*<void>) &ExitCallback);
@@ -70,13 +58,7 @@ internal partial class Module1
     // The object handle is generated before the linetype is added, so the added record already
     // carries it.
     GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) linetype + 2968);
-    byte num;
-    if (AddLinetype(*(int*) ((byte*) b + 12), linetype) != 0)
-      num = (byte) 1;
-    else
-      num = (byte) 0;
-    int num1 = (int) num;
-    return num1 != 0;
+    return AddLinetype(*(int*) ((byte*) b + 12), linetype) != 0;
   }
 
   internal static unsafe void DisposeEntityState(NativeStd.EntityState* b) => ReleaseComPtr((ATL.ComPtr*) b);
