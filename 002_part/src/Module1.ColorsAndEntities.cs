@@ -837,12 +837,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe med::Line CreateLine(Impl.EntityObjVisitor* visitor, Impl.EntityObj* entObj)
     {
-        geo::Point3D p2 = new geo::Point3D(*(double*)((byte*)entObj + 160), *(double*)((byte*)entObj + 168), *(double*)((byte*)entObj + 176));
-        // This default value is overwritten two lines below and is never returned.
-        med::Line result = default(med::Line);
-        geo::Point3D p = new geo::Point3D(*(double*)((byte*)entObj + 136), *(double*)((byte*)entObj + 144), *(double*)((byte*)entObj + 152));
-        result = new med::Line(p, p2);
-        return result;
+        geo::Point3D end = new geo::Point3D(*(double*)((byte*)entObj + 160), *(double*)((byte*)entObj + 168), *(double*)((byte*)entObj + 176));
+        geo::Point3D start = new geo::Point3D(*(double*)((byte*)entObj + 136), *(double*)((byte*)entObj + 144), *(double*)((byte*)entObj + 152));
+        return new med::Line(start, end);
     }
     /// <summary>
     /// Builds a point entity from the three doubles at offsets 136, 144 and 152, the same offsets
@@ -851,8 +848,7 @@ internal partial class Module1
     internal static unsafe med::Point CreatePoint(Impl.EntityObjVisitor* visitor, Impl.EntityObj* entObj)
     {
         geo::Point3D p = new geo::Point3D(*(double*)((byte*)entObj + 136), *(double*)((byte*)entObj + 144), *(double*)((byte*)entObj + 152));
-        med::Point result = new med::Point(p);
-        return result;
+        return new med::Point(p);
     }
     /// <summary>
     /// Builds a circle whose centre is at offsets 136 to 159 and whose radius is the double at
@@ -861,8 +857,7 @@ internal partial class Module1
     internal static unsafe med::Circle CreateCircle(Impl.EntityObjVisitor* visitor, Impl.EntityObj* entObj)
     {
         geo::Point3D p = new geo::Point3D(*(double*)((byte*)entObj + 136), *(double*)((byte*)entObj + 144), *(double*)((byte*)entObj + 152));
-        med::Circle result = new med::Circle(p, *(double*)((byte*)entObj + 160));
-        return result;
+        return new med::Circle(p, *(double*)((byte*)entObj + 160));
     }
     /// <summary>
     /// Builds an arc whose centre is at offsets 136 to 159, followed by three doubles at 160, 168
@@ -872,8 +867,7 @@ internal partial class Module1
     internal static unsafe med::Arc CreateArc(Impl.EntityObjVisitor* visitor, Impl.EntityObj* entObj)
     {
         geo::Point3D p = new geo::Point3D(*(double*)((byte*)entObj + 136), *(double*)((byte*)entObj + 144), *(double*)((byte*)entObj + 152));
-        med::Arc result = new med::Arc(p, *(double*)((byte*)entObj + 160), *(double*)((byte*)entObj + 168), *(double*)((byte*)entObj + 176));
-        return result;
+        return new med::Arc(p, *(double*)((byte*)entObj + 160), *(double*)((byte*)entObj + 168), *(double*)((byte*)entObj + 176));
     }
     /// <summary>
     /// Creates a block entity from a native block header. It uses the base point when one is
@@ -882,20 +876,17 @@ internal partial class Module1
     /// </summary>
     internal static unsafe entBlock CreateBlock(Impl.BlockVisitor* visitor, Impl.EntityBlockHeader* blockHeader)
     {
-        entBlock result = default(entBlock);
         entBlock block = default(entBlock);
         geo::Point3D basePoint = dgl(visitor, blockHeader);
         // The cast to object turns this into a reference null test, so it only matters if dgl can
         // return null. In that case the block is built without a base point.
         if ((object)basePoint != null)
         {
-            result = new entBlock(basePoint);
-            block = result;
+            block = new entBlock(basePoint);
         }
         else
         {
-            result = new entBlock();
-            block = result;
+            block = new entBlock();
         }
         // Reads the description as a zero-terminated 8-bit string starting at offset 584 of the
         // header. The native buffer must contain a terminator, otherwise the read runs past the
@@ -929,8 +920,7 @@ internal partial class Module1
             ReadViewportTarget(slot).Viewports.Add(item);
             ReadViewportTarget(slot).Name = "viewport";
             ReadViewportTarget(slot).LayoutMode = devDept.Eyeshot.viewportLayoutType.SingleViewport;
-            SysDrawing::Point location = new System.Drawing.Point(0, 0);
-            ReadViewportTarget(slot).Location = location;
+            ReadViewportTarget(slot).Location = new SysDrawing::Point(0, 0);
             ReadViewportTarget(slot).ShowLoad = false;
             ReadViewportTarget(slot).TabIndex = 0;
             // Anchoring to all four edges makes the control stretch with its parent container when
