@@ -82,16 +82,16 @@ internal unsafe partial class Module1
         return ftell((_iobuf*)f);
     }
 
-    internal static int odiow_fwrite(void* b, int size, int count, void* f)
+    internal static int odiow_fwrite(void* buf, int size, int count, void* f)
     {
-        return (int)fwrite(b, (uint)size, (uint)count, (_iobuf*)f);
+        return (int)fwrite(buf, (uint)size, (uint)count, (_iobuf*)f);
     }
 
-    internal static int odior_ftell(void* f2)
+    internal static int odior_ftell(void* f)
     {
         // Logical position is the cursor's distance into the active buffer plus that buffer's file
         // position. For example, 100 bytes into a block loaded from 8192 gives 8292.
-        return *ReaderIntField(f2, ReaderCursor) - *ReaderIntField(f2, ReaderBufferBase) + *ReaderIntField(f2, ReaderBufferFilePos);
+        return *ReaderIntField(f, ReaderCursor) - *ReaderIntField(f, ReaderBufferBase) + *ReaderIntField(f, ReaderBufferFilePos);
     }
 
     internal static short odior_feof(void* f)
@@ -99,32 +99,32 @@ internal unsafe partial class Module1
         return *ReaderShortField(f, ReaderEof);
     }
 
-    internal static int odior_fseek(void* f2, int offset, int whence)
+    internal static int odior_fseek(void* f, int offset, int whence)
     {
         // Whence 1 means relative to the current logical position, so convert to an absolute
         // offset first. Any other whence is treated as absolute.
         if (whence == 1)
         {
-            offset = *ReaderIntField(f2, ReaderCursor) - *ReaderIntField(f2, ReaderBufferBase) + *ReaderIntField(f2, ReaderBufferFilePos) + offset;
+            offset = *ReaderIntField(f, ReaderCursor) - *ReaderIntField(f, ReaderBufferBase) + *ReaderIntField(f, ReaderBufferFilePos) + offset;
         }
-        *ReaderShortField(f2, ReaderEof) = 0;
-        int bufferPos = *ReaderIntField(f2, ReaderBufferFilePos);
+        *ReaderShortField(f, ReaderEof) = 0;
+        int bufferPos = *ReaderIntField(f, ReaderBufferFilePos);
         // The buffer holds file positions from bufferPos up to bufferPos plus the valid byte
         // count, end excluded. An offset outside that range, or any offset when the buffer is
         // empty, needs a refill.
-        if (offset < bufferPos || offset >= *(ushort*)ReaderShortField(f2, ReaderBufferBytes) + bufferPos)
+        if (offset < bufferPos || offset >= *(ushort*)ReaderShortField(f, ReaderBufferBytes) + bufferPos)
         {
-            *ReaderIntField(f2, ReaderBufferFilePos) = odiopositionmask & offset;
+            *ReaderIntField(f, ReaderBufferFilePos) = odiopositionmask & offset;
             // The refill uses the masked position stored just above, so it can start before the
             // requested offset.
-            odior_filbuf((ODIO_FILESTRU*)f2);
+            odior_filbuf((ODIO_FILESTRU*)f);
         }
         // Offset within the loaded block. For example, with the block at 4096 and a target of
         // 5000, the cursor moves 904 bytes in. When the target is past the bytes actually read,
         // the bytes-left subtraction goes negative.
-        ushort inBuffer = (ushort)(offset - *ReaderIntField(f2, ReaderBufferFilePos));
-        *ReaderIntField(f2, ReaderCursor) = inBuffer + *ReaderIntField(f2, ReaderBufferBase);
-        *ReaderIntField(f2, ReaderBytesLeft) = *(ushort*)ReaderShortField(f2, ReaderBufferBytes) - inBuffer;
+        ushort inBuffer = (ushort)(offset - *ReaderIntField(f, ReaderBufferFilePos));
+        *ReaderIntField(f, ReaderCursor) = inBuffer + *ReaderIntField(f, ReaderBufferBase);
+        *ReaderIntField(f, ReaderBytesLeft) = *(ushort*)ReaderShortField(f, ReaderBufferBytes) - inBuffer;
         return 0;
     }
 
@@ -187,23 +187,23 @@ internal unsafe partial class Module1
         return reader;
     }
 
-    internal static int odior_fclose(void* f2)
+    internal static int odior_fclose(void* f)
     {
         for (short slot = 0; slot < odioreadbufs; slot++)
         {
             // Free slots have a null data pointer and are skipped.
-            uint data = (uint)(*SlotIntField(f2, slot, SlotData));
+            uint data = (uint)(*SlotIntField(f, slot, SlotData));
             if (data != 0u)
             {
                 free((void*)data);
             }
-            *SlotIntField(f2, slot, SlotLru) = -1;
-            *SlotShortField(f2, slot, SlotBytes) = 0;
-            *SlotIntField(f2, slot, SlotFilePos) = -1;
+            *SlotIntField(f, slot, SlotLru) = -1;
+            *SlotShortField(f, slot, SlotBytes) = 0;
+            *SlotIntField(f, slot, SlotFilePos) = -1;
         }
         // Read the handle before the record itself is freed on the next line.
-        short result = (short)close(*ReaderIntField(f2, ReaderHandle));
-        free(f2);
+        short result = (short)close(*ReaderIntField(f, ReaderHandle));
+        free(f);
         return result;
     }
 
