@@ -40,7 +40,7 @@ internal partial class Module1
   internal static unsafe void FreeHatchDefLines(HatchPtSetT* b) => FreeHatchVector2((NativeStd.HatchVector*) ((byte*) b + 4));
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool ReadInsertEntity(dxf.CDXFLoader* b, dxf.DXFLCEntityDesc* A_0, adinsertstru* A_1) => ReadInsertCore(b, 0, A_0, A_1, 0);
+  internal static unsafe bool ReadInsertEntity(dxf.CDXFLoader* b, dxf.DXFLCEntityDesc* entityDesc, adinsertstru* insert) => ReadInsertCore(b, 0, entityDesc, insert, 0);
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool CheckEntityValid(dxf.CDXFLoader* b, ATL.ComPtr* A_0)
@@ -599,7 +599,7 @@ internal partial class Module1
     while (*((sbyte*) node + 13) == (sbyte) 0);
   }
 
-  internal static unsafe NativeStd.MapHolder* InitMapContainer(NativeStd.MapHolder* b, NativeStd.MapAllocator* A_0)
+  internal static unsafe NativeStd.MapHolder* InitMapContainer(NativeStd.MapHolder* b, NativeStd.MapAllocator* allocator)
   {
     *(int*) b = 0;
     *(int*) ((byte*) b + 4) = 0;
@@ -625,7 +625,7 @@ internal partial class Module1
     while (*((sbyte*) node + 13) == (sbyte) 0);
   }
 
-  internal static unsafe NativeStd.SetHolder* InitSetContainer(NativeStd.SetHolder* b, NativeStd.SetAllocator* A_0)
+  internal static unsafe NativeStd.SetHolder* InitSetContainer(NativeStd.SetHolder* b, NativeStd.SetAllocator* allocator)
   {
     *(int*) b = 0;
     *(int*) ((byte*) b + 4) = 0;
@@ -723,15 +723,15 @@ internal partial class Module1
     float x2 = pt2->X;
     float y2 = pt2->Y;
     Gdiplus.Status gdipStatus = Module1.GdipAddPathLine(*(int*) b, x1, y1, x2, y2);
-    Gdiplus.Status status1;
+    Gdiplus.Status result;
     if (gdipStatus != 0)
     {
       *(int*) ((byte*) b + 4) = (int) gdipStatus;
-      status1 = gdipStatus;
+      result = gdipStatus;
     }
     else
-      status1 = Gdiplus.Status.Ok;
-    return status1;
+      result = Gdiplus.Status.Ok;
+    return result;
   }
 
   internal static int _AfxInitManaged() => 0;
@@ -766,31 +766,31 @@ internal partial class Module1
     return b;
   }
 
-  internal static unsafe void VisitLayer(IEntityVisitor* b, EntityLayer* A_0)
+  internal static unsafe void VisitLayer(IEntityVisitor* b, EntityLayer* layer)
   {
   }
 
-  internal static unsafe void VisitBlockHeader(IEntityVisitor* b, EntityBlockHeader* A_0)
+  internal static unsafe void VisitBlockHeader(IEntityVisitor* b, EntityBlockHeader* blockHeader)
   {
   }
 
-  internal static unsafe void VisitShapeFile(IEntityVisitor* b, EntityShapeFile* A_0)
+  internal static unsafe void VisitShapeFile(IEntityVisitor* b, EntityShapeFile* shapeFile)
   {
   }
 
-  internal static unsafe void VisitDimStyle(IEntityVisitor* b, EntityDimStyle* A_0)
+  internal static unsafe void VisitDimStyle(IEntityVisitor* b, EntityDimStyle* dimStyle)
   {
   }
 
-  internal static unsafe void VisitObj(IEntityVisitor* b, EntityObj* A_0)
+  internal static unsafe void VisitObj(IEntityVisitor* b, EntityObj* obj)
   {
   }
 
-  internal static unsafe void VisitLineType(IEntityVisitor* b, EntityLineType* A_0)
+  internal static unsafe void VisitLineType(IEntityVisitor* b, EntityLineType* lineType)
   {
   }
 
-  internal static unsafe void VisitBlob(IEntityVisitor* b, EntityBlob* A_0)
+  internal static unsafe void VisitBlob(IEntityVisitor* b, EntityBlob* blob)
   {
   }
 
