@@ -9,30 +9,18 @@ internal partial class Module1
   {
     // The value written to AnsiCp is stored even on failure. True is returned only when the mapped
     // code page is nonzero, so zero means no mapping.
-    uint num = AcadCpToAnsiCp(AcadCp);
-    *(int*) AnsiCp = (int) num;
-    byte num1;
-    if (num != 0U)
-      num1 = (byte) 1;
-    else
-      num1 = (byte) 0;
-    int num2 = (int) num1;
-    return num2 != 0;
+    uint mapped = AcadCpToAnsiCp(AcadCp);
+    *AnsiCp = mapped;
+    return mapped != 0U;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool APDXFAnsiCp2Acad(uint AnsiCp, short* AcadCp)
   {
     // AcadCp is always written, and the result is true only for a nonzero drawing code page.
-    short num = AnsiCpToAcadCp(AnsiCp);
-    *AcadCp = num;
-    byte num1;
-    if ((int) num != 0)
-      num1 = (byte) 1;
-    else
-      num1 = (byte) 0;
-    int num2 = (int) num1;
-    return num2 != 0;
+    short mapped = AnsiCpToAcadCp(AnsiCp);
+    *AcadCp = mapped;
+    return mapped != 0;
   }
 
   internal static unsafe void RegisterExitHandler() => _atexit_m((delegate*<void>) &ExitCallback);
@@ -52,7 +40,7 @@ internal partial class Module1
   internal static unsafe void FreeHatchDefLines(HatchPtSetT* b) => FreeHatchVector2((NativeStd.HatchVector*) ((byte*) b + 4));
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool ReadInsertEntity(dxf.CDXFLoader* b, dxf.DXFLCEntityDesc* A_0, adinsertstru* A_1) => ReadInsertCore(b, 0, A_0, A_1, 0);
+  internal static unsafe bool ReadInsertEntity(dxf.CDXFLoader* b, dxf.DXFLCEntityDesc* entityDesc, adinsertstru* insert) => ReadInsertCore(b, 0, entityDesc, insert, 0);
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool CheckEntityValid(dxf.CDXFLoader* b, ATL.ComPtr* A_0)
@@ -65,35 +53,29 @@ internal partial class Module1
   internal static unsafe bool IsSaveEnabled(dxf.CDXFSaver* b) => ((sbyte*) b)[28] != (sbyte) 0;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool SaveLinetype(dxf.CDXFSaver* b, LinetypeRecord* A_0)
+  internal static unsafe bool SaveLinetype(dxf.CDXFSaver* b, LinetypeRecord* linetype)
   {
     // The object handle is generated before the linetype is added, so the added record already
     // carries it.
-    GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) A_0 + 2968);
-    byte num;
-    if (AddLinetype(*(int*) ((byte*) b + 12), A_0) != 0)
-      num = (byte) 1;
-    else
-      num = (byte) 0;
-    int num1 = (int) num;
-    return num1 != 0;
+    GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) linetype + 2968);
+    return AddLinetype(*(int*) ((byte*) b + 12), linetype) != 0;
   }
 
   internal static unsafe void DisposeEntityState(NativeStd.EntityState* b) => ReleaseComPtr((ATL.ComPtr*) b);
 
-  internal static unsafe void WriteShapeTable(dxf.CDXFSaver* b, ShapefileTable* A_0) => SetShapeFileDefaults(A_0);
+  internal static unsafe void WriteShapeTable(dxf.CDXFSaver* b, ShapefileTable* shapeTable) => SetShapeFileDefaults(shapeTable);
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool TryWriteShapeTableEntry(dxf.CDXFSaver* b, ShapefileTable* A_0)
+  internal static unsafe bool TryWriteShapeTableEntry(dxf.CDXFSaver* b, ShapefileTable* shapeTable)
   {
     // The handle and the registration use the record at +1072 inside the shape table.
-    ShapefileTable* shapefileTablePtr = (ShapefileTable*) ((byte*) A_0 + 1072);
+    ShapefileTable* shapefileTablePtr = (ShapefileTable*) ((byte*) shapeTable + 1072);
     GenerateObjectHandle(*(int*) ((byte*) b + 12), (byte*) shapefileTablePtr);
-    if (AddShapeFile(*(int*) ((byte*) b + 12), A_0) == 0)
+    if (AddShapeFile(*(int*) ((byte*) b + 12), shapeTable) == 0)
       return false;
     // Registration happens only after AddShapeFile succeeds. On failure, the generated handle
     // stays unused.
-    RegisterShapeFile(*(int*) ((byte*) b + 12), (byte*) shapefileTablePtr, A_0);
+    RegisterShapeFile(*(int*) ((byte*) b + 12), (byte*) shapefileTablePtr, shapeTable);
     return true;
   }
 
@@ -134,56 +116,56 @@ internal partial class Module1
 
   internal static unsafe void AppendPointer(NativeStd.PointerList* b, void** _Val)
   {
-    uint num = (uint) *(int*) ((byte*) b + 4);
-    int num1;
+    uint end = (uint) *(int*) ((byte*) b + 4);
+    int inside;
     // Checks whether _Val points into this list's own storage (begin <= _Val < end). Growing may
     // move that storage, so the element's index is kept instead of the raw pointer.
-    if (!((uint) _Val >= num) && !((uint) *(int*) b > (uint) _Val))
-      num1 = 1;
+    if (!((uint) _Val >= end) && !((uint) *(int*) b > (uint) _Val))
+      inside = 1;
     else
-      num1 = 0;
-    if (num1 != 0)
+      inside = 0;
+    if (inside != 0)
     {
       // Index of the aliased element, for example 12 bytes past begin / 4 = index 3. It is turned
       // back into an address after any growth.
-      int num2 = (int) _Val - *(int*) b >> 2;
+      int index = (int) _Val - *(int*) b >> 2;
       // When end equals capacity (+8), room is made for one more element before writing at end.
-      if ((int) num == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
       // The address is worked out again from the possibly new begin, so the copy reads from live
       // storage.
-      void** voidPtr = (void**) (num2 * 4 + *(int*) b);
-      void** voidPtr3 = (void**) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      void** source = (void**) (index * 4 + *(int*) b);
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (voidPtr3 != null)
-          *(int*) voidPtr3 = *(int*) voidPtr;
-        flag = true;
+        if (target != null)
+          *(int*) target = *(int*) source;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) voidPtr3, (void*) voidPtr3);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
     else
     {
-      if ((int) num == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
-      void** obj2 = (void**) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (obj2 != null)
-          *(int*) obj2 = *(int*) _Val;
-        flag = true;
+        if (target != null)
+          *(int*) target = *(int*) _Val;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) obj2, (void*) obj2);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
@@ -193,42 +175,42 @@ internal partial class Module1
 
   internal static unsafe void InsertPointer(NativeStd.PointerList* b, void** _Val)
   {
-    uint num1 = (uint) *(int*) ((byte*) b + 4);
-    int num2;
+    uint end = (uint) *(int*) ((byte*) b + 4);
+    int inside;
     // Same aliasing guard as AppendPointer: a pointer into the list is turned into an index before
     // growth.
-    if (!((uint) _Val >= num1) && !((uint) *(int*) b > (uint) _Val))
-      num2 = 1;
+    if (!((uint) _Val >= end) && !((uint) *(int*) b > (uint) _Val))
+      inside = 1;
     else
-      num2 = 0;
-    if (num2 != 0)
+      inside = 0;
+    if (inside != 0)
     {
-      int num3 = (int) _Val - *(int*) b >> 2;
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      int index = (int) _Val - *(int*) b >> 2;
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
-      void** voidPtr5 = (void**) (num3 * 4 + *(int*) b);
-      void** voidPtr4 = (void**) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      void** source = (void**) (index * 4 + *(int*) b);
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (voidPtr4 != null)
-          *(int*) voidPtr4 = *(int*) voidPtr5;
-        flag = true;
+        if (target != null)
+          *(int*) target = *(int*) source;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) voidPtr4, (void*) voidPtr4);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
     else
     {
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowPointerList(b, 1U);
-      void** voidPtr6 = (void**) *(int*) ((byte*) b + 4);
-      if (voidPtr6 != null)
-        *(int*) voidPtr6 = *(int*) _Val;
+      void** target = (void**) *(int*) ((byte*) b + 4);
+      if (target != null)
+        *(int*) target = *(int*) _Val;
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 4;
     }
   }
@@ -244,46 +226,46 @@ internal partial class Module1
   internal static unsafe PointArray* CreatePointArray(PointArray* b, uint n)
   {
     *(sbyte*) b = (sbyte) 1;
-    uint Size;
+    uint byteCount;
     // 536870911 * 8 = 4294967288 still fits in 32 bits. Larger counts ask for uint.MaxValue bytes
     // so the allocation fails instead of wrapping to a small size.
     if (n <= 536870911U)
-      Size = n << 3;
+      byteCount = n << 3;
     else
-      Size = uint.MaxValue;
-    Gdiplus.PointF* pointFPtr1 = (Gdiplus.PointF*) AllocateRaw(Size);
+      byteCount = uint.MaxValue;
+    Gdiplus.PointF* points = (Gdiplus.PointF*) AllocateRaw(byteCount);
     Gdiplus.PointF* result;
-    bool flag = false;
+    bool zeroed = false;
     try
     {
-      if (pointFPtr1 != null)
+      if (points != null)
       {
-        byte* cursor = (byte*) pointFPtr1;
+        byte* cursor = (byte*) points;
         // Each PointF takes 8 bytes, with X at +0 and Y at +4. The loop runs n times and does
         // nothing when n is 0.
-        int num = (int) n - 1;
-        if (num >= 0)
+        int remaining = (int) n - 1;
+        if (remaining >= 0)
         {
           do
           {
             *(float*) (cursor + 4) = 0f;
             *(float*) cursor = 0f;
             cursor += 8;
-            --num;
+            --remaining;
           }
-          while (num >= 0);
+          while (remaining >= 0);
         }
-        result = pointFPtr1;
+        result = points;
       }
       else
         result = (Gdiplus.PointF*) null;
-      flag = true;
+      zeroed = true;
     }
     finally
     {
       // If zeroing throws, the raw block is released so it is not lost.
-      if (!flag)
-        FreeRaw((void*) pointFPtr1);
+      if (!zeroed)
+        FreeRaw((void*) points);
     }
     *(int*) ((byte*) b + 4) = (int) result;
     return b;
@@ -456,42 +438,42 @@ internal partial class Module1
 
   internal static unsafe void PushBackDouble(NativeStd.DoubleVector* b, double* _Val)
   {
-    uint num1 = (uint) *(int*) ((byte*) b + 4);
-    int num2;
-    if (!((uint) _Val >= num1) && !((uint) *(int*) b > (uint) _Val))
-      num2 = 1;
+    uint end = (uint) *(int*) ((byte*) b + 4);
+    int inside;
+    if (!((uint) _Val >= end) && !((uint) *(int*) b > (uint) _Val))
+      inside = 1;
     else
-      num2 = 0;
-    if (num2 != 0)
+      inside = 0;
+    if (inside != 0)
     {
       // The index is taken before GrowDoubleVector, for the same reason as in AppendPointer:
       // growth may move the storage _Val points into.
-      int num3 = (int) _Val - *(int*) b >> 3;
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      int index = (int) _Val - *(int*) b >> 3;
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowDoubleVector(b, 1U);
-      double* numPtr1 = (double*) (num3 * 8 + *(int*) b);
-      double* numPtr3 = (double*) *(int*) ((byte*) b + 4);
-      bool flag = false;
+      double* source = (double*) (index * 8 + *(int*) b);
+      double* target = (double*) *(int*) ((byte*) b + 4);
+      bool constructed = false;
       try
       {
-        if (numPtr3 != null)
-          *numPtr3 = *numPtr1;
-        flag = true;
+        if (target != null)
+          *target = *source;
+        constructed = true;
       }
       finally
       {
-        if (!flag)
-          Module1.delete((void*) numPtr3, (void*) numPtr3);
+        if (!constructed)
+          Module1.delete((void*) target, (void*) target);
       }
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 8;
     }
     else
     {
-      if ((int) num1 == *(int*) ((byte*) b + 8))
+      if ((int) end == *(int*) ((byte*) b + 8))
         GrowDoubleVector(b, 1U);
-      double* numPtr = (double*) *(int*) ((byte*) b + 4);
-      if (numPtr != null)
-        *numPtr = *_Val;
+      double* target = (double*) *(int*) ((byte*) b + 4);
+      if (target != null)
+        *target = *_Val;
       *(int*) ((byte*) b + 4) = *(int*) ((byte*) b + 4) + 8;
     }
   }
@@ -617,7 +599,7 @@ internal partial class Module1
     while (*((sbyte*) node + 13) == (sbyte) 0);
   }
 
-  internal static unsafe NativeStd.MapHolder* InitMapContainer(NativeStd.MapHolder* b, NativeStd.MapAllocator* A_0)
+  internal static unsafe NativeStd.MapHolder* InitMapContainer(NativeStd.MapHolder* b, NativeStd.MapAllocator* allocator)
   {
     *(int*) b = 0;
     *(int*) ((byte*) b + 4) = 0;
@@ -643,7 +625,7 @@ internal partial class Module1
     while (*((sbyte*) node + 13) == (sbyte) 0);
   }
 
-  internal static unsafe NativeStd.SetHolder* InitSetContainer(NativeStd.SetHolder* b, NativeStd.SetAllocator* A_0)
+  internal static unsafe NativeStd.SetHolder* InitSetContainer(NativeStd.SetHolder* b, NativeStd.SetAllocator* allocator)
   {
     *(int*) b = 0;
     *(int*) ((byte*) b + 4) = 0;
@@ -696,8 +678,8 @@ internal partial class Module1
   {
     // The byte count is rounded down to whole 4-byte elements. memmove allows overlapping ranges,
     // and the result points just past the last element copied.
-    uint num = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 2) * 4);
-    return (void**) ((byte*) memmove((void*) _Dest, (void*) _First, num) + (int) num);
+    uint byteCount = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 2) * 4);
+    return (void**) ((byte*) memmove((void*) _Dest, (void*) _First, byteCount) + (int) byteCount);
   }
 
   internal static unsafe double* CopyDoubles(
@@ -709,8 +691,8 @@ internal partial class Module1
     NativeStd._Scalar_ptr_iterator_tag __unnamed005)
   {
     // Same as CopyPointers, with 8-byte elements.
-    uint num = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 3) * 8);
-    return (double*) ((byte*) memmove((void*) _Dest, (void*) _First, num) + (int) num);
+    uint byteCount = (uint) (int) ((((byte*) _Last - (byte*) _First) >> 3) * 8);
+    return (double*) ((byte*) memmove((void*) _Dest, (void*) _First, byteCount) + (int) byteCount);
   }
 
   internal static unsafe void delete(void* A_0, void* A_1)
@@ -741,15 +723,15 @@ internal partial class Module1
     float x2 = pt2->X;
     float y2 = pt2->Y;
     Gdiplus.Status gdipStatus = Module1.GdipAddPathLine(*(int*) b, x1, y1, x2, y2);
-    Gdiplus.Status status1;
+    Gdiplus.Status result;
     if (gdipStatus != 0)
     {
       *(int*) ((byte*) b + 4) = (int) gdipStatus;
-      status1 = gdipStatus;
+      result = gdipStatus;
     }
     else
-      status1 = Gdiplus.Status.Ok;
-    return status1;
+      result = Gdiplus.Status.Ok;
+    return result;
   }
 
   internal static int _AfxInitManaged() => 0;
@@ -760,11 +742,11 @@ internal partial class Module1
 
   internal static unsafe void FreeAllocatedBuffer(NativeStd.AllocatedBuffer* b)
   {
-    uint num = (uint) *(int*) ((byte*) b + 4);
+    uint buffer = (uint) *(int*) ((byte*) b + 4);
     // A zero handle at +4 means nothing was allocated.
-    if (num == 0U)
+    if (buffer == 0U)
       return;
-    Module1.FreeBuffer(num);
+    Module1.FreeBuffer(buffer);
   }
 
   internal static unsafe NativeStd.SharedPointer* MoveSharedPointer(NativeStd.SharedPointer* b, NativeStd.SharedPointer* _Right)
@@ -784,31 +766,31 @@ internal partial class Module1
     return b;
   }
 
-  internal static unsafe void VisitLayer(IEntityVisitor* b, EntityLayer* A_0)
+  internal static unsafe void VisitLayer(IEntityVisitor* b, EntityLayer* layer)
   {
   }
 
-  internal static unsafe void VisitBlockHeader(IEntityVisitor* b, EntityBlockHeader* A_0)
+  internal static unsafe void VisitBlockHeader(IEntityVisitor* b, EntityBlockHeader* blockHeader)
   {
   }
 
-  internal static unsafe void VisitShapeFile(IEntityVisitor* b, EntityShapeFile* A_0)
+  internal static unsafe void VisitShapeFile(IEntityVisitor* b, EntityShapeFile* shapeFile)
   {
   }
 
-  internal static unsafe void VisitDimStyle(IEntityVisitor* b, EntityDimStyle* A_0)
+  internal static unsafe void VisitDimStyle(IEntityVisitor* b, EntityDimStyle* dimStyle)
   {
   }
 
-  internal static unsafe void VisitObj(IEntityVisitor* b, EntityObj* A_0)
+  internal static unsafe void VisitObj(IEntityVisitor* b, EntityObj* obj)
   {
   }
 
-  internal static unsafe void VisitLineType(IEntityVisitor* b, EntityLineType* A_0)
+  internal static unsafe void VisitLineType(IEntityVisitor* b, EntityLineType* lineType)
   {
   }
 
-  internal static unsafe void VisitBlob(IEntityVisitor* b, EntityBlob* A_0)
+  internal static unsafe void VisitBlob(IEntityVisitor* b, EntityBlob* blob)
   {
   }
 
@@ -817,29 +799,29 @@ internal partial class Module1
   internal static unsafe byte* GetObjFlags(EntityObj* b) => (byte*) b + 10L;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool RemoveEntityFromStack(EntityObj* b, NativeStd.EntityHandle* pEntity)
+  internal static unsafe bool AddToInnermostOwner(EntityObj* b, NativeStd.EntityHandle* pEntity)
   {
-    NativeStd.BlockEntityList* lkPtr = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
+    NativeStd.BlockEntityList* stack = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
     // The list at +3304 holds 8-byte entries. The top of the stack is the last entry, at end - 8.
-    if ((uint) (*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) > 0U)
+    if ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U)
     {
       do
       {
         // Descends while the top entry owns pEntity, so the entity goes to the innermost owner.
-        NativeStd.EntityHandle* ljPtr = (NativeStd.EntityHandle*) ((*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) * 8 + *(int*) lkPtr - 8);
-        if (!Module1.OwnsEntity((EntityObj*) *(int*) ljPtr, pEntity))
+        NativeStd.EntityHandle* top = (NativeStd.EntityHandle*) ((*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) * 8 + *(int*) stack - 8);
+        if (!Module1.OwnsEntity((EntityObj*) *(int*) top, pEntity))
           break;
-        b = (EntityObj*) *(int*) ljPtr;
-        lkPtr = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
+        b = (EntityObj*) *(int*) top;
+        stack = (NativeStd.BlockEntityList*) ((byte*) b + 3304);
       }
-      while ((uint) (*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) > 0U);
+      while ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U);
     }
     // Inserts only when the final object owns the entity. The result tells the caller whether it
     // was placed.
-    bool flag = Module1.OwnsEntity(b, pEntity);
-    if (flag)
+    bool owns = Module1.OwnsEntity(b, pEntity);
+    if (owns)
       Module1.InsertIntoMapList((NativeStd.BlockEntityList*) ((byte*) b + 3304), pEntity);
-    return flag;
+    return owns;
   }
 
   internal static unsafe Entity AddEntityToList(EntityObj* b, Entity entity)
@@ -856,15 +838,15 @@ internal partial class Module1
   internal static unsafe byte* GetBlockHeaderFlags(EntityBlockHeader* b) => (byte*) b + 544L;
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool TryRemoveFromBlockStack(EntityBlockHeader* b, NativeStd.EntityHandle* pEntity)
+  internal static unsafe bool TryAddToInnermostOwner(EntityBlockHeader* b, NativeStd.EntityHandle* pEntity)
   {
-    NativeStd.BlockEntityList* lkPtr = (NativeStd.BlockEntityList*) ((byte*) b + 1612);
-    if ((uint) (*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) > 0U)
+    NativeStd.BlockEntityList* stack = (NativeStd.BlockEntityList*) ((byte*) b + 1612);
+    if ((uint) (*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) > 0U)
     {
       // Only the top entry of the block's list at +1612 is checked before the deeper search.
-      NativeStd.EntityHandle* ljPtr = (NativeStd.EntityHandle*) ((*(int*) ((byte*) lkPtr + 4) - *(int*) lkPtr >> 3) * 8 + *(int*) lkPtr - 8);
-      if (Module1.OwnsEntity((EntityObj*) *(int*) ljPtr, pEntity))
-        return Module1.RemoveEntityFromStack((EntityObj*) *(int*) ljPtr, pEntity);
+      NativeStd.EntityHandle* top = (NativeStd.EntityHandle*) ((*(int*) ((byte*) stack + 4) - *(int*) stack >> 3) * 8 + *(int*) stack - 8);
+      if (Module1.OwnsEntity((EntityObj*) *(int*) top, pEntity))
+        return Module1.AddToInnermostOwner((EntityObj*) *(int*) top, pEntity);
     }
     return false;
   }
