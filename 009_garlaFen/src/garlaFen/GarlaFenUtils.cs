@@ -66,8 +66,8 @@ namespace garlaFen
 
 		public CostGroup GetCostGroup(String dbPath, String KGNr)
 		{
-			CostGroupsTree geeeTree = CostGroupsTree.GetSingleton(dbPath);
-			return geeeTree.GetCostGroup(KGNr);
+			CostGroupsTree costGroupsTree = CostGroupsTree.GetSingleton(dbPath);
+			return costGroupsTree.GetCostGroup(KGNr);
 		}
 
 		/// <summary>

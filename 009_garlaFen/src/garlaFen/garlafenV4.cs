@@ -21,8 +21,8 @@ namespace garlaFen
 
 		protected override void OnLoad(EventArgs e)
 		{
-			CostGroupsTree geeeTree = CostGroupsTree.GetSingleton(dbPath);
-			InitTreeView(geeeTree.GetRoot());
+			CostGroupsTree costGroupsTree = CostGroupsTree.GetSingleton(dbPath);
+			InitTreeView(costGroupsTree.GetRoot());
 			base.OnLoad(e);
 		}
 
