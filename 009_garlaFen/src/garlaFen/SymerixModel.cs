@@ -140,15 +140,15 @@ namespace garlaFen
             {
                 RenderContext.SetColorWireframe(Color.Blue, true);
                 RenderContext.SetLineSize(3, true, false);
-                var io1 = WorldToScreen(selectionBounds.Item1);
-                var io2 = WorldToScreen(selectionBounds.Item2);
+                var screenMin = WorldToScreen(selectionBounds.Item1);
+                var screenMax = WorldToScreen(selectionBounds.Item2);
                 RenderContext.DrawLineLoop(new Point3D[]
                 {
-                    io1,
-                    new Point3D(io2.X, io1.Y),
-                    io2,
-                    new Point3D(io1.X, io2.Y),
-                    io1
+                    screenMin,
+                    new Point3D(screenMax.X, screenMin.Y),
+                    screenMax,
+                    new Point3D(screenMin.X, screenMax.Y),
+                    screenMin
                 });
             }
 
@@ -258,7 +258,7 @@ namespace garlaFen
             Cursor = System.Windows.Forms.Cursors.Cross;
         }
 
-        public void DrawScreeenText(int x, int y, string text,
+        public void DrawScreenText(int x, int y, string text,
             Font font,
             Color color,
             ContentAlignment alignment = ContentAlignment.BottomRight)
@@ -277,16 +277,16 @@ namespace garlaFen
 
             RenderContext.SetColorWireframe(Color.Cyan, true);
             Point2D screenPointA = WorldToScreen(pickFirstPoint);
-            Point3D b;
+            Point3D pointB;
             // Until the second point is fixed, the rubber band follows the mouse projected onto
             // the XY plane.
             if (pickSecondPoint == null)
-                ScreenToPlane(PointToClient(Control.MousePosition), Plane.XY, out b);
+                ScreenToPlane(PointToClient(Control.MousePosition), Plane.XY, out pointB);
             else
-                b = pickSecondPoint;
+                pointB = pickSecondPoint;
 
 
-            Point2D screenPointB = WorldToScreen(b);
+            Point2D screenPointB = WorldToScreen(pointB);
             RenderContext.SetColorWireframe(Color.DarkRed, true);
             RenderContext.DrawLine(screenPointA, screenPointB);
 
@@ -361,7 +361,7 @@ namespace garlaFen
 
             // This is the number of screen pixels per model unit along X, measured across the
             // scene's bounding box width.
-            double pixelInMillimeter = Math.Abs(screenBB.X - screenZero.X) / Entities.BoxSize.X;
+            double pixelsPerModelUnit = Math.Abs(screenBB.X - screenZero.X) / Entities.BoxSize.X;
 
             if (pickFirstPoint != null && pickSecondPoint != null)
             {
@@ -373,7 +373,7 @@ namespace garlaFen
                 // The typed true distance is divided by the picked length in model units. Example:
                 // typed 5, 2 px per unit, and points 100 px apart on screen give 5 * 2 / 100 =
                 // 0.1.
-                UnitScaleFactor = (double)pickingNumericBox.Value * pixelInMillimeter / pickDistance;
+                UnitScaleFactor = (double)pickingNumericBox.Value * pixelsPerModelUnit / pickDistance;
             }
         }
 
@@ -523,15 +523,15 @@ namespace garlaFen
             // The bar covers about 200px on the screen
             // so values in question are 200px converted into model units.
 
-            double desiredBarLenghtPx = defaultScaleBarLen * pixelInModelUnits;
+            double desiredBarLength = defaultScaleBarLen * pixelInModelUnits;
 
-            desiredBarLenghtPx = Math.Round(desiredBarLenghtPx, 6);
+            desiredBarLength = Math.Round(desiredBarLength, 6);
 
             double WorldToMeter = GetSymerixLinearUnitToMeterFactor(this.SymerixUnits);
 
             // With SymerixUnits = Millimeters (factor 0.001) and UnitScaleFactor = 1, 400 units become
             // 0.4 m.
-            double barMeters = desiredBarLenghtPx * WorldToMeter * UnitScaleFactor;
+            double barMeters = desiredBarLength * WorldToMeter * UnitScaleFactor;
 
             // The decade picks the display unit. For 0.4 m, Log10 is about -0.4, which floors to
             // -1, so the bar is shown in centimeters. Decades outside -6..5 are reported as not
@@ -624,24 +624,24 @@ namespace garlaFen
 
             // Indices returned here refer to Entities, so only top-level entities are searched,
             // not entities inside blocks.
-            var wellen = GetCrossingEntities(rect, enclosed: false, selectFilter: true);
+            var crossingIndices = GetCrossingEntities(rect, enclosed: false, selectFilter: true);
 
-            if (wellen != null && wellen.Length > 0)
+            if (crossingIndices != null && crossingIndices.Length > 0)
             {
-                for (int i = 0; i < wellen.Length; i++)
+                for (int i = 0; i < crossingIndices.Length; i++)
                 {
-                    var wntt = Entities[wellen[i]];
-                    addStartEndPoint(wntt);
+                    var entity = Entities[crossingIndices[i]];
+                    addStartEndPoint(entity);
                     // For a Region, the ends of every individual contour curve are offered, not
                     // just those of plain lines.
-                    if (wntt is Region region)
+                    if (entity is Region region)
                     {
                         foreach (var item in region.ContourList)
                         {
-                            foreach (var inim in item.GetIndividualCurves())
+                            foreach (var curve in item.GetIndividualCurves())
                             {
-                                possibleSnap.Add(inim.StartPoint);
-                                possibleSnap.Add(inim.EndPoint);
+                                possibleSnap.Add(curve.StartPoint);
+                                possibleSnap.Add(curve.EndPoint);
                             }
                         }
                     }
@@ -651,11 +651,11 @@ namespace garlaFen
                 {
                     // The nearest candidate is chosen by world distance to the cursor's projection
                     // on the XY plane. On equal distances the earlier candidate is kept.
-                    ScreenToPlane(mousePos, Plane.XY, out Point3D nähere);
+                    ScreenToPlane(mousePos, Plane.XY, out Point3D cursorPoint);
                     result = possibleSnap[0];
                     foreach (var item in possibleSnap)
                     {
-                        if (item.DistanceTo(nähere) < result.DistanceTo(nähere))
+                        if (item.DistanceTo(cursorPoint) < result.DistanceTo(cursorPoint))
                         {
                             result = item;
                         }

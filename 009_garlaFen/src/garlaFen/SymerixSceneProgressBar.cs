@@ -40,7 +40,7 @@ namespace garlaFen
                 {
                     var min = model.WorldToScreen(model.Entities.BoxMin);
                     var max = model.WorldToScreen(model.Entities.BoxMax);
-                    model.DrawScreeenText
+                    model.DrawScreenText
                     (
                         (int)max.X,
                         (int)min.Y - 20,
