@@ -587,13 +587,10 @@ namespace garlaFen
                 // px.
                 scaleBarLen = (int)(((optimum * defaultScaleBarLen) / barMeters));
 
-                double widthInMeters = Entities.BoxSize.X;
-                double scaleFactor = UnitScaleFactor;
-
                 string unitText = UnitsString(ScaleBarUnits, false);
 
 
-                scaleBarText = $"{(int)optimum}{unitText}";
+                scaleBarText = $"{optimum}{unitText}";
             }
             else
             {
