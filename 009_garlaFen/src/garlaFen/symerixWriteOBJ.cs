@@ -9,12 +9,12 @@ namespace garlaFen
 {
     public class symerixWriteOBJ : WriteOBJ
     {
-        private symerixWriteWebGLData WriteDataFwobj { get; set; }
+        private symerixWriteWebGLData WriteData { get; set; }
 
         public symerixWriteOBJ(WriteParamsWithMaterials writeParams, string fileName, symerixWriteWebGLData writeData = null)
           : base(writeParams, fileName)
         {
-            WriteDataFwobj = writeData;
+            WriteData = writeData;
         }
 
         public override void WorkCompleted(object environment)
@@ -22,7 +22,7 @@ namespace garlaFen
             // The base call writes the .obj and .mtl files first, so the .mtl file can be read and
             // rewritten after it.
             base.WorkCompleted(environment);
-            if (WriteDataFwobj == null) return;
+            if (WriteData == null) return;
             try
             {
                 string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(FileName);
@@ -32,32 +32,32 @@ namespace garlaFen
                 string directoryForTextureFile = Path.Combine(directory, fileNameWithoutExtension);
                 string mtlFileName = Path.ChangeExtension(FileName, ".mtl");
                 const string convertedTextureSuffix = ".png";
-                string outFilePathFwobj;
+                string outFilePath;
                 string mtlContent = File.ReadAllText(mtlFileName);
                 int leftIndex = 0;
-                int indexFwobj = mtlContent != null ? mtlContent.IndexOf(WriteDataFwobj.TexturePrefix) : -1;
+                int index = mtlContent != null ? mtlContent.IndexOf(WriteData.TexturePrefix) : -1;
                 int right;
-                if (-1 < indexFwobj)
+                if (-1 < index)
                 {
-                    SortedSet<string> texturesWrittenFwobj = new SortedSet<string>();
+                    SortedSet<string> texturesWritten = new SortedSet<string>();
                     StringBuilder sbMtlContent = new StringBuilder();
-                    string texNameFwobj = "";
-                    while (-1 < indexFwobj)
+                    string texName = "";
+                    while (-1 < index)
                     {
                         // The texture name keeps the prefix, so the .png file name and the map
                         // lookup key both include it.
-                        texNameFwobj = WriteDataFwobj.TexturePrefix;
-                        indexFwobj += WriteDataFwobj.TexturePrefix.Length;
-                        char c = mtlContent[indexFwobj];
+                        texName = WriteData.TexturePrefix;
+                        index += WriteData.TexturePrefix.Length;
+                        char c = mtlContent[index];
                         while (c != '\r' && c != '\n')
                         {
-                            texNameFwobj += c.ToString();
-                            c = mtlContent[++indexFwobj];
+                            texName += c.ToString();
+                            c = mtlContent[++index];
                         }
                         // A material block ends at a blank line, and map_Kd is inserted before it.
                         // The loop stops at the first texture whose block has no blank line after
                         // it.
-                        right = mtlContent.IndexOf("\r\n\r\n", indexFwobj);
+                        right = mtlContent.IndexOf("\r\n\r\n", index);
                         if (-1 >= right)
                         {
                             break;
@@ -67,41 +67,41 @@ namespace garlaFen
                         sbMtlContent.Append("map_Kd ");
                         sbMtlContent.Append(fileNameWithoutExtension);
                         sbMtlContent.Append("/");
-                        sbMtlContent.Append(texNameFwobj);
+                        sbMtlContent.Append(texName);
                         sbMtlContent.Append(convertedTextureSuffix);
                         sbMtlContent.Append("\n\n");
                         // Skip the four characters of "\r\n\r\n", which were replaced by "\n\n"
                         // above.
                         leftIndex = right + 4;
                         // A texture shared by several materials is saved only once.
-                        if (!texturesWrittenFwobj.Contains(texNameFwobj))
+                        if (!texturesWritten.Contains(texName))
                         {
-                            Bitmap textureBitmap = WriteDataFwobj.TextureMapFwgld.ToBmpFwgltm(texNameFwobj);
+                            Bitmap textureBitmap = WriteData.TextureMapFwgld.ToBitmap(texName);
                             if (textureBitmap != null)
                             {
-                                outFilePathFwobj = Directory.CreateDirectory(directoryForTextureFile).FullName + Path.DirectorySeparatorChar;
-                                outFilePathFwobj += texNameFwobj;
-                                outFilePathFwobj += convertedTextureSuffix;
-                                textureBitmap.Save(outFilePathFwobj);
+                                outFilePath = Directory.CreateDirectory(directoryForTextureFile).FullName + Path.DirectorySeparatorChar;
+                                outFilePath += texName;
+                                outFilePath += convertedTextureSuffix;
+                                textureBitmap.Save(outFilePath);
                                 textureBitmap.Dispose();
                             }
                             // The name is recorded even when no bitmap exists, so a missing
                             // texture is not looked up again.
-                            texturesWrittenFwobj.Add(texNameFwobj);
+                            texturesWritten.Add(texName);
                         }
-                        indexFwobj = mtlContent.IndexOf(WriteDataFwobj.TexturePrefix, indexFwobj);
+                        index = mtlContent.IndexOf(WriteData.TexturePrefix, index);
                     }
                     // The .mtl file is rewritten only when at least one texture entry was handled.
-                    if (texturesWrittenFwobj.Count > 0)
+                    if (texturesWritten.Count > 0)
                     {
                         sbMtlContent.Append(mtlContent.Substring(leftIndex));
                         File.WriteAllText(mtlFileName, sbMtlContent.ToString());
                     }
                 }
             }
-            catch (Exception eFwobj)
+            catch (Exception e)
             {
-                System.Windows.Forms.MessageBox.Show(eFwobj.Message);
+                System.Windows.Forms.MessageBox.Show(e.Message);
             }
         }
     }

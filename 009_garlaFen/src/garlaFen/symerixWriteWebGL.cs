@@ -15,12 +15,12 @@ namespace garlaFen
 {
     public class symerixWriteWebGL : WriteWebGL
     {
-        private symerixWriteWebGLData WriteDataFwwgl { get; set; }
+        private symerixWriteWebGLData WriteData { get; set; }
 
         public symerixWriteWebGL(WriteParamsWithMaterials writeParams, Material defaultMaterial, string fileName, Color? htmlBodyColor = null, string htmlTemplate = null, symerixWriteWebGLData writeData = null)
           : base(writeParams, defaultMaterial, fileName, htmlBodyColor, htmlTemplate)
         {
-            WriteDataFwwgl = writeData;
+            WriteData = writeData;
         }
 
         // This method gets called when Work gets cancelled
@@ -39,153 +39,153 @@ namespace garlaFen
         public override void WorkCompleted(object environment)
         {
             base.WorkCompleted(environment);
-            if (WriteDataFwwgl == null) return;
-            string errorMesCopyFwwgl = "";
+            if (WriteData == null) return;
+            string errorMessage = "";
             try
             {
-                if (WriteDataFwwgl.TextureMapFwgld != null && entities != null && blocks != null)
+                if (WriteData.TextureMapFwgld != null && entities != null && blocks != null)
                 {
-                    string htmlFwwgl = File.ReadAllText(FileName);
-                    StringCollection mateNamesFwwgl = new StringCollection();
-                    List<string> badBlockNamesFwwgl = null;
+                    string html = File.ReadAllText(FileName);
+                    StringCollection materialNames = new StringCollection();
+                    List<string> badBlockNames = null;
                     if (!string.IsNullOrEmpty(Log))
                     {
-                        badBlockNamesFwwgl = new List<string>();
-                        const string badBlockIntroductionFwwgl = "Errors writing the Block ";
-                        int bbiiFwwgl = Log.IndexOf(badBlockIntroductionFwwgl);
-                        while (-1 != bbiiFwwgl)
+                        badBlockNames = new List<string>();
+                        const string badBlockIntroduction = "Errors writing the Block ";
+                        int logIndex = Log.IndexOf(badBlockIntroduction);
+                        while (-1 != logIndex)
                         {
-                            bbiiFwwgl += badBlockIntroductionFwwgl.Length;
-                            string blockNameFwwgl = "";
-                            while (bbiiFwwgl < Log.Length && Log[bbiiFwwgl] != '\r' && Log[bbiiFwwgl] != '\n')
+                            logIndex += badBlockIntroduction.Length;
+                            string blockName = "";
+                            while (logIndex < Log.Length && Log[logIndex] != '\r' && Log[logIndex] != '\n')
                             {
-                                blockNameFwwgl += Log[bbiiFwwgl].ToString();
-                                bbiiFwwgl++;
+                                blockName += Log[logIndex].ToString();
+                                logIndex++;
                             }
-                            badBlockNamesFwwgl.Add(blockNameFwwgl);
-                            bbiiFwwgl = Log.Length > bbiiFwwgl + 1 ? Log.IndexOf(badBlockIntroductionFwwgl, bbiiFwwgl + 1) : -1;
+                            badBlockNames.Add(blockName);
+                            logIndex = Log.Length > logIndex + 1 ? Log.IndexOf(badBlockIntroduction, logIndex + 1) : -1;
                         }
                     }
-                    int entityCountFwwgl = entities.Count;
-                    for (int entityIndexFwwgl = 0; entityIndexFwwgl < entityCountFwwgl; ++entityIndexFwwgl)
+                    int entityCount = entities.Count;
+                    for (int entityIndex = 0; entityIndex < entityCount; ++entityIndex)
                     {
-                        BlockReference blockReferenceFwwgl = entities[entityIndexFwwgl] as BlockReference;
-                        if (blockReferenceFwwgl != null)
+                        BlockReference blockReference = entities[entityIndex] as BlockReference;
+                        if (blockReference != null)
                         {
-                            if (badBlockNamesFwwgl != null && badBlockNamesFwwgl.Contains(blockReferenceFwwgl.BlockName))
+                            if (badBlockNames != null && badBlockNames.Contains(blockReference.BlockName))
                             {
                                 // Remove bad block name from message about bad block names.
-                                badBlockNamesFwwgl.Remove(blockReferenceFwwgl.BlockName);
+                                badBlockNames.Remove(blockReference.BlockName);
                             }
                             else
                             {
-                                IList<Entity> blockEntitiesFwwgl = blockReferenceFwwgl.GetEntities(blocks);
-                                if (blockEntitiesFwwgl != null)
+                                IList<Entity> blockEntities = blockReference.GetEntities(blocks);
+                                if (blockEntities != null)
                                 {
-                                    int blockEntityCountFwwgl = blockEntitiesFwwgl.Count;
-                                    for (int blockEntityIndexFwwgl = 0; blockEntityIndexFwwgl < blockEntityCountFwwgl; ++blockEntityIndexFwwgl)
+                                    int blockEntityCount = blockEntities.Count;
+                                    for (int blockEntityIndex = 0; blockEntityIndex < blockEntityCount; ++blockEntityIndex)
                                     {
-                                        mateNamesFwwgl.Add(blockEntitiesFwwgl[blockEntityIndexFwwgl].MaterialName);
+                                        materialNames.Add(blockEntities[blockEntityIndex].MaterialName);
                                     }
                                 }
                             }
                         }
                     }
-                    if (mateNamesFwwgl.Count > 0)
+                    if (materialNames.Count > 0)
                     {
-                        int leftIndexFwwgl = 0;
-                        const string loadFirstTextureFwwgl = "textureImage = null;";
-                        int foundIndexFwwgl = htmlFwwgl != null ? htmlFwwgl.IndexOf("<!-- Eyeshot geometry starts here -->") : -1;
-                        if (-1 < foundIndexFwwgl)
+                        int leftIndex = 0;
+                        const string loadFirstTexture = "textureImage = null;";
+                        int foundIndex = html != null ? html.IndexOf("<!-- Eyeshot geometry starts here -->") : -1;
+                        if (-1 < foundIndex)
                         {
-                            SortedDictionary<string, string> textureImagesFwwgl = new SortedDictionary<string, string>(new symerixStringComparer());
-                            StringBuilder sbFwwgl = new StringBuilder();
-                            SortedDictionary<string, string> matColNamesFwwgl = new SortedDictionary<string, string>();
-                            int colorCountFwwgl = 0;
-                            foundIndexFwwgl = htmlFwwgl.IndexOf(loadFirstTextureFwwgl, foundIndexFwwgl + 1);
-                            int matNamesIndexFwwgl = 0;
-                            while (-1 < foundIndexFwwgl)
+                            SortedDictionary<string, string> textureImages = new SortedDictionary<string, string>(new symerixStringComparer());
+                            StringBuilder sb = new StringBuilder();
+                            SortedDictionary<string, string> matColNames = new SortedDictionary<string, string>();
+                            int colorCount = 0;
+                            foundIndex = html.IndexOf(loadFirstTexture, foundIndex + 1);
+                            int matNamesIndex = 0;
+                            while (-1 < foundIndex)
                             {
-                                if (mateNamesFwwgl.Count <= matNamesIndexFwwgl) break;
-                                string matNameFwwgl = mateNamesFwwgl[matNamesIndexFwwgl];
-                                if (WriteDataFwwgl.TextureMapFwgld.ContainsFwgltm(matNameFwwgl))
+                                if (materialNames.Count <= matNamesIndex) break;
+                                string matName = materialNames[matNamesIndex];
+                                if (WriteData.TextureMapFwgld.ContainsTexture(matName))
                                 {
-                                    sbFwwgl.Append(htmlFwwgl.Substring(leftIndexFwwgl, foundIndexFwwgl - leftIndexFwwgl));
-                                    leftIndexFwwgl = foundIndexFwwgl + loadFirstTextureFwwgl.Length;
-                                    string tcNameFwwgl;
-                                    if (!matColNamesFwwgl.ContainsKey(matNameFwwgl))
+                                    sb.Append(html.Substring(leftIndex, foundIndex - leftIndex));
+                                    leftIndex = foundIndex + loadFirstTexture.Length;
+                                    string tcName;
+                                    if (!matColNames.ContainsKey(matName))
                                     {
-                                        string base64EncodedPngFwwgl = WriteDataFwwgl.TextureMapFwgld.ToBase64Fwgltm(matNameFwwgl);
-                                        if (base64EncodedPngFwwgl != null)
+                                        string base64EncodedPng = WriteData.TextureMapFwgld.ToBase64(matName);
+                                        if (base64EncodedPng != null)
                                         {
-                                            if (!textureImagesFwwgl.TryGetValue(base64EncodedPngFwwgl, out tcNameFwwgl))
+                                            if (!textureImages.TryGetValue(base64EncodedPng, out tcName))
                                             {
-                                                tcNameFwwgl = string.Format("symerixLoadedTextureImage{0}", colorCountFwwgl++);
-                                                sbFwwgl.Append(tcNameFwwgl);
-                                                sbFwwgl.Append(" = loadImage(\"data:image/png;base64,");
-                                                sbFwwgl.Append(base64EncodedPngFwwgl);
-                                                sbFwwgl.Append("\");\n");
-                                                textureImagesFwwgl.Add(base64EncodedPngFwwgl, tcNameFwwgl);
+                                                tcName = string.Format("symerixLoadedTextureImage{0}", colorCount++);
+                                                sb.Append(tcName);
+                                                sb.Append(" = loadImage(\"data:image/png;base64,");
+                                                sb.Append(base64EncodedPng);
+                                                sb.Append("\");\n");
+                                                textureImages.Add(base64EncodedPng, tcName);
                                             }
-                                            matColNamesFwwgl.Add(matNameFwwgl, tcNameFwwgl);
+                                            matColNames.Add(matName, tcName);
                                         }
                                     }
-                                    if (matColNamesFwwgl.TryGetValue(matNameFwwgl, out tcNameFwwgl))
+                                    if (matColNames.TryGetValue(matName, out tcName))
                                     {
-                                        sbFwwgl.Append("textureImage = ");
-                                        sbFwwgl.Append(tcNameFwwgl);
-                                        sbFwwgl.Append(";");
+                                        sb.Append("textureImage = ");
+                                        sb.Append(tcName);
+                                        sb.Append(";");
                                     }
                                 }
-                                foundIndexFwwgl = htmlFwwgl.IndexOf(loadFirstTextureFwwgl, foundIndexFwwgl + loadFirstTextureFwwgl.Length);
-                                matNamesIndexFwwgl++;
+                                foundIndex = html.IndexOf(loadFirstTexture, foundIndex + loadFirstTexture.Length);
+                                matNamesIndex++;
                             }
-                            if (0 != leftIndexFwwgl)
+                            if (0 != leftIndex)
                             {
-                                if (leftIndexFwwgl < htmlFwwgl.Length)
+                                if (leftIndex < html.Length)
                                 {
-                                    sbFwwgl.Append(htmlFwwgl.Substring(leftIndexFwwgl, htmlFwwgl.Length - leftIndexFwwgl));
+                                    sb.Append(html.Substring(leftIndex, html.Length - leftIndex));
                                 }
-                                string strFwwgl = sbFwwgl
+                                string str = sb
                                     .Replace("material = new THREE.MeshPhongMaterial({ map: loadImage(textureImage)",
                                              "material = new THREE.MeshPhongMaterial({ map: textureImage")
                                     .ToString();
-                                File.WriteAllText(FileName, strFwwgl);
+                                File.WriteAllText(FileName, str);
                             }
                         }
                     }
                 }
             }
-            catch (ArgumentException eFwwgl)
+            catch (ArgumentException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            catch (PathTooLongException eFwwgl)
+            catch (PathTooLongException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            catch (DirectoryNotFoundException eFwwgl)
+            catch (DirectoryNotFoundException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            catch (IOException eFwwgl)
+            catch (IOException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            catch (UnauthorizedAccessException eFwwgl)
+            catch (UnauthorizedAccessException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            catch (NotSupportedException eFwwgl)
+            catch (NotSupportedException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            catch (SecurityException eFwwgl)
+            catch (SecurityException e)
             {
-                errorMesCopyFwwgl += eFwwgl.ToString();
+                errorMessage += e.ToString();
             }
-            if (errorMesCopyFwwgl.Length > 0) System.Windows.Forms.MessageBox.Show(errorMesCopyFwwgl);
-            if (WriteDataFwwgl != null && WriteDataFwwgl.TextureMapFwgld != null) WriteDataFwwgl.TextureMapFwgld.ClearFwgltm();
+            if (errorMessage.Length > 0) System.Windows.Forms.MessageBox.Show(errorMessage);
+            if (WriteData != null && WriteData.TextureMapFwgld != null) WriteData.TextureMapFwgld.ClearTextures();
         }
     }
 }

@@ -21,18 +21,18 @@ namespace garlaFen
     public class symerixWriteWebGLTextureMap : Dictionary<string, Bitmap>
     {
         /// <summary>A copy of the texture (saved as PNG by default), or null.</summary>
-        public Bitmap ToBmpFwgltm(string materialName)
+        public Bitmap ToBitmap(string materialName)
         {
             return TryGetValue(materialName, out Bitmap bitmap) ? new Bitmap(bitmap) : null;
         }
 
-        public bool ContainsFwgltm(string materialName)
+        public bool ContainsTexture(string materialName)
         {
             return materialName != null && ContainsKey(materialName);
         }
 
         /// <summary>The texture as base64 PNG, or null.</summary>
-        public string ToBase64Fwgltm(string materialName)
+        public string ToBase64(string materialName)
         {
             if (!TryGetValue(materialName, out Bitmap bitmap)) return null;
             using (MemoryStream stream = new MemoryStream())
@@ -42,7 +42,7 @@ namespace garlaFen
             }
         }
 
-        public void ClearFwgltm()
+        public void ClearTextures()
         {
             Clear();
         }
