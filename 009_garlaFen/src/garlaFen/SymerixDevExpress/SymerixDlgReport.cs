@@ -74,10 +74,10 @@ namespace garlaFen.SymerixDevExpress
 			//
 			// titelleiste muss auf Screen liegen, sonst neu
 			//
-			Rectangle scrnz = Screen.FromControl(this).Bounds;
+			Rectangle screenBounds = Screen.FromControl(this).Bounds;
 			// Contains requires the whole window to lie on this screen; otherwise, or with a zero
 			// size, a default of 924x668 at (100,100) is used.
-			if ((winPos.Size.Width == 0) || (winPos.Size.Height == 0) || !scrnz.Contains(winPos))
+			if ((winPos.Size.Width == 0) || (winPos.Size.Height == 0) || !screenBounds.Contains(winPos))
 			{
 				winPos.Location = new Point(100, 100);
 				winPos.Size = new System.Drawing.Size(924, 668);

@@ -107,9 +107,9 @@ namespace garlaFen.SymerixDevExpress
             isChecked = true;
             return false; // nicht genug Daten
           }
-          int num = sqliteFormat3.Length;
-          byte[] dataRd = new byte[num];
-          rd.Read(dataRd, 0, num); // fehlerhaft im .NET2.0
+          int headerLength = sqliteFormat3.Length;
+          byte[] dataRd = new byte[headerLength];
+          rd.Read(dataRd, 0, headerLength); // fehlerhaft im .NET2.0
           rd.Close();
 
           isChecked = true;
