@@ -275,7 +275,7 @@ namespace garlaFen
 	                        // row may have a negative idParent; otherwise Add throws and reading
 	                        // stops at that row.
 	                        if(costGroup.GetParent() < 0)
-	                        	dict.Add((long)0, costGroup);// Wurzel
+	                        	dict.Add(0, costGroup);// Wurzel
 	                    }
 	                }
 	            }

@@ -45,7 +45,7 @@ namespace garlaFen.SymerixDevExpress
                 editableFields = new EditablesDict();
                 // Built once, on first use, while every field still has its original border, so
                 // later calls never capture the orange border as the original.
-                foreach (var control in ((XRControl)report).AllControls<XRControl>())
+                foreach (var control in report.AllControls<XRControl>())
                 {
                     if (handler.IsEditable(control))
                     {

@@ -60,16 +60,14 @@ namespace garlaFen.SymerixDevExpress
     ///   Liste der angeforderten Spaltennamen.</summary>
     public String[] GetColumnNames()
     {
-      String[] names = columns.Select(x => x.GetName()).ToArray();
-      return names;
+      return columns.Select(x => x.GetName()).ToArray();
     }
 
     /// <summary>
     ///   Liste der ausgezeichneten Spalten.</summary>
     public TableColumn[] GetPrimaryKeys()
     {
-      TableColumn[] names = columns.Where(x => x.IsPrimaryKey()).ToArray();
-      return names;
+      return columns.Where(x => x.IsPrimaryKey()).ToArray();
     }
  
 

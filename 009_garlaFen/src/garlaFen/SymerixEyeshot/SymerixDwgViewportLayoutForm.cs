@@ -30,7 +30,7 @@ namespace garlaFen.SymerixEyeshot
             if (GetFileName().EndsWith(".dwg", StringComparison.OrdinalIgnoreCase) || GetFileName().EndsWith(".dxf", StringComparison.OrdinalIgnoreCase))
             {
                 AddToScene(new ReadAutodesk(GetFileName(), null, false, true), NOT_MODIFIED_COLOR);
-                Workspace workspace = ((Workspace)GetModel());
+                Workspace workspace = GetModel();
                 Entity[] explodedEntities = workspace.Entities.Explode(false);
                 // The exploded entities take the same grey as the loaded drawing, so they also
                 // show as unmodified.
