@@ -398,35 +398,35 @@ internal partial class Module1
 
     internal static double qq(Argos50.Edge @ref, double rx, double ry, double l, Argos50.Pt p)
     {
-        double num;
+        double score;
         // qq returns a non-negative misfit score for point p against the reference edge; 0.0 when
         // p is the same object as either end of the edge, since identity and not coordinate
         // equality is tested.
-        Argos50.Pt pt1 = @ref.start;
-        if (((object)p != (object)pt1) && ((object)p != (object)@ref.end))
+        Argos50.Pt start = @ref.start;
+        if (((object)p != (object)start) && ((object)p != (object)@ref.end))
         {
-            double num2;
+            double along;
             // rx, ry act as the edge direction; (dx*-ry + dy*rx) is the cross product, so its
             // absolute value is the perpendicular distance of p from the edge line when (rx, ry)
             // has unit length.
-            double num3 = (p.x - pt1.x)*-ry;
-            num = Math.Abs((double)((((p.y - pt1.y)*rx) + num3)));
+            double crossX = (p.x - start.x)*-ry;
+            score = Math.Abs((double)((((p.y - start.y)*rx) + crossX)));
             // (dx*rx + dy*ry) is the projection of p onto the edge direction, measured from the
             // start point; inside the edge it lies in [0, l].
-            double num4 = (p.x - pt1.x)*rx;
+            double alongX = (p.x - start.x)*rx;
             // Projections before the start point add their overshoot to the score, e.g. a
             // projection of -0.2 with a perpendicular distance of 0.1 gives 0.3.
-            if ((num2 = ((((p.y - pt1.y)*ry) + num4))) < 0.0)
+            if ((along = ((((p.y - start.y)*ry) + alongX))) < 0.0)
             {
-                num = (0.0 - num2) + num;
+                score = (0.0 - along) + score;
             }
             // Projections past the far end add their overshoot too, e.g. with l = 2 a projection
             // of 2.5 adds 0.5.
-            if (num2 > l)
+            if (along > l)
             {
-                num = (num2 - l) + num;
+                score = (along - l) + score;
             }
-            return num;
+            return score;
         }
         return 0.0;
     }
