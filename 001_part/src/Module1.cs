@@ -410,7 +410,7 @@ internal partial class Module1
             // absolute value is the perpendicular distance of p from the edge line when (rx, ry)
             // has unit length.
             double crossX = (p.x - start.x)*-ry;
-            score = Math.Abs((double)((((p.y - start.y)*rx) + crossX)));
+            score = Math.Abs((((p.y - start.y)*rx) + crossX));
             // (dx*rx + dy*ry) is the projection of p onto the edge direction, measured from the
             // start point; inside the edge it lies in [0, l].
             double alongX = (p.x - start.x)*rx;
