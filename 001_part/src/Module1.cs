@@ -437,37 +437,37 @@ internal partial class Module1
     /// </summary>
     internal static int qr(EFW.PDM.EList<Argos50.Edge> all, Argos50.Edge e)
     {
-        ulong num = 0;
-        while (num < (ulong)((long)all.Count))
+        ulong i = 0;
+        while (i < (ulong)((long)all.Count))
         {
-            Argos50.Edge edge1 = all[(int)num];
-            Argos50.Pt point1 = e.start;
-            Argos50.Pt point2 = edge1.start;
+            Argos50.Edge candidate = all[(int)i];
+            Argos50.Pt start = e.start;
+            Argos50.Pt candidateStart = candidate.start;
             // An exact match shares both end point objects in either direction, so a reversed edge
             // counts as the same edge; the first exact match wins.
-            if ((((object)point1 == (object)point2) && ((object)e.end == (object)edge1.end)) || (((object)point1 == (object)edge1.end) && ((object)e.end == (object)point2)))
+            if ((((object)start == (object)candidateStart) && ((object)e.end == (object)candidate.end)) || (((object)start == (object)candidate.end) && ((object)e.end == (object)candidateStart)))
             {
-                return (int)num;
+                return (int)i;
             }
-            num += (ulong)1L;
+            i += (ulong)1L;
         }
         // With no exact match, the edge with the smallest qq score is taken, but only when that
         // score is below 1.0; ties keep the earliest index because the comparison is strict.
-        int num10 = -1;
-        double num9 = 1.0;
-        ulong num3 = 0;
-        while (num3 < (ulong)((long)all.Count))
+        int best = -1;
+        double bestScore = 1.0;
+        ulong j = 0;
+        while (j < (ulong)((long)all.Count))
         {
-            int num6 = (int)num3;
-            double num5 = qq(all[num6], e);
-            if (num5 < num9)
+            int index = (int)j;
+            double score = qq(all[index], e);
+            if (score < bestScore)
             {
-                num10 = num6;
-                num9 = num5;
+                best = index;
+                bestScore = score;
             }
-            num3 += (ulong)1L;
+            j += (ulong)1L;
         }
-        return num10;
+        return best;
     }
 
     /// <summary>
