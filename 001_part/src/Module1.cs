@@ -438,7 +438,7 @@ internal partial class Module1
     internal static int qr(EFW.PDM.EList<Argos50.Edge> all, Argos50.Edge e)
     {
         ulong i = 0;
-        while (i < (ulong)((long)all.Count))
+        while (i < (ulong)all.Count)
         {
             Argos50.Edge candidate = all[(int)i];
             Argos50.Pt start = e.start;
@@ -449,14 +449,14 @@ internal partial class Module1
             {
                 return (int)i;
             }
-            i += (ulong)1L;
+            i++;
         }
         // With no exact match, the edge with the smallest qq score is taken, but only when that
         // score is below 1.0; ties keep the earliest index because the comparison is strict.
         int best = -1;
         double bestScore = 1.0;
         ulong j = 0;
-        while (j < (ulong)((long)all.Count))
+        while (j < (ulong)all.Count)
         {
             int index = (int)j;
             double score = qq(all[index], e);
@@ -465,7 +465,7 @@ internal partial class Module1
                 best = index;
                 bestScore = score;
             }
-            j += (ulong)1L;
+            j++;
         }
         return best;
     }
