@@ -476,7 +476,6 @@ internal partial class Module1
     /// </summary>
     internal static BoundaryConditionType qs(Argos50.BoundaryCondition bc)
     {
-        BoundaryConditionType type;
         switch ((int)bc.type)
         {
             case 0:
@@ -540,13 +539,12 @@ internal partial class Module1
         // BCT_L.
         if (bc.qIsSelected)
         {
-            type = BoundaryConditionType.BCT_NEW;
+            return BoundaryConditionType.BCT_NEW;
         }
         else
         {
-            type = BoundaryConditionType.BCT_L;
+            return BoundaryConditionType.BCT_L;
         }
-        return type;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -595,7 +593,6 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void qz(symerixArgosReader.Argos50Loader* a, double* rs, bool* users, double Rs, Argos50.Edge edge)
     {
-        double num;
         *rs = Rs;
         // An Rs of 0.0 means no explicit value, so the edge's boundary condition Rs is used
         // instead when an edge is given.
@@ -603,8 +600,7 @@ internal partial class Module1
         {
             if ((object)edge != null)
             {
-                num = edge.bc.Rs;
-                *rs = num;
+                *rs = edge.bc.Rs;
             }
         }
         // With a null edge, *users is always true; with an edge, it is true only when the chosen
@@ -1041,11 +1037,10 @@ internal partial class Module1
     [SecurityCritical, DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool flag = true;
         int num = 0;
         // The exit list is allocated with 0x100 bytes, which holds 32 entries of 8 bytes each, and
         // both begin and end start at the encoded start of that block.
-        if (vz() == flag)
+        if (vz())
         {
             IntPtr ptr = Marshal.AllocHGlobal(0x100);
             nx = (delegate*<void>*)EncodePointer(ptr.ToPointer());
@@ -1059,8 +1054,7 @@ internal partial class Module1
     [DebuggerStepThrough, SecurityCritical]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (vz() == flag)
+        if (vz())
         {
             IntPtr ptr = Marshal.AllocHGlobal(0x100);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(ptr.ToPointer());
