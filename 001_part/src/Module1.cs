@@ -944,7 +944,7 @@ internal partial class Module1
     [DebuggerStepThrough, SecurityCritical]
     internal static unsafe void vo(object value)
     {
-        oa = (void*)0L;
+        oa = null;
         vp(value);
     }
 
@@ -1058,7 +1058,7 @@ internal partial class Module1
         {
             IntPtr ptr = Marshal.AllocHGlobal(0x100);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(ptr.ToPointer());
-            __onexitend_app_domain = (delegate*<void>*)__onexitbegin_app_domain;
+            __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32ul;
         }
         return 1;
