@@ -588,10 +588,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// qz writes the surface resistance to use into *rs and, into *users, whether it differs from
+    /// qz writes the surface resistance to use into *rs and, into *customRs, whether it differs from
     /// the edge's own value.
     /// </summary>
-    internal static unsafe void qz(symerixArgosReader.Argos50Loader* a, double* rs, bool* users, double Rs, Argos50.Edge edge)
+    internal static unsafe void qz(symerixArgosReader.Argos50Loader* a, double* rs, bool* customRs, double Rs, Argos50.Edge edge)
     {
         *rs = Rs;
         // An Rs of 0.0 means no explicit value, so the edge's boundary condition Rs is used
@@ -603,15 +603,15 @@ internal partial class Module1
                 *rs = edge.bc.Rs;
             }
         }
-        // With a null edge, *users is always true; with an edge, it is true only when the chosen
+        // With a null edge, *customRs is always true; with an edge, it is true only when the chosen
         // value differs from edge.bc.Rs.
         if (((object)edge == null) || (*rs != edge.bc.Rs))
         {
-            *users = true;
+            *customRs = true;
         }
         else
         {
-            *users = false;
+            *customRs = false;
         }
     }
 
