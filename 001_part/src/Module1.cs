@@ -902,8 +902,8 @@ internal partial class Module1
     [SecuritySafeCritical, DebuggerStepThrough]
     internal static unsafe db* vj(db* a)
     {
-        IntPtr ptr2 = (IntPtr)GCHandle.Alloc(null);
-        *((long*)a) = ptr2.ToInt64();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+        *((long*)a) = handle.ToInt64();
         return a;
     }
 
@@ -998,26 +998,26 @@ internal partial class Module1
     {
         // vx and vy lock or unlock only when the lock object exists and report whether they did,
         // so every true result from vx must be paired with vy.
-        bool flag2 = false;
+        bool locked = false;
         if (vs())
         {
             vv();
-            flag2 = true;
+            locked = true;
         }
-        return flag2;
+        return locked;
     }
 
     [SecurityCritical, DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool vy()
     {
-        bool flag2 = false;
+        bool unlocked = false;
         if (vs())
         {
             vw();
-            flag2 = true;
+            unlocked = true;
         }
-        return flag2;
+        return unlocked;
     }
 
     [DebuggerStepThrough, SecurityCritical]
@@ -1079,8 +1079,8 @@ internal partial class Module1
     {
         IntPtr ptr;
         RuntimeMethodHandle handle;
-        ModuleHandle handle2 = wc();
-        handle = handle2.ResolveMethodHandle((int)(nint)methodToken);
+        ModuleHandle module = wc();
+        handle = module.ResolveMethodHandle((int)(nint)methodToken);
         ptr = handle.GetFunctionPointer();
         return (delegate*<void*>)ptr.ToPointer();
     }
