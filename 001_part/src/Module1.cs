@@ -398,35 +398,35 @@ internal partial class Module1
 
     internal static double qq(Argos50.Edge @ref, double rx, double ry, double l, Argos50.Pt p)
     {
-        double num;
+        double score;
         // qq returns a non-negative misfit score for point p against the reference edge; 0.0 when
         // p is the same object as either end of the edge, since identity and not coordinate
         // equality is tested.
-        Argos50.Pt pt1 = @ref.start;
-        if (((object)p != (object)pt1) && ((object)p != (object)@ref.end))
+        Argos50.Pt start = @ref.start;
+        if (((object)p != (object)start) && ((object)p != (object)@ref.end))
         {
-            double num2;
+            double along;
             // rx, ry act as the edge direction; (dx*-ry + dy*rx) is the cross product, so its
             // absolute value is the perpendicular distance of p from the edge line when (rx, ry)
             // has unit length.
-            double num3 = (p.x - pt1.x)*-ry;
-            num = Math.Abs((double)((((p.y - pt1.y)*rx) + num3)));
+            double crossX = (p.x - start.x)*-ry;
+            score = Math.Abs((((p.y - start.y)*rx) + crossX));
             // (dx*rx + dy*ry) is the projection of p onto the edge direction, measured from the
             // start point; inside the edge it lies in [0, l].
-            double num4 = (p.x - pt1.x)*rx;
+            double alongX = (p.x - start.x)*rx;
             // Projections before the start point add their overshoot to the score, e.g. a
             // projection of -0.2 with a perpendicular distance of 0.1 gives 0.3.
-            if ((num2 = ((((p.y - pt1.y)*ry) + num4))) < 0.0)
+            if ((along = ((((p.y - start.y)*ry) + alongX))) < 0.0)
             {
-                num = (0.0 - num2) + num;
+                score = (0.0 - along) + score;
             }
             // Projections past the far end add their overshoot too, e.g. with l = 2 a projection
             // of 2.5 adds 0.5.
-            if (num2 > l)
+            if (along > l)
             {
-                num = (num2 - l) + num;
+                score = (along - l) + score;
             }
-            return num;
+            return score;
         }
         return 0.0;
     }
@@ -437,37 +437,37 @@ internal partial class Module1
     /// </summary>
     internal static int qr(EFW.PDM.EList<Argos50.Edge> all, Argos50.Edge e)
     {
-        ulong num = 0;
-        while (num < (ulong)((long)all.Count))
+        ulong i = 0;
+        while (i < (ulong)all.Count)
         {
-            Argos50.Edge edge1 = all[(int)num];
-            Argos50.Pt point1 = e.start;
-            Argos50.Pt point2 = edge1.start;
+            Argos50.Edge candidate = all[(int)i];
+            Argos50.Pt start = e.start;
+            Argos50.Pt candidateStart = candidate.start;
             // An exact match shares both end point objects in either direction, so a reversed edge
             // counts as the same edge; the first exact match wins.
-            if ((((object)point1 == (object)point2) && ((object)e.end == (object)edge1.end)) || (((object)point1 == (object)edge1.end) && ((object)e.end == (object)point2)))
+            if ((((object)start == (object)candidateStart) && ((object)e.end == (object)candidate.end)) || (((object)start == (object)candidate.end) && ((object)e.end == (object)candidateStart)))
             {
-                return (int)num;
+                return (int)i;
             }
-            num += (ulong)1L;
+            i++;
         }
         // With no exact match, the edge with the smallest qq score is taken, but only when that
         // score is below 1.0; ties keep the earliest index because the comparison is strict.
-        int num10 = -1;
-        double num9 = 1.0;
-        ulong num3 = 0;
-        while (num3 < (ulong)((long)all.Count))
+        int best = -1;
+        double bestScore = 1.0;
+        ulong j = 0;
+        while (j < (ulong)all.Count)
         {
-            int num6 = (int)num3;
-            double num5 = qq(all[num6], e);
-            if (num5 < num9)
+            int index = (int)j;
+            double score = qq(all[index], e);
+            if (score < bestScore)
             {
-                num10 = num6;
-                num9 = num5;
+                best = index;
+                bestScore = score;
             }
-            num3 += (ulong)1L;
+            j++;
         }
-        return num10;
+        return best;
     }
 
     /// <summary>
@@ -476,7 +476,6 @@ internal partial class Module1
     /// </summary>
     internal static BoundaryConditionType qs(Argos50.BoundaryCondition bc)
     {
-        BoundaryConditionType type;
         switch ((int)bc.type)
         {
             case 0:
@@ -540,13 +539,12 @@ internal partial class Module1
         // BCT_L.
         if (bc.qIsSelected)
         {
-            type = BoundaryConditionType.BCT_NEW;
+            return BoundaryConditionType.BCT_NEW;
         }
         else
         {
-            type = BoundaryConditionType.BCT_L;
+            return BoundaryConditionType.BCT_L;
         }
-        return type;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -590,12 +588,11 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// qz writes the surface resistance to use into *rs and, into *users, whether it differs from
+    /// qz writes the surface resistance to use into *rs and, into *customRs, whether it differs from
     /// the edge's own value.
     /// </summary>
-    internal static unsafe void qz(symerixArgosReader.Argos50Loader* a, double* rs, bool* users, double Rs, Argos50.Edge edge)
+    internal static unsafe void qz(symerixArgosReader.Argos50Loader* a, double* rs, bool* customRs, double Rs, Argos50.Edge edge)
     {
-        double num;
         *rs = Rs;
         // An Rs of 0.0 means no explicit value, so the edge's boundary condition Rs is used
         // instead when an edge is given.
@@ -603,19 +600,18 @@ internal partial class Module1
         {
             if ((object)edge != null)
             {
-                num = edge.bc.Rs;
-                *rs = num;
+                *rs = edge.bc.Rs;
             }
         }
-        // With a null edge, *users is always true; with an edge, it is true only when the chosen
+        // With a null edge, *customRs is always true; with an edge, it is true only when the chosen
         // value differs from edge.bc.Rs.
         if (((object)edge == null) || (*rs != edge.bc.Rs))
         {
-            *users = true;
+            *customRs = true;
         }
         else
         {
-            *users = false;
+            *customRs = false;
         }
     }
 
@@ -906,8 +902,8 @@ internal partial class Module1
     [SecuritySafeCritical, DebuggerStepThrough]
     internal static unsafe db* vj(db* a)
     {
-        IntPtr ptr2 = (IntPtr)GCHandle.Alloc(null);
-        *((long*)a) = ptr2.ToInt64();
+        IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+        *((long*)a) = handle.ToInt64();
         return a;
     }
 
@@ -948,7 +944,7 @@ internal partial class Module1
     [DebuggerStepThrough, SecurityCritical]
     internal static unsafe void vo(object value)
     {
-        oa = (void*)0L;
+        oa = null;
         vp(value);
     }
 
@@ -1002,26 +998,26 @@ internal partial class Module1
     {
         // vx and vy lock or unlock only when the lock object exists and report whether they did,
         // so every true result from vx must be paired with vy.
-        bool flag2 = false;
+        bool locked = false;
         if (vs())
         {
             vv();
-            flag2 = true;
+            locked = true;
         }
-        return flag2;
+        return locked;
     }
 
     [SecurityCritical, DebuggerStepThrough]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool vy()
     {
-        bool flag2 = false;
+        bool unlocked = false;
         if (vs())
         {
             vw();
-            flag2 = true;
+            unlocked = true;
         }
-        return flag2;
+        return unlocked;
     }
 
     [DebuggerStepThrough, SecurityCritical]
@@ -1041,11 +1037,10 @@ internal partial class Module1
     [SecurityCritical, DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool flag = true;
         int num = 0;
         // The exit list is allocated with 0x100 bytes, which holds 32 entries of 8 bytes each, and
         // both begin and end start at the encoded start of that block.
-        if (vz() == flag)
+        if (vz())
         {
             IntPtr ptr = Marshal.AllocHGlobal(0x100);
             nx = (delegate*<void>*)EncodePointer(ptr.ToPointer());
@@ -1059,12 +1054,11 @@ internal partial class Module1
     [DebuggerStepThrough, SecurityCritical]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool flag = true;
-        if (vz() == flag)
+        if (vz())
         {
             IntPtr ptr = Marshal.AllocHGlobal(0x100);
             __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(ptr.ToPointer());
-            __onexitend_app_domain = (delegate*<void>*)__onexitbegin_app_domain;
+            __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32ul;
         }
         return 1;
@@ -1085,8 +1079,8 @@ internal partial class Module1
     {
         IntPtr ptr;
         RuntimeMethodHandle handle;
-        ModuleHandle handle2 = wc();
-        handle = handle2.ResolveMethodHandle((int)(nint)methodToken);
+        ModuleHandle module = wc();
+        handle = module.ResolveMethodHandle((int)(nint)methodToken);
         ptr = handle.GetFunctionPointer();
         return (delegate*<void*>)ptr.ToPointer();
     }
